@@ -1,0 +1,95 @@
+/*
+ * Controls the TAKA boss. It switches Spine animations, teleports the boss after RemoveTween, and
+ * blinks its laser using two independent coroutines. WaitShoot turns the laser on every timeOn
+ * seconds, and WaitStopShoot turns it off every timeOn + timeOff seconds; with both set to 1 s,
+ * that is on every 1 s and off every 2 s. OnDisable clears both loop flags and OnEnable sets them
+ * again. ActiveBaseDie(false) makes Die do nothing, while MoveDie flies the boss up and then dies
+ * anyway.
+ */
+using System.Collections;
+using UnityEngine;
+using Spine.Unity;
+using SkyGameKit;
+using DG.Tweening;
+
+public class BossTAKA : EnemyParent
+{
+    public SkeletonAnimation skeletonAnimation;
+    public GameObject GunLaser;
+    public float timeOn = 1f;
+    public float timeOff = 1f;
+    private bool checkshoot = true;
+    private bool checkstopshoot = true;
+    private bool activeBaseDie = true;
+    private void OnEnable()
+    {
+        checkshoot = true;
+        checkstopshoot = true;
+    }
+    private void OnDisable()
+    {
+        checkshoot = false;
+        checkstopshoot = false;
+
+    }
+    [EnemyAction]
+    public void PlaySkeletonAnimation(string NameAnimation)
+    {
+        skeletonAnimation.AnimationName = NameAnimation;
+    }
+    [EnemyAction]
+    public void ShootLaser()
+    {
+        StartCoroutine(WaitShoot());
+        StartCoroutine(WaitStopShoot());
+    }
+    IEnumerator WaitShoot()
+    {
+        while (checkshoot == true)
+        {
+            GunLaser.SetActive(true);
+            yield return new WaitForSeconds(timeOn);
+        }
+    }
+    IEnumerator WaitStopShoot()
+    {
+        while (checkstopshoot == true)
+        {
+            GunLaser.SetActive(false);
+            yield return new WaitForSeconds(timeOff + timeOn);
+        }
+    }
+    [EnemyAction]
+    public void FlashPointMove(Vector3 pos)
+    {
+        RemoveTween();
+        transform.position = pos;
+    }
+    [EnemyAction]
+    public void SetActiveAnim(Vector3 pos)
+    {
+        skeletonAnimation.transform.localPosition = pos;
+    }
+    [EnemyAction]
+    public void MoveDie()
+    {
+        // SetRelative makes 25 an offset from the current Y, reached over 5 s; calling base.Die
+        // directly bypasses the activeBaseDie check in the override.
+        transform.DOMoveY(25, 5).SetRelative().OnComplete(() => {base.Die(EnemyKilledBy.Player);});
+    }
+    [EnemyAction]
+    public void ActiveBaseDie(bool isActive)
+    {
+             activeBaseDie = isActive;           
+    }
+    public override void Die(EnemyKilledBy type = EnemyKilledBy.Player)
+    {
+
+        // Whatever type is passed in, the base death is recorded as Player.
+        if (activeBaseDie)
+        {
+            base.Die(EnemyKilledBy.Player);
+        }
+    }
+
+}

@@ -1,0 +1,26 @@
+/*
+ * Skill bullet collision that reacts only to enemies whose id is Rocket and hits them for their
+ * full current HP, e.g. 40 for a rocket at 40 HP. The base trigger handling is not called.
+ */
+using UnityEngine;
+using SkyGameKit;
+
+public class BulletBehaviorCurtissSkill : BulletBehavior
+{
+    private EnemyBehavior enemyBehavior;
+    protected override void OnTriggerEnter2D(Collider2D col)
+    {
+        if (col.CompareTag("Enemy"))
+        {
+            EnemyHitDame tag = col.GetComponent<EnemyHitDame>();
+            if (tag != null)
+            {
+                enemyBehavior = tag.enemyBehavior;
+                if (enemyBehavior.id.Equals("Rocket") == true)
+                {
+                    tag.OnHit(enemyBehavior.CurrentHP);
+                }
+            }
+        }
+    }
+}

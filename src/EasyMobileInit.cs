@@ -1,0 +1,30 @@
+using UnityEngine;
+using MoreMountains.Tools;
+using EasyMobile;
+using Pathfinding;
+using Facebook.Unity;
+using EmbeddedAssets;
+
+public class EasyMobileInit : Singleton<EasyMobileInit>
+{
+    protected override void Awake () {
+        base.Awake();
+        // The guard keeps a second Awake from initialising Easy Mobile again.
+        if (!EasyMobile.RuntimeManager.IsInitialized ()) {
+            Debug.Log("Init Easy Mobile");
+            RuntimeManager.Init();
+        }
+        IronSource.Agent.validateIntegration();
+        FB.Init();
+
+        // Requested only once. The ID is saved inside the callback, so it is missing until that
+        // returns.
+        if(!SaveLoadHandler.Exist("AdvertisingID"))
+        {
+            Application.RequestAdvertisingIdentifierAsync((advertisingId, trackingEnabled, error) =>
+            {
+                SaveLoadHandler.Save("AdvertisingID",advertisingId);
+            });
+        }
+    }
+}

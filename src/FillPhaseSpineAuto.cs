@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class FillPhaseSpineAuto : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,73 @@
+/*
+ * Entry flight for the copy aircraft. On enable it picks a random path and snaps to (0, -11), then
+ * rises 4.5 units in 0.5 s at scale 1.5. It rises 1 more unit while scaling back to 1, then spawns
+ * the chosen path from the PathPool at its position and gives it to the spline mover. Only the
+ * latest tween is held in kill, which OnDisable kills.
+ */
+using DG.Tweening;
+using SWS;
+using UnityEngine;
+
+public class MoveDeviceDoppelganger : MonoBehaviour
+{
+    private Tween kill;
+
+    public splineMove _splineMove;
+
+    public PathManager[] path;
+    protected Transform newPathTransform;
+
+    int numberRandom;
+
+    private void OnEnable()
+    {
+        // A new path is picked on every enable, so the path array must not be empty.
+        numberRandom = Random.Range(0, path.Length);
+
+        kill.ForceInit();
+        transform.SetPosition(0, -11);
+
+        // SetRelative makes both moves offsets: y goes from -11 to -6.5 and then to -5.5.
+        kill = transform.DOMoveY(4.5f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
+        {
+            kill = transform.DOScale(1.5f, 0f);
+        })
+        .OnComplete(() =>
+        {
+            kill = transform.DOMoveY(1f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
+            {
+                kill = transform.DOScale(1f, 0.5f);
+            }).OnComplete(() =>
+            {
+                newPathTransform = PathologicalGames.PoolManager.Pools["PathPool"].Spawn(path[numberRandom].transform, transform.position, path[numberRandom].transform.rotation);
+
+                BezierPathManager bezier = newPathTransform.GetComponent<BezierPathManager>();
+                // A Bezier path is recalculated at its spawn position before it is assigned, and a
+                // plain PathManager is used as it is.
+                if (bezier != null)
+                {
+                    bezier.CalculatePath();
+                    this._splineMove.SetPath(bezier);
+                }
+                else
+                {
+                    PathManager path = newPathTransform.GetComponent<PathManager>();
+                    this._splineMove.SetPath(path);
+                }
+            });
+        });
+    }
+
+    public void KillTween()
+    {
+        if (kill != null)
+        {
+            kill.Kill();
+        }
+    }
+
+    private void OnDisable()
+    {
+        KillTween();
+    }
+}
