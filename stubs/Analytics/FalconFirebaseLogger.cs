@@ -1,0 +1,5 @@
+// Stand-in for the publisher's Firebase analytics logger: records nothing.
+public static class FalconFirebaseLogger
+{
+    public enum DifficultyLevel { Normal, Hard, Hardest, Other }
+}
