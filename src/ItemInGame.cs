@@ -4,7 +4,7 @@
  * trigger returns the item to the item pool. Subclasses override Update to act on the flag.
  */
 using PathologicalGames;
-using GameStatistic;
+using static GameStatistic;
 using UnityEngine;
 
 public class ItemInGame : MonoBehaviour

@@ -16,6 +16,25 @@ public abstract class GameTest : IDisposable
         Host.Reset();
     }
 
+    /// <summary>The first scene (GameInit and the data sheets), then a frame so Start runs.</summary>
+    protected static void StartGame()
+    {
+        Scenes.BuildFirstScene();
+        Frames(1);
+    }
+
+    protected static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Host.Step(1f / 60f);
+    }
+
+    /// <summary>A new launch on the same data folder.</summary>
+    protected static void Relaunch()
+    {
+        Host.Reset();
+        StartGame();
+    }
+
     public void Dispose()
     {
         Host.Reset();

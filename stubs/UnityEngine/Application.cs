@@ -37,6 +37,11 @@ namespace UnityEngine
         public static string productName { get { return "Game"; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static bool runInBackground;
+
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
+        /// <summary>This platform has no advertising identifier: answers false and never calls back, as Unity does there.</summary>
+        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) { return false; }
     }
 
     public enum SystemLanguage { English = 10, Unknown = 43 }

@@ -1,0 +1,43 @@
+using MoreMountains.Tools;
+
+/// <summary>
+/// The player's account on the game server. The account code is made once, saved, and sent with
+/// every message so the server can tell players apart.
+/// </summary>
+public class AccountManager : PersistentSingleton<AccountManager>
+{
+    private const string KEY_ACCOUNT_CODE = "AccountCode";
+
+    /// <summary>
+    /// 0 means not read from storage yet. A made code is never 0.
+    /// </summary>
+    private int code = 0;
+
+    public int Code
+    {
+        get
+        {
+            if (code == 0)
+            {
+                if (SaveLoadHandler.Exist(KEY_ACCOUNT_CODE))
+                {
+                    code = SaveLoadHandler.Load<int>(KEY_ACCOUNT_CODE);
+                }
+                else
+                {
+                    code = new System.Random().Next(1, int.MaxValue);
+                    SaveLoadHandler.Save(KEY_ACCOUNT_CODE, code);
+                }
+            }
+            return code;
+        }
+    }
+
+    /// <summary>
+    /// Sends the player's log of changes (GameStatistic.logForServer) to the game server.
+    /// </summary>
+    public void UpdateToServer(string log)
+    {
+        GameServer.UpdateUser(Code, log);
+    }
+}

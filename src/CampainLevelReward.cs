@@ -1,0 +1,7 @@
+/// <summary>
+/// What a campaign level pays when it is completed.
+/// </summary>
+public class CampainLevelReward
+{
+    public int money;
+}

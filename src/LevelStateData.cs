@@ -1,0 +1,9 @@
+/// <summary>
+/// Progress of a campaign level or chapter.
+/// </summary>
+public enum LevelStateData
+{
+    Locking,
+    Unlocked,
+    Passed
+}
