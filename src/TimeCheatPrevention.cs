@@ -7,11 +7,11 @@ using System;
 public static class TimeCheatPrevention
 {
     /// <summary>
-    /// The current UTC time, read from this machine's clock.
+    /// The current UTC time as the game server tells it, not the device's own clock.
     /// </summary>
     public static DateTime GetDateTimeUTC()
     {
-        return DateTime.UtcNow;
+        return GameServer.UtcNow();
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public static class GameServer
     /// <summary>Gems paid for rank 1, 2 and 3 in a league at the end of a week.</summary>
     static readonly int[] rewardGems = { 100, 75, 50 };
 
-    /// <summary>The server's clock (UTC). Weeks start on Monday 00:00 UTC. A test may set it to move the server into another week.</summary>
+    /// <summary>The server's clock (UTC), this machine's by default; the game's trusted time (TimeCheatPrevention) reads it. Weeks start on Monday 00:00 UTC. A test may set it to move the game to another date.</summary>
     public static Func<DateTime> UtcNow = () => DateTime.UtcNow;
 
     /// <summary>Answer to TopLeague: (code of the asker, league type, the asker's rank, rows best first).</summary>
