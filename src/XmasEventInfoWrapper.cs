@@ -53,7 +53,7 @@ public class XmasEventInfoWrapper {
         else if (XmasEventInfoSheet.Get(id).reward.Contains("Wingman")){
             WingmanKind wingmanKind = (WingmanKind)System.Enum.Parse(typeof(WingmanKind), XmasEventInfoSheet.Get(id).kindOfModule);
             enumKind = "WingmanKind";          
-            if(Singleton<WingmanHandler>.Instance.GetWingmanInfo(wingmanKind).state == EquipmentState.Bought && Singleton<XmasEventManager>.Instance.GetCurrentDatum() < id){
+            if(Singleton<WingmanHandler>.Instance.GetWingmanInfo(wingmanKind).state == EquipmentState.Bought && Singleton<XmasEventManager>.Instance.GetRewardDatumPointClaimed() < id){
                 rewardKind = (int)GameUnit.ModuleWingman;
                 determinedKind = (int)wingmanKind;
             }
@@ -66,7 +66,7 @@ public class XmasEventInfoWrapper {
         else if (XmasEventInfoSheet.Get(id).reward.Contains("Aircraft")){
             AircraftKind aircraftKind = (AircraftKind)System.Enum.Parse(typeof(AircraftKind), XmasEventInfoSheet.Get(id).kindOfModule);
             enumKind = "AircraftKind";          
-            if(Singleton<AircraftHandler>.Instance.GetAircraftInfo(aircraftKind).state == EquipmentState.Bought && Singleton<XmasEventManager>.Instance.GetCurrentDatum() < id){
+            if(Singleton<AircraftHandler>.Instance.GetAircraftInfo(aircraftKind).state == EquipmentState.Bought && Singleton<XmasEventManager>.Instance.GetRewardDatumPointClaimed() < id){
                 rewardKind =  (int)GameUnit.ModuleAircraft;
                 determinedKind = (int)aircraftKind;
             }

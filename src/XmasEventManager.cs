@@ -214,7 +214,7 @@ public class XmasEventManager : Singleton<XmasEventManager>
         {
             if (NumberOfBell > 0)
             {
-                numberOfBell = -1;
+                numberOfBell = 0;
                 SaveNumberOfBell();
                 rewardDatumPointGot = -1;
                 SaveRewardDatumPointClaimed();
