@@ -13,6 +13,15 @@ public class AccountManager : PersistentSingleton<AccountManager>
     /// </summary>
     private int code = 0;
 
+    /// <summary>
+    /// The server's answers reach the game from the moment the account exists.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+        OSNet.ServerReplyHandler.Listen();
+    }
+
     public int Code
     {
         get

@@ -261,7 +261,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
     public void SetProtectAchievement(AchievementInfoServer achievement)
     {
         protectAchievement = new AchievementInfo();
-        protectAchievement.leaderboardKind = LeaderboardKind.Bombarding;
+        protectAchievement.leaderboardKind = LeaderboardKind.Protect;
         protectAchievement.numberOfGoldAchievement = achievement.gold;
         protectAchievement.numberOfSilverAchievement = achievement.silver;
         protectAchievement.numberOfBronzeAchievement = achievement.bronze;
@@ -287,7 +287,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
     public void SetEventAchievement(AchievementInfoServer achievement)
     {
         eventAchievement = new AchievementInfo();
-        eventAchievement.leaderboardKind = LeaderboardKind.Bombarding;
+        eventAchievement.leaderboardKind = LeaderboardKind.Event;
         eventAchievement.numberOfGoldAchievement = achievement.gold;
         eventAchievement.numberOfSilverAchievement = achievement.silver;
         eventAchievement.numberOfBronzeAchievement = achievement.bronze;
@@ -461,7 +461,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
         }
         // Rivals above come from the next row up and rivals below from the next row down; at row 0
         // the lower group reuses row 0. Example: a match on row 2 draws from rows 3, 2 and 1.
-        int realRankId = idHightest == countRank?idHightest:idHightest + 1;
+        int realRankId = idHightest == countRank - 1?idHightest:idHightest + 1;
         int lowestRankId =idHightest == 0 ? idHightest: idHightest - 1;
         
         for (int i = 0; i < number_higher_user; i++)
@@ -955,6 +955,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
     IEnumerator CoroutineCallOnGotTopLeague(LeaderboardKind kind, int userRank, List<FakeUserLeaderboardInfo> listCache)
     {
         yield return null;
+        StopCoroutine(coroutineLoadTopLeagueFail);
         OnGotTopLeague.Invoke(kind, userRank, listCache);
     }
 

@@ -21,8 +21,16 @@ public static class GameServer
     public static event Action<int, int, int, List<LeagueRow>> OnTopLeague;
     /// <summary>Answer to YourLeague: (code of the asker, league type, rows best first).</summary>
     public static event Action<int, int, List<LeagueRow>> OnYourLeague;
-    /// <summary>Answer to CheckYourLeagueReward(false): (code of the asker, the rewards not yet claimed).</summary>
-    public static event Action<int, List<RewardRow>> OnLeagueReward;
+    /// <summary>Answer to CheckYourLeagueReward(false): (code of the asker, the rewards not yet claimed, what the server holds of the asker).</summary>
+    public static event Action<int, List<RewardRow>, PlayerState> OnLeagueReward;
+
+    /// <summary>What the server holds of one player: the week it is in, this week's scores and the medals, by league type.</summary>
+    public class PlayerState
+    {
+        public DateTime monday;
+        public Dictionary<int, int> scores = new Dictionary<int, int>();
+        public Dictionary<int, Medals> medals = new Dictionary<int, Medals>();
+    }
 
     public class Medals
     {
@@ -128,7 +136,12 @@ public static class GameServer
         Player player = Join(code);
         if (!claimed)
         {
-            OnLeagueReward?.Invoke(code, player.pendingRewards.Select(r => new RewardRow { rank = r.rank, type = r.type, gem = r.gem }).ToList());
+            var state = new PlayerState { monday = week, scores = new Dictionary<int, int>(player.scores) };
+            foreach (var pair in player.medals)
+            {
+                state.medals[pair.Key] = new Medals { gold = pair.Value.gold, silver = pair.Value.silver, bronze = pair.Value.bronze };
+            }
+            OnLeagueReward?.Invoke(code, player.pendingRewards.Select(r => new RewardRow { rank = r.rank, type = r.type, gem = r.gem }).ToList(), state);
             return;
         }
         foreach (RewardRow reward in player.pendingRewards)
