@@ -29,7 +29,27 @@ public class Cheat : MonoBehaviour
     private bool _active;
 
     void Start () {
+        _clickTimes = new float[ClicksCount];
+        ResetClicks();
         StartCoroutine(CoroutineUnlockLevel());
+    }
+
+    /// <summary>
+    /// Each click or touch inside the activation area takes the next slot of _clickTimes; once
+    /// ClicksCount of them fall within WaitTime, the OnGUI menu opens.
+    /// </summary>
+    void Update()
+    {
+        if (CheckClickOrTouch())
+        {
+            _clickTimes[_clickTimesIndex] = Time.timeSinceLevelLoad;
+            _clickTimesIndex = (_clickTimesIndex + 1) % ClicksCount;
+            if (ShouldActivate())
+            {
+                _active = true;
+                ResetClicks();
+            }
+        }
     }
 
     /// <summary>

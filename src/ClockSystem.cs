@@ -48,6 +48,8 @@ public class ClockSystem : MonoBehaviour
     protected void StartCountDown()
     {
         startTimeInSecond = targetTime.Subtract(DateTime1945.Now).TotalSeconds;
+        if (coroutineCountDown != null)
+            StopCoroutine(coroutineCountDown);
         coroutineCountDown = StartCoroutine(CoroutineStartCountDown());
     }
  

@@ -20,7 +20,7 @@ public class CombatEventOfferEndDate : MonoBehaviour
         else
         {
             gameObject.SetActive(true);
-            countDown.SetTargetDate(CombatEventManager.Instance.GetEndOfOffer());
+            countDown.SetTargetDate(offer.endDate);
         }
     }
 

@@ -99,6 +99,12 @@ public class Condition
                 return canUnlockString(o);
             case ValueType.INT:
                 return canUnlockInt(o);
+            case ValueType.AIRCRAFT:
+                return canUnlockAircraft(o);
+            case ValueType.WINGMAN:
+                return canUnlockWingman(o);
+            case ValueType.DEVICE:
+                return canUnlockDevice(o);
             default:
                 return false;
         }
@@ -188,9 +194,9 @@ public class Condition
             case CompareType.EQUALS:
                 return valueInt == val;
             case CompareType.GREATERTHAN:
-                return valueInt > val;
+                return val > valueInt;
             case CompareType.LESSTHAN:
-                return valueInt < val;
+                return val < valueInt;
             default:
                 return false;
         }

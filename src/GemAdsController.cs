@@ -59,7 +59,7 @@ public class GemAdsController : MonoBehaviour
         IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += OnAdsLoaded;
         if (LastTimeWatchVideo.Subtract(DateTime1945.Now) > TimeSpan.Zero)
         {
-            lastTimeWatchVideo = DateTime1945.Now.AddHours(-max_hours_to_watch_next_ads - 1);
+            SaveLoadHandler.Save(key_gem_ads, DateTime1945.Now.AddHours(-max_hours_to_watch_next_ads - 1));
         }
         if (clockCountDown != null)
         {

@@ -42,6 +42,7 @@ public class IronSourceManager : MoreMountains.Tools.Singleton<IronSourceManager
         IronSourceEvents.onRewardedVideoAdClosedEvent += OnRewardedClosed;
         IronSourceEvents.onRewardedVideoAdRewardedEvent += OnRewardedCompleted;
         IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += OnVideoAvailabilityChanged;
+        IronSourceEvents.onInterstitialAdClosedEvent += OnInterstitialAdsClosed;
     }
 
     void OnVideoAvailabilityChanged(bool avail)
@@ -134,7 +135,7 @@ public class IronSourceManager : MoreMountains.Tools.Singleton<IronSourceManager
     bool CheckCanShowInterstitialAds()
     {
 
-        return false; 
+        return true; 
      
     }
     

@@ -97,7 +97,8 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
             yield return new WaitForSeconds(timeOffset);
         }
         // Energy is granted only after the loop ends, then the countdown restarts or stops.
-        Singleton<GameUnitWrapper>.Instance.AddEnergy(amountPlus);
+        if (CheckCanCount())
+            Singleton<GameUnitWrapper>.Instance.AddEnergy(amountPlus);
         if (CheckCanCount())
         {
             ResetTime();

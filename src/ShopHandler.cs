@@ -587,7 +587,7 @@ public class ShopHandler : Singleton<ShopHandler>
         // ResetShopAds sets it back to 0 each new day.
         if (index == 3) //ads combo
         {
-            currentShopAdsIndex++;
+            currentShopAdsIndex = GetCurrentShopAdsIndex() + 1;
             SaveLoadHandler.Save("ShopAdsCurrentItemIndex", currentShopAdsIndex);
         }
 
@@ -680,7 +680,7 @@ public class ShopHandler : Singleton<ShopHandler>
     {
         // A new rank goes on sale at once and restarts the date gap that CheckOfferDate checks.
         ShopRankOffer.currentRankSellInShop = Singleton<UserInfoHandler>.Instance.UserInfo.pilotRank;
-        ShopRankOffer.lastSellDate = DateTime.Now.Date;
+        ShopRankOffer.lastSellDate = DateTime1945.Now.Date;
         SaveShopRankOffer();
     }
 
@@ -720,7 +720,7 @@ public class ShopHandler : Singleton<ShopHandler>
                     break;
                 }
             }
-            shopRankOfferInfo.lastSellDate = DateTime.Now.Date;
+            shopRankOfferInfo.lastSellDate = DateTime1945.Now.Date;
             SaveShopRankOffer();
         }
         else if (DateTime1945.Now.Date.Subtract(shopRankOfferInfo.lastSellDate) > TimeSpan.FromDays(1))

@@ -59,13 +59,13 @@ public class ValueGameGetter
 
                     break;
                 case ConditionKind.GameUnit_Energy:
-                    valueMap.Add(condition.name, GameUnit.Energy);
+                    valueMap.Add(condition.name, Singleton<GameUnitWrapper>.Instance.Energy);
                     break;
                 case ConditionKind.GameUnit_Gem:
-                    valueMap.Add(condition.name, GameUnit.Gem);
+                    valueMap.Add(condition.name, Singleton<GameUnitWrapper>.Instance.Gem);
                     break;
                 case ConditionKind.GameUnit_Money:
-                    valueMap.Add(condition.name, GameUnit.Money);
+                    valueMap.Add(condition.name, Singleton<GameUnitWrapper>.Instance.Money);
                     break;
                 case ConditionKind.NumberChapterPass:
 

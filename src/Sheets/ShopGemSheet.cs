@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 
-/// <summary>Products of one gem package in the shop.</summary>
+/// <summary>Products of one gem package in the shop and the gems it gives; its sale-off product gives the same gems for less.</summary>
 [System.Serializable]
 public class ShopGemSheet
 {
     public int id;
     public string packageName;
     public string packageNameSaleOff;
+    public int gems;
 
     private static Dictionary<int, ShopGemSheet> dict;
 

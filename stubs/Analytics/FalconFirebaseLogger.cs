@@ -2,4 +2,8 @@
 public static class FalconFirebaseLogger
 {
     public enum DifficultyLevel { Normal, Hard, Hardest, Other }
+
+    public static void LogEvent(string name, params Firebase.Analytics.Parameter[] parameters)
+    {
+    }
 }

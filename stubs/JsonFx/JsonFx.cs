@@ -1,2 +1,13 @@
-// Stand-in for JsonFx: the scripts only name JsonFx.Json in a using line, so the namespace holds one marker type (an empty namespace does not reach another assembly).
-namespace JsonFx.Json { internal class Namespace { } }
+// Stand-in for JsonFx: JsonReader turns JSON text into an object of the given type, field by field.
+using Newtonsoft.Json;
+
+namespace JsonFx.Json
+{
+    public class JsonReader
+    {
+        public static T Deserialize<T>(string value)
+        {
+            return JsonConvert.DeserializeObject<T>(value);
+        }
+    }
+}

@@ -21,6 +21,11 @@ namespace BayatGames.SaveGamePro
     {
         public static SaveGameSettings DefaultSettings { get; set; }
 
+        static SaveGame()
+        {
+            Host.StaticResets += () => DefaultSettings = default(SaveGameSettings);
+        }
+
         static readonly JsonSerializerSettings json = new JsonSerializerSettings
         {
             ContractResolver = new MemberResolver(),
@@ -45,6 +50,12 @@ namespace BayatGames.SaveGamePro
             string file = FileOf(identifier);
             return File.Exists(file) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(file), json) : default(T);
         }
+
+        /// <summary>Save with the given settings, which are kept and encrypt nothing here.</summary>
+        public static void Save<T>(string identifier, T value, SaveGameSettings settings) { Save(identifier, value); }
+
+        /// <summary>Load with the given settings, which are kept and decrypt nothing here.</summary>
+        public static T Load<T>(string identifier, SaveGameSettings settings) { return Load<T>(identifier); }
 
         public static bool Exists(string identifier) { return File.Exists(FileOf(identifier)); }
 
@@ -87,3 +98,8 @@ namespace BayatGames.SaveGamePro
 }
 
 namespace BayatGames.SaveGamePro.Encryption { internal class Namespace { } }
+namespace BayatGames.SaveGamePro.Security { internal class Namespace { } }
+namespace BayatGames.SaveGamePro.Security.Cryptography { internal class Namespace { } }
+namespace BayatGames.SaveGamePro.Serializers { internal class Namespace { } }
+namespace BayatGames.SaveGamePro.Utilities { internal class Namespace { } }
+namespace BayatGames.SaveGamePro.Utilities.Hashing { internal class Namespace { } }

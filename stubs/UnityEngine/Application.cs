@@ -40,8 +40,18 @@ namespace UnityEngine
 
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
-        /// <summary>This platform has no advertising identifier: answers false and never calls back, as Unity does there.</summary>
-        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) { return false; }
+        /// <summary>This device's advertising identifier, made once a run; tracking is allowed.</summary>
+        static readonly string advertisingIdentifier = Guid.NewGuid().ToString();
+
+        /// <summary>Answers at once with this device's advertising identifier.</summary>
+        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) { delegateMethod(advertisingIdentifier, true, ""); return true; }
+
+        /// <summary>Every address the game asked the system to open, oldest first; nothing opens here, so a run reads them from this list. A fresh world starts with none.</summary>
+        public static readonly List<string> openedURLs = new List<string>();
+
+        static Application() { Host.StaticResets += openedURLs.Clear; }
+
+        public static void OpenURL(string url) { openedURLs.Add(url); }
     }
 
     public enum SystemLanguage { English = 10, Unknown = 43 }

@@ -1,0 +1,37 @@
+// Stand-in for I2 Localization's LocalizationManager: the languages of the game's language source and the current language, kept in memory.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace I2.Loc
+{
+    public static class LocalizationManager
+    {
+        /// <summary>The language source's languages, the first being the one the game starts in: English (SettingHandler's default), and Arabic, which the game shapes with ArabicSupport.</summary>
+        static readonly List<string> languages = new List<string> { "English", "Arabic" };
+        static string currentLanguage = languages[0];
+
+        static LocalizationManager()
+        {
+            Host.StaticResets += () => currentLanguage = languages[0];
+        }
+
+        /// <summary>A copy of the source's languages; none is disabled here.</summary>
+        public static List<string> GetAllLanguages(bool SkipDisabled = true)
+        {
+            return new List<string>(languages);
+        }
+
+        /// <summary>Setting a language that the source does not hold changes nothing.</summary>
+        public static string CurrentLanguage
+        {
+            get { return currentLanguage; }
+            set
+            {
+                if (languages.Contains(value))
+                {
+                    currentLanguage = value;
+                }
+            }
+        }
+    }
+}
