@@ -49,4 +49,14 @@ public class AccountManager : PersistentSingleton<AccountManager>
     {
         GameServer.UpdateUser(Code, log);
     }
+
+    /// <summary>
+    /// A player who signs in to Facebook from the game takes the profile's name.
+    /// </summary>
+    public void OnFbLogin(FBUser fbUser)
+    {
+        UserInfo userInfo = Singleton<UserInfoHandler>.Instance.UserInfo;
+        userInfo.name = fbUser.name;
+        userInfo.Save();
+    }
 }

@@ -113,8 +113,8 @@ public class EndProtect : MonoBehaviour
 
 		var remainHP = ProtectionLevelManager.Instance.GetRemainHp();
 		var startHp = ProtectionLevelManager.Instance.GetStartHp();
-		// The int cast truncates the percentage toward zero.
-		var percentRemain = (int)((remainHP / startHp) * 100);
+		// The integer division truncates the percentage toward zero.
+		var percentRemain = (int)(remainHP * 100 / startHp);
 		txtTotalDestroy.SetText("Supply Aircraft Health: " + percentRemain + "%");
 		// Zero or below counts as failure, so any health under 1% also reads as a fail.
 		if (percentRemain <= 0)

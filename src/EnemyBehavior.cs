@@ -301,7 +301,7 @@ public class EnemyBehavior : BaseEnemy
                                     .SetDelay(delay)
                                     .SetRelative(isRelative)
                                     .SetEase(easeType);
-        tweenerMove.ForceInit();
+        tweenerMove.Kill();
         //Tween new point
         tweenerMove = transform.DOMove(point, duration).SetAs(paramTween);
 
@@ -332,7 +332,7 @@ public class EnemyBehavior : BaseEnemy
                                 .SetDelay(delay)
                                 .SetEase(easeType)
                                 .SetRelative(isRelative);
-        tweenerMove.ForceInit();
+        tweenerMove.Kill();
         //Tween new point
         tweenerMove = transform.DOPath(vector3s, duration, pathType).SetAs(paramTween);
 
@@ -624,7 +624,7 @@ public class EnemyBehavior : BaseEnemy
         // this enemy.
         GameObject ObjectWarning = GameObjectPooler.Spawn(spawnWarningObject);
         ObjectWarning.transform.position = position;
-        this.Delay(duration, () => GameObjectPooler.Recycle(ObjectWarning));
+        LevelManager.Instance.Delay(duration, () => GameObjectPooler.Recycle(ObjectWarning));
     }
 
 

@@ -46,7 +46,7 @@ public class EnemyParent : EnemyBehavior
 		set
 		{
 			_currentHP = value;
-			if (State != StateEnemy.Dead)
+			if (State != Enemy_State.DEAD)
 			{
 				if (CurrentHP <= 0)
 				{

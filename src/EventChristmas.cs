@@ -379,13 +379,13 @@ public class EventChristmas : Popup
     /// </summary>
     private void OnClickReceivedReward()
     {
-        // The item shown before this tap was a chest; open it now, before the next item replaces
-        // it.
+        // The item shown before this tap was a chest, of the tier just passed; open it now, before
+        // the next item replaces it.
         if (rewardChest)
         {
             ZUIManager.Instance.OpenPopup("Popup_UIPanelOpenShopContainer");
             var uiReceiveRewardContainer = ZUIManager.Instance.CurActivePopup.GetComponent<PopupReceiveRewardContainer>();
-            uiReceiveRewardContainer.ForceOpenShop(0, maxItemChestOpen);
+            uiReceiveRewardContainer.ForceOpenShop(XmasEventInfoWrapper.GetXmasReward(listIDReward[currentIDReward - 1]).kindOfReward, maxItemChestOpen);
         }
 
         if (!getNewRewardData)

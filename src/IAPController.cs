@@ -98,7 +98,7 @@ public class IAPController : Singleton<IAPController>
     /// <summary>
     /// An equipment pack (starter, five-star) gives its aircraft, wingman and device, its gems and
     /// its gold; its containers are opened by the player right after. The premium status starts
-    /// its subscription. The event offers are sold by their own packages. The offer is then saved
+    /// its subscription. A supply pack gives its gems, gold and advance techs. The event offers are sold by their own packages. The offer is then saved
     /// as bought.
     /// </summary>
     private void CreditOffer(OfferKind kind, string productId)
@@ -118,6 +118,19 @@ public class IAPController : Singleton<IAPController>
                 break;
             case OfferKind.PremiumStatus:
                 SubscriptionOfferWrapper.BuySubscriptionOffer(GameDataInfo.KEY_PREMIUM_STATUS_OFFER_SUBSCRIPTION);
+                break;
+            // A supply pack gives its gems, gold and advance techs; its containers are opened by
+            // the player right after.
+            case OfferKind.SupplyPack_1:
+            case OfferKind.SupplyPack_2:
+            case OfferKind.SupplyPack_3:
+                SupplyOffer supplyOffer = SupplyOfferMechanim.GetSupplyOffer(kind);
+                RewardConverter.ClaimReward(GameUnit.Gem, -1, supplyOffer.gems, "iap", productId);
+                RewardConverter.ClaimReward(GameUnit.Money, -1, supplyOffer.gold, "iap", productId);
+                foreach (var advanceTech in supplyOffer.listAdvanceTech)
+                {
+                    RewardConverter.ClaimReward(GameUnit.Boost, (int)advanceTech.Key, advanceTech.Value, "iap", productId);
+                }
                 break;
         }
         Singleton<ShopHandler>.Instance.GetOfferInfo(kind).Bought();

@@ -13,5 +13,9 @@ public enum OfferKind
     XmasBells,
     XmasEquipment,
     CombatEnergy,
-    CombatEquipment
+    CombatEquipment,
+    // The supply packs, sold one after the other (SupplyOfferMechanim).
+    SupplyPack_1,
+    SupplyPack_2,
+    SupplyPack_3
 }

@@ -22,4 +22,20 @@ public class PanelShop : MonoBehaviour
     {
         activeRedDotNotifyTabs.Add(tab);
     }
+
+    /// <summary>
+    /// The panel's tab pages, one shown at a time.
+    /// </summary>
+    public GameObject[] tabShops;
+
+    /// <summary>
+    /// Shows the tab page indexTab and hides the others, as tapping its tab would.
+    /// </summary>
+    public void ForceOpenTabShop(int indexTab)
+    {
+        for (int i = 0; i < tabShops.Length; i++)
+        {
+            tabShops[i].SetActive(i == indexTab);
+        }
+    }
 }

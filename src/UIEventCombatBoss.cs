@@ -741,12 +741,12 @@ public class UIEventCombatBoss : Popup
     {
         // rewardChest describes the item shown on the previous call. The container popup therefore
         // opens for the chest the player just confirmed, before the next item is loaded.
-        // maxItemChestOpen is the amount that chest item carried.
+        // maxItemChestOpen is the amount that chest item carried, and the ID just passed gives its kind.
         if (rewardChest)
         {
             ZUIManager.Instance.OpenPopup("Popup_UIPanelOpenShopContainer");
             PopupReceiveRewardContainer popup = ZUIManager.Instance.CurActivePopup.GetComponent<PopupReceiveRewardContainer>();
-            popup.ForceOpenShop(0, maxItemChestOpen);
+            popup.ForceOpenShop(CombatEventWrapper.GetReward(listIDReward[currentIDReward - 1]).kindOfReward, maxItemChestOpen);
         }
 
         // ClaimReward runs once per reward ID, when its first item is about to be shown, not when

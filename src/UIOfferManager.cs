@@ -631,8 +631,8 @@ public class UIOfferManager : Singleton<UIOfferManager> {
                 btnClosePopupShowPurchaseComplete.onClick.RemoveAllListeners();
                 // On close the box goes back to sibling index 3, both popups are scheduled to
                 // close, EscIsBack is restored and the container popup is opened. The first chest
-                // type is passed with position 0 to ForceOpenShop, and each later one with its
-                // position i to AddStoreNextIndexContainer.
+                // kind, cast to int, is passed to ForceOpenShop, and each later one to
+                // AddStoreNextIndexContainer.
                 btnClosePopupShowPurchaseComplete.onClick.AddListener(() =>
                 {
                     boxSpine.transform.SetSiblingIndex(3);
@@ -644,9 +644,9 @@ public class UIOfferManager : Singleton<UIOfferManager> {
                         .GetComponent<PopupReceiveRewardContainer>();
                     // Reads cacheCountChestCanOpen[0], so this path needs at least one chest type
                     // in the pack.
-                    popupReceiveRewardContainer.ForceOpenShop(0, cacheCountChestCanOpen[0]);
+                    popupReceiveRewardContainer.ForceOpenShop((int) supplyPackInfo.listChest.Keys.ElementAt(0), cacheCountChestCanOpen[0]);
                     for (var i = 1; i < supplyPackInfo.listChest.Count; i++) {
-                        popupReceiveRewardContainer.AddStoreNextIndexContainer(i, cacheCountChestCanOpen[i]);
+                        popupReceiveRewardContainer.AddStoreNextIndexContainer((int) supplyPackInfo.listChest.Keys.ElementAt(i), cacheCountChestCanOpen[i]);
                     }
                 });
             }, false);
@@ -973,9 +973,9 @@ public class UIOfferManager : Singleton<UIOfferManager> {
                     ZUIManager.Instance.OpenPopup("Popup_UIPanelOpenShopContainer");
                     var popupReceiveRewardContainer = ZUIManager.Instance.CurActivePopup
                         .GetComponent<PopupReceiveRewardContainer>();
-                    // Here the container kind, cast to int, is passed with each count, whereas the
-                    // supply pack passes the chest's position. The first kind goes to
-                    // ForceOpenShop and the rest to AddStoreNextIndexContainer.
+                    // Here, as in the supply pack, the container kind, cast to int, is passed with
+                    // each count. The first kind goes to ForceOpenShop and the rest to
+                    // AddStoreNextIndexContainer.
                     popupReceiveRewardContainer.ForceOpenShop((int) supplyPackInfo[0], cacheCountChestCanOpen[0]);
                     for (var i = 1; i < supplyPackInfo.Length; i++) {
                         popupReceiveRewardContainer.AddStoreNextIndexContainer(

@@ -29,6 +29,15 @@ public class UserInfoHandler : Singleton<UserInfoHandler>
     }
 
     /// <summary>
+    /// Checks the player's profile when the menu is ready: it is loaded, or made and saved when
+    /// there is none.
+    /// </summary>
+    public void CheckUserData()
+    {
+        UserInfo.Save();
+    }
+
+    /// <summary>
     /// Adds honor point to the profile's temporary pool and saves.
     /// </summary>
     public void AddTempHonorPoint(int amount)

@@ -25,5 +25,6 @@ public static class Deserializer
         XmasEventInfoSheet.Set(set.XmasEventInfoSheet);
         XmasEventRewardSheet.Set(set.XmasEventRewardSheet);
         ShopXmasEventSheet.Set(set.ShopXmasEventSheet);
+        EnemyInfoSheet.Set(set.EnemyInfoSheet);
     }
 }

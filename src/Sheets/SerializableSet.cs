@@ -23,4 +23,5 @@ public class SerializableSet : UnityEngine.ScriptableObject
     public XmasEventInfoSheet[] XmasEventInfoSheet;
     public XmasEventRewardSheet[] XmasEventRewardSheet;
     public ShopXmasEventSheet[] ShopXmasEventSheet;
+    public EnemyInfoSheet[] EnemyInfoSheet;
 }

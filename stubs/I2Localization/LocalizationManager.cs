@@ -21,6 +21,21 @@ namespace I2.Loc
             return new List<string>(languages);
         }
 
+        /// <summary>
+        /// The term's text in the current language. The language source asset holding the texts is
+        /// not part of the scripts, so no translation is loaded and a term reads as its own name.
+        /// </summary>
+        public static string GetTranslation(string Term)
+        {
+            return Term;
+        }
+
+        /// <summary>The same lookup as GetTranslation.</summary>
+        public static string GetTermTranslation(string Term)
+        {
+            return GetTranslation(Term);
+        }
+
         /// <summary>Setting a language that the source does not hold changes nothing.</summary>
         public static string CurrentLanguage
         {

@@ -18,7 +18,7 @@ namespace Sirenix.OdinInspector
     public sealed class TableListAttribute : OdinAttribute { }
     public sealed class TableMatrixAttribute : OdinAttribute { }
     public sealed class EnumToggleButtonsAttribute : OdinAttribute { }
-    public sealed class BoxGroupAttribute : OdinAttribute { public BoxGroupAttribute(string group) { } }
+    public sealed class BoxGroupAttribute : OdinAttribute { public BoxGroupAttribute(string group, bool showLabel = true, bool centerLabel = false) { } }
     public sealed class ToggleGroupAttribute : OdinAttribute { public ToggleGroupAttribute(string toggleMemberName) { } public ToggleGroupAttribute(string toggleMemberName, string groupTitle) { } }
     public sealed class LabelTextAttribute : OdinAttribute { public LabelTextAttribute(string text) { } }
     public sealed class ShowIfAttribute : OdinAttribute { public ShowIfAttribute(string condition) { } public ShowIfAttribute(string condition, bool animate) { } public ShowIfAttribute(string condition, object value) { } }
@@ -31,4 +31,4 @@ namespace Sirenix.OdinInspector
     public sealed class MinMaxSliderAttribute : OdinAttribute { public MinMaxSliderAttribute(float minValue, float maxValue, bool showFields = false) { } }
 }
 
-namespace Sirenix.Serialization { }
+namespace Sirenix.Serialization { internal class Namespace { } }

@@ -49,9 +49,14 @@ namespace UnityEngine
         /// <summary>Every address the game asked the system to open, oldest first; nothing opens here, so a run reads them from this list. A fresh world starts with none.</summary>
         public static readonly List<string> openedURLs = new List<string>();
 
-        static Application() { Host.StaticResets += openedURLs.Clear; }
+        static Application() { Host.StaticResets += openedURLs.Clear; Host.StaticResets += () => quitRequested = false; }
 
         public static void OpenURL(string url) { openedURLs.Add(url); }
+
+        /// <summary>Whether the game asked to quit; nothing ends here, so a run reads it from this flag. A fresh world has not quit.</summary>
+        public static bool quitRequested;
+
+        public static void Quit() { quitRequested = true; }
     }
 
     public enum SystemLanguage { English = 10, Unknown = 43 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         static Input()
         {
-            Host.StaticResets += () => { tapFrame = -1; mousePosition = Vector3.zero; };
+            Host.StaticResets += () => { tapFrame = -1; mousePosition = Vector3.zero; releaseFrame = -1; };
         }
 
         /// <summary>A tap at a screen point (pixels, origin at the bottom left), begun in the next frame.</summary>
@@ -28,6 +28,18 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition { get; private set; }
+
+        static KeyCode releasedKey;
+        static int releaseFrame = -1;
+
+        /// <summary>A key released (Host.KeyUp), seen in the next frame.</summary>
+        internal static void FeedKeyUp(KeyCode key)
+        {
+            releasedKey = key;
+            releaseFrame = Time.frameCount + 1;
+        }
+
+        public static bool GetKeyUp(KeyCode key) { return key == releasedKey && releaseFrame == Time.frameCount; }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && tapFrame == Time.frameCount; }
 

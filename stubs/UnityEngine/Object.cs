@@ -104,6 +104,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name, true);
+            if (src.transform is RectTransform srcRect) { var rect = RectTransform.Replace(go); rect.sizeDelta = srcRect.sizeDelta; rect.pivot = srcRect.pivot; }
             go.activeSelfField = src.activeSelfField;
             go.tag = src.tag;
             go.layer = src.layer;

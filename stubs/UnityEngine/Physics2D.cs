@@ -86,6 +86,8 @@ namespace UnityEngine
         {
             var (amin, amax) = a.Extent(); var (bmin, bmax) = b.Extent();
             if (amax.x < bmin.x || bmax.x < amin.x || amax.y < bmin.y || bmax.y < amin.y) return false;
+            if (a is EdgeCollider2D ea) return ea.Touches(b);
+            if (b is EdgeCollider2D eb) return eb.Touches(a);
             if (a is CircleCollider2D ca && b is CircleCollider2D cb) return (ca.Center - cb.Center).magnitude <= ca.WorldRadius + cb.WorldRadius;
             if (a is CircleCollider2D c1 && b is BoxCollider2D b1) return CircleBox(c1, b1);
             if (a is BoxCollider2D b2 && b is CircleCollider2D c2) return CircleBox(c2, b2);

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public enum TextureFormat { DXT1 = 10 }
 
-    public class Texture2D : Object
+    public class Texture2D : Texture
     {
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {

@@ -290,7 +290,7 @@ public class UICommunityFollow : Popup
                 {
                     PlayerPrefs.SetInt(strKeyIndexClaim, 1);
                     Singleton<GameUnitWrapper>.Instance.AddGem(rewards[5]);
-                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGold, transform.position);
+                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGem, transform.position);
                     LogResourceManager.LogResource("source", "community_mission", "invite_friends_" + 1, "gem", rewards[5]);
 
                     PersistentSingleton<GameStatistic>.Instance.logForServer += "Gem +" + rewards[5] + " community";
@@ -303,7 +303,7 @@ public class UICommunityFollow : Popup
                 {
                     PlayerPrefs.SetInt(strKeyIndexClaim, 1);
                     Singleton<GameUnitWrapper>.Instance.AddGem(rewards[6]);
-                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGold, transform.position);
+                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGem, transform.position);
                     LogResourceManager.LogResource("source", "community_mission", "invite_friends_" + 5, "gem", rewards[6]);
 
                     PersistentSingleton<GameStatistic>.Instance.logForServer += "Gem +" + rewards[6] + " community";
@@ -316,7 +316,7 @@ public class UICommunityFollow : Popup
                 {
                     PlayerPrefs.SetInt(strKeyIndexClaim, 1);
                     Singleton<GameUnitWrapper>.Instance.AddGem(rewards[7]);
-                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGold, transform.position);
+                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGem, transform.position);
                     LogResourceManager.LogResource("source", "community_mission", "invite_friends_" + 10, "gem", rewards[7]);
 
                     PersistentSingleton<GameStatistic>.Instance.logForServer += "Gem +" + rewards[7] + " community";
@@ -329,7 +329,7 @@ public class UICommunityFollow : Popup
                 {
                     PlayerPrefs.SetInt(strKeyIndexClaim, 1);
                     Singleton<GameUnitWrapper>.Instance.AddGem(rewards[8]);
-                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGold, transform.position);
+                    Singleton<AnimationSpawnItemUI>.Instance.PoolItem(AnimationSpawnItemUI.TypeItem.ItemGem, transform.position);
                     LogResourceManager.LogResource("source", "community_mission", "invite_friends_" + 20, "gem", rewards[8]);
 
                     PersistentSingleton<GameStatistic>.Instance.logForServer += "Gem +" + rewards[8] + " community";

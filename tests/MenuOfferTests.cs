@@ -1,0 +1,287 @@
+using System.Collections.Generic;
+using System.Linq;
+using DarkTonic.MasterAudio;
+using ScrollSnapExtension;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuOfferTests : GameTest
+{
+    /// <summary>A UI object (on a RectTransform) under parent.</summary>
+    static RectTransform Node(Transform parent, string name) { var rect = new GameObject(name).AddComponent<RectTransform>(); rect.SetParent(parent, false); return rect; }
+
+    static T Add<T>(Transform parent, string name) where T : Component => Node(parent, name).gameObject.AddComponent<T>();
+    static Button Btn(Transform parent, string name = "Button") => Add<Button>(parent, name);
+    static string Text(Component root, string name) => root.transform.FindInChildren(name).GetComponent<TextMeshProUGUI>().text;
+    static string LastServerLog() => GameServer.Find(AccountManager.Instance.Code).logs.Last();
+
+    static void Escape() { Host.KeyUp(KeyCode.Escape); Frames(2); }
+
+    /// <summary>A launch with the first levels of chapter 1 complete (one more unlocked), then the menu scene asking for keyMenu: a 1080×1920
+    /// canvas holding the ZUI menus (main menu with the five-page scroll view starting on page 2, profile, chapter select, slot upgrade),
+    /// the quit popup, the border lights and the menu manager, its prefabs under an inactive holder.</summary>
+    static UIMenuManager LaunchMenu(int levels, int keyMenu, bool turnOnTutorial = true)
+    {
+        StartGame();
+        for (int i = 0; i < levels; i++) CampainLevelManager.Instance.CompleteLevel(LevelKind.CampainNormal, DifficultKind.Easy, i);
+        AutoNextMenu.keyMenu = keyMenu;
+        var canvas = Node(null, "Canvas");
+        canvas.sizeDelta = new Vector2(1080f, 1920f);
+        var zui = new GameObject("ZUIManager").AddComponent<ZUIManager>();
+        var main = Add<Menu>(canvas, "MainMenu");
+        zui.AllMenus = new List<Menu> { main, Add<Menu>(canvas, "UIProfile"), Add<Menu>(canvas, "UISelectChapterManager"), Add<Menu>(canvas, "UISlotUpgrade") };
+        foreach (var other in zui.AllMenus.Skip(1))
+        {
+            other.PreviousMenu = main;
+            other.gameObject.SetActive(false);
+        }
+        var scroll = Add<ScrollSnapMenu>(main.transform, "ScrollMenu");
+        scroll.startingIndex = 2;
+        var content = Node(scroll.transform, "Content");
+        content.gameObject.AddComponent<GridLayoutGroup>();
+        scroll.GetComponent<ScrollRect>().content = content;
+        var pages = Enumerable.Range(0, 5).Select(i => Node(content, "Page" + i)).ToArray();
+
+        var prefabs = Node(null, "Prefabs");
+        prefabs.gameObject.SetActive(false);
+        var tutorial = Add<TutorialSystem>(prefabs, "UITutorialSystem");
+        (tutorial.turnOnTutorial, tutorial.panelTutorial) = (turnOnTutorial, Node(tutorial.transform, "Panel").gameObject);
+        var field = Add<AircraftField>(prefabs, "UIAircraftField");
+        field.slotFields = new[] { Add<SlotField>(field.transform, "Slot0"), Add<SlotField>(field.transform, "Slot1") };
+        foreach (var slot in field.slotFields) slot.btnSelectSlot = Btn(slot.transform);
+        field.btnPlayGame = Btn(field.transform, "Play");
+        var upgrade = Add<UISlotUpgrade>(prefabs, "UISlotUpgrade");
+        upgrade.btnOpenTabUpgrades = Enumerable.Range(0, 3).Select(i => Btn(upgrade.transform, "Tab" + i)).ToArray();
+        (upgrade.btnCloseUpgrade, upgrade.btnOpenShopMoney) = (Btn(upgrade.transform, "Close"), Btn(upgrade.transform, "ShopMoney"));
+        (upgrade.uiSelectAircraftManager = Add<UISelectAircraftManager>(upgrade.transform, "Aircrafts")).btnUseAircraft = Btn(upgrade.transform);
+        (upgrade.uiSelectWingmanManager = Add<UISelectWingmanManager>(upgrade.transform, "Wingmen")).btnUseWingman = Btn(upgrade.transform);
+        (upgrade.uiSelectDeviceManager = Add<UISelectDeviceManager>(upgrade.transform, "Devices")).btnUseDevice = Btn(upgrade.transform);
+        var chapters = Add<UIChapterManager>(prefabs, "UIChapterManager");
+        (chapters.btnCloseSelectChapter, chapters.groupButtonNavUIChapterManager) = (Btn(chapters.transform, "Close"), Node(chapters.transform, "Nav"));
+        var chapter = Add<ItemChapter>(chapters.transform, "Chapter1");
+        chapter.uiSelectLevels = Enumerable.Range(0, 4).Select(i => Add<UISelectLevel>(chapter.transform, "Level" + i)).ToArray();
+        foreach (var level in chapter.uiSelectLevels) level.btnSelectLevel = Btn(level.transform);
+        chapters.itemChapters = new[] { chapter };
+        var news = Add<UINotifyNews>(prefabs, "UINotifyNews");
+        (news.popupNewsToDay = Add<Popup>(news.transform, "PopupNews")).gameObject.SetActive(false);
+        var offers = Add<UIOfferManager>(prefabs, "UIOfferManager");
+        (offers.backgroundPurchaseCompletes, offers.boxItemPurchaseCompletes) = (new RectTransform[0], new UIOfferManager.BoxItemPurchaseComplete[0]);
+
+        var go = Node(canvas, "UIMenuManager").gameObject;
+        go.SetActive(false);
+        var menu = go.AddComponent<UIMenuManager>();
+        (menu.canvasRoot, menu.scrollRectMenu, menu.scrollSnap) = (canvas, scroll.GetComponent<ScrollRect>(), scroll);
+        (menu.rootParentUIShop, menu.rootParentUIQuest, menu.rootParentUIAircraftField, menu.rootParentUIEvent) = (pages[0], pages[1], pages[2], pages[4]);
+        (menu.rootParentUISelectChapter, menu.rootParentUIUpgrade) = ((RectTransform)zui.AllMenus[2].transform, (RectTransform)zui.AllMenus[3].transform);
+        (menu.rootParentUINotifyNews, menu.rootParentHUD) = (canvas, Node(canvas, "HUD"));
+        (menu.uiTutorialSystemObject, menu.UINotificationManagerObject, menu.uiProfiler) = ((RectTransform)tutorial.transform, Node(prefabs, "UINotificationManager"), Node(prefabs, "UIProfiler"));
+        (menu.uiAircraftField, menu.uiShop, menu.uiQuestManager, menu.uiEventManager) = ((RectTransform)field.transform, Node(prefabs, "UIShop"), Node(prefabs, "UIQuest"), Node(prefabs, "UIEvent"));
+        (menu.uiUpgrade, menu.uiChapterManager, menu.uiNotifyNews) = ((RectTransform)upgrade.transform, (RectTransform)chapters.transform, (RectTransform)news.transform);
+        menu.UIAnimationSpawnItemUIObject = (RectTransform)Add<AnimationSpawnItemUI>(prefabs, "UIAnimationSpawnItemUI").transform;
+        menu.UIOfferManagerObject = (RectTransform)offers.transform;
+        (menu.popupQuitGame = Add<Popup>(canvas, "PopupQuitGame")).gameObject.SetActive(false);
+        (menu.hideObject1, menu.hideObject2) = (Node(canvas, "Hide1").gameObject, Node(canvas, "Hide2").gameObject);
+        (menu.borderLightAircraftFieldLeft, menu.borderLightAircraftFieldRight) = (Add<Animator>(canvas, "LightLeft"), Add<Animator>(canvas, "LightRight"));
+        (menu.masterAudioMenu, menu.playlistMenu) = (Node(prefabs, "MasterAudio_Menu").gameObject, Node(prefabs, "PlaylistController_Menu").gameObject);
+        go.SetActive(true);
+        Frames(15);
+        return menu;
+    }
+
+    [Fact]
+    public void MenuLaysOutItsPagesOpensTheAskedPageAndEscapeGoesBackThenAsksToQuit()
+    {
+        var menu = LaunchMenu(4, 3);
+
+        var content = menu.scrollRectMenu.content;
+        Assert.Equal((5400f, new Vector2(1080f, 1920f)), (content.sizeDelta.x, content.GetComponent<GridLayoutGroup>().cellSize));
+        Assert.Equal(new[] { "UITutorialSystem", "UINotificationManager", "UIAnimationSpawnItemUI", "UIOfferManager" }, menu.rootParentHUD.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(("UIShop", menu.rootParentUIShop, menu.rootParentUISelectChapter), (menu.uiShop.name, menu.uiShop.parent, menu.uiChapterManager.parent));
+        Assert.Equal("Menu", MasterAudio.startedPlaylists["PlaylistController_Menu(Clone)"]);
+        // Page 4 was asked for; the key is used once. Page 4 lights the field's borders.
+        Assert.Equal((-1, 4, "Open"), (AutoNextMenu.keyMenu, menu.scrollSnap.actualIndex, menu.borderLightAircraftFieldLeft.playedState));
+        var news = menu.uiNotifyNews.GetComponent<UINotifyNews>().popupNewsToDay;
+        Assert.Equal((true, false, false, news), (ZUIManager.Instance.EscIsBack, menu.hideObject1.activeSelf, menu.hideObject2.activeSelf, ZUIManager.Instance.CurActivePopup));
+
+        // Escape closes the day's news, then returns to page 2, then asks to quit.
+        Escape();
+        Assert.Equal((false, 4), (news.gameObject.activeSelf, menu.scrollSnap.actualIndex));
+        Escape();
+        Assert.Equal((2, "Close"), (menu.scrollSnap.actualIndex, menu.borderLightAircraftFieldRight.playedState));
+        Escape();
+        Assert.Same(menu.popupQuitGame, ZUIManager.Instance.CurActivePopup);
+        menu.QuitGame();
+        Assert.True(Application.quitRequested);
+
+        menu.BlockScrollMenu(false);
+        Assert.False(menu.scrollRectMenu.enabled || menu.scrollSnap.enabled);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void ThirdLevelStartsTheWingmanTutorialOnItsButtonsAndWithoutTutorialChapterSelectHasNoWayBack()
+    {
+        var menu = LaunchMenu(2, 1);
+
+        var (tutorial, zui) = (TutorialSystem.Instance, ZUIManager.Instance);
+        Assert.Equal((true, false, 0, true), (menu.isCanTutorial, zui.EscIsBack, tutorial.currentTutorial, tutorial.panelTutorial.activeInHierarchy));
+        // Chapter select opens, keeping its way back; the news waits for the tutorial.
+        Assert.True(zui.AllMenus[2].gameObject.activeSelf && !zui.AllMenus[0].gameObject.activeSelf);
+        Assert.NotNull(zui.AllMenus[2].PreviousMenu);
+        Assert.Null(zui.CurActivePopup);
+
+        var (chapters, field, upgrade) = (menu.uiChapterManager.GetComponent<UIChapterManager>(), menu.uiAircraftField.GetComponent<AircraftField>(), menu.uiUpgrade.GetComponent<UISlotUpgrade>());
+        // Step 0 is the dialog; a button of a later step does nothing before its turn.
+        tutorial.NextStep();
+        field.btnPlayGame.onClick.Invoke();
+        Assert.Equal(1, tutorial.currentStep);
+        foreach (var button in new[] { chapters.btnCloseSelectChapter, field.slotFields[0].btnSelectSlot, upgrade.btnOpenTabUpgrades[1],
+            upgrade.uiSelectWingmanManager.btnUseWingman, upgrade.btnCloseUpgrade, field.btnPlayGame, chapters.itemChapters[0].uiSelectLevels[2].btnSelectLevel })
+            button.onClick.Invoke();
+        Assert.Equal((1, -1, true, false), (PlayerPrefs.GetInt("1945_TUTORIAL_1"), tutorial.currentTutorial, zui.EscIsBack, tutorial.panelTutorial.activeInHierarchy));
+        Assert.Empty(Host.exceptions);
+
+        // Still under four levels, with no tutorial, no menu asked: chapter select opens with no way back.
+        Host.Reset();
+        menu = LaunchMenu(0, -1, turnOnTutorial: false);
+        zui = ZUIManager.Instance;
+        Assert.Null(zui.AllMenus[2].PreviousMenu);
+        Assert.False(menu.uiChapterManager.GetComponent<UIChapterManager>().groupButtonNavUIChapterManager.gameObject.activeSelf);
+        // With the scroll menu hidden, Escape only goes back: the news closes, the chapter select stays.
+        Escape();
+        Escape();
+        Assert.Equal((null, true, -1), (zui.CurActivePopup, zui.AllMenus[2].gameObject.activeSelf, AutoNextMenu.keyMenu));
+        Assert.Empty(Host.exceptions);
+    }
+
+    /// <summary>An offer popup, closed, with one child per part in this order; "btn" parts are buttons, "Group" parts hold three icon slots.</summary>
+    static Popup OfferPopup(Transform canvas, string name, params string[] parts)
+    {
+        var popup = Add<Popup>(canvas, name);
+        popup.gameObject.SetActive(false);
+        foreach (var part in parts)
+        {
+            var node = Node(popup.transform, part);
+            foreach (var type in new[] { typeof(TextMeshProUGUI), typeof(Image), typeof(Spine.Unity.SkeletonGraphic) }) node.gameObject.AddComponent(type);
+            if (part.StartsWith("btn")) node.gameObject.AddComponent<Button>();
+            for (int i = 0; part.StartsWith("Group") && i < 3; i++)
+            {
+                var slot = Node(node, "Slot" + i);
+                Add<Image>(slot, "Icon");
+                Add<TextMeshProUGUI>(slot, "Amount");
+            }
+        }
+        return popup;
+    }
+
+    /// <summary>The offer manager in the HUD with its popups, the purchase-complete popup (seven slots) and the container popup.</summary>
+    static UIOfferManager Offers()
+    {
+        var canvas = Node(null, "Canvas");
+        new GameObject("ZUIManager").AddComponent<ZUIManager>();
+        Add<PopupReceiveRewardContainer>(canvas, "Popup_UIPanelOpenShopContainer").gameObject.SetActive(false);
+        var go = Node(canvas, "UIOfferManager").gameObject;
+        go.SetActive(false);
+        var offers = go.AddComponent<UIOfferManager>();
+        offers.popupOfferStarterPack = OfferPopup(canvas, "PopupStarterPack", "txtPriceOriginal", "txtPriceSale", "btnBuyOffer");
+        offers.popupOfferSupplyPack = OfferPopup(canvas, "PopupSupplyPack", "txtPriceOriginal", "txtPriceSale", "GroupIconContainer", "Box",
+            "btnBuyOffer", "bgCountDownPack", "GroupIconAdTech", "txtTitlePack", "txtGemGold");
+        offers.popupAirmanSupplyPack = OfferPopup(canvas, "PopupAirmanSupplyPack", "txtPriceOriginal", "txtPriceSale", "GroupIconContainer", "Box",
+            "btnBuyOffer", "bgCountDownPack", "6", "7", "8", "9", "10", "11", "imgIconRank");
+        var complete = offers.popupShowPurchaseComplete = OfferPopup(canvas, "PopupPurchaseComplete");
+        offers.btnClosePopupShowPurchaseComplete = Btn(complete.transform, "btnClose");
+        offers.backgroundPurchaseCompletes = new[] { Node(complete.transform, "Background") };
+        offers.boxItemPurchaseCompletes = Enumerable.Range(0, 7).Select(i => Node(complete.transform, "Slot" + i))
+            .Select(slot => new UIOfferManager.BoxItemPurchaseComplete { imgIcon = Add<Image>(slot, "Icon"), txtAmount = Add<TextMeshProUGUI>(slot, "Amount") }).ToArray();
+        go.SetActive(true);
+        return offers;
+    }
+
+    static Button BuyButton(Popup popup) => popup.transform.FindInChildren("btnBuyOffer").GetComponent<Button>();
+
+    /// <summary>The amounts of the purchase-complete slots shown.</summary>
+    static string[] Shown(UIOfferManager offers) =>
+        offers.boxItemPurchaseCompletes.Where(b => b.imgIcon.transform.parent.gameObject.activeSelf).Select(b => b.txtAmount.text).ToArray();
+
+    /// <summary>Closes the purchase-complete popup and taps the container popup until it closes; the container indices opened.</summary>
+    static List<int> CloseAndOpenContainers(UIOfferManager offers)
+    {
+        var opened = new List<int>();
+        ShopHandler.Instance.OnBuyComboCompleted += opened.Add;
+        offers.btnClosePopupShowPurchaseComplete.onClick.Invoke();
+        var container = (PopupReceiveRewardContainer)ZUIManager.Instance.CurActivePopup;
+        Assert.Equal(("Popup_UIPanelOpenShopContainer", true), (container.name, ZUIManager.Instance.EscIsBack));
+        Frames(2);
+        Assert.False(offers.popupShowPurchaseComplete.gameObject.activeSelf);
+        for (int taps = 0; taps < 20 && container.gameObject.activeSelf; taps++) container.OpenNextContainer();
+        Assert.False(container.gameObject.activeSelf);
+        return opened;
+    }
+
+    static UIOfferManager LaunchOffers() { StartGame(); var offers = Offers(); Frames(1); return offers; }
+
+    [Fact]
+    public void StarterPackIsCreditedOnlyWhenPaidThenListsItsRewardsAndOpensItsContainers()
+    {
+        var offers = LaunchOffers();
+        var wallet = GameUnitWrapper.Instance;
+        int refreshed = 0;
+        offers.ShowPopupStarterPack("9.99 USD", "4.99 USD", false, () => refreshed++);
+        var popup = offers.popupOfferStarterPack;
+        Assert.Equal(("9.99 USD", "4.99 USD"), (Text(popup, "txtPriceOriginal"), Text(popup, "txtPriceSale")));
+        BuyButton(popup).onClick.Invoke();
+        Frames(2);
+        Assert.Equal((0, 0, 0, popup), (wallet.Gem, wallet.Money, refreshed, ZUIManager.Instance.CurActivePopup));
+
+        EasyMobile.InAppPurchasing.Answer = productId => true;
+        BuyButton(popup).onClick.Invoke();
+        Frames(2);
+        Assert.Equal((100, 10000, 1), (wallet.Gem, wallet.Money, refreshed));
+        Assert.Equal((false, offers.popupShowPurchaseComplete, false), (popup.gameObject.activeSelf, ZUIManager.Instance.CurActivePopup, ZUIManager.Instance.EscIsBack));
+        Assert.Equal(new[] { "1", "1", "1", "100", "10000", "2" }, Shown(offers));
+        Assert.Equal(new[] { 0, 0 }, CloseAndOpenContainers(offers));
+        // The first containers always hold 500 to 1000 gold.
+        Assert.InRange(wallet.Money, 11000, 12000);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void RankPackIsPaidInGemsAtOnceAndSupplyPackInTheStoreBothOpenEachChestKindTheyHold()
+    {
+        var offers = LaunchOffers();
+        var (shop, wallet) = (ShopHandler.Instance, GameUnitWrapper.Instance);
+        shop.UserGetNewRank();
+        offers.ShowPopupAirmanSupplyPack("100", "50", false, () => { });
+        var popup = offers.popupAirmanSupplyPack;
+        var group = popup.transform.FindInChildren("GroupIconContainer");
+        Assert.Equal(new[] { "x3", "x1" }, group.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetChild(1).GetComponent<TextMeshProUGUI>().text));
+        BuyButton(popup).onClick.Invoke();
+        Assert.Equal((1, 0), (shop.ShopRankOffer.currentRankSellInShop, wallet.Gem));
+        wallet.AddGem(80);
+        BuyButton(popup).onClick.Invoke();
+        Assert.Equal((30, -1, "Gem -50 buy rank offer"), (wallet.Gem, shop.ShopRankOffer.currentRankSellInShop, LastServerLog()));
+        Assert.Equal(new[] { 1 }, shop.ShopRankOffer.listRankBought);
+        Host.Run(1.8f);
+        Assert.True(popup.transform.FindInChildren("imgIconRank").gameObject.activeSelf);
+        Assert.Equal(new[] { "3", "1" }, Shown(offers));
+        Assert.Equal(new[] { 0, 0, 0, 1 }, CloseAndOpenContainers(offers));
+
+        // The first two supply packs were bought: the third (silver and gold chests) is on sale.
+        SaveLoadHandler.Save("SupplyOfferIndex", 2);
+        var gun = BoostHandler.Instance.GetBoost(BoosterKind.RefinedGun);
+        var (gems, gold, guns) = (wallet.Gem, wallet.Money, gun.numberOfBoost);
+        offers.ShowPopupOfferSupplyPack("", "", false, () => { });
+        popup = offers.popupOfferSupplyPack;
+        Assert.Equal("shop_container_supply_title 2", Text(popup, "txtTitlePack"));
+        Assert.Equal("<color=#009CFF>+500</color> <sprite=3>\t  +50000 <sprite=2>", Text(popup, "txtGemGold"));
+        EasyMobile.InAppPurchasing.Answer = productId => true;
+        BuyButton(popup).onClick.Invoke();
+        Assert.Equal((gems + 500, gold + 50000, guns + 5), (wallet.Gem, wallet.Money, gun.numberOfBoost));
+        Host.Run(1.8f);
+        Assert.Equal(new[] { "500", "50000", "3", "2", "5", "5" }, Shown(offers));
+        Assert.Equal(new[] { 1, 1, 1, 2, 2 }, CloseAndOpenContainers(offers));
+        Assert.Empty(Host.exceptions);
+    }
+}
