@@ -54,7 +54,7 @@ public class BulletBehaviorHavillandSkill : BulletBehavior
             for (int i = 0, count = LevelManager.Instance.AliveEnemy.Count; i < count; i++)
                 {
                 var enemyBehavior = LevelManager.Instance.AliveEnemy[i] as EnemyBehavior;
-                if (enemyBehavior.stateEnemy == UberStateMachine.eIUberState.StartState)
+                if (enemyBehavior.stateEnemy == EnemyBehavior.StateEnemy.Running)
                     {
                         var view = Camera.main.WorldToViewportPoint(LevelManager.Instance.AliveEnemy[i].transform.position);
                         // Viewport coordinates run from 0 to 1 across the screen, and the 0.04

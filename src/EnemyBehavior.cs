@@ -671,6 +671,7 @@ public class EnemyBehavior : BaseEnemy
         // Tweens, the path copy and the per-life flags are cleared after the base death logic
         // runs.
         RemoveTween();
+        isFiredEventAfterSecondVisible = false;
     }
 
     [EnemyAction(displayName = "Enemy Behavior/KillTweenByID")]
@@ -685,7 +686,7 @@ public class EnemyBehavior : BaseEnemy
         // The tween resumes after timeDelay no matter what else paused or played it in the
         // meantime.
         DOTween.Pause(IdVisualTween);
-        this.Delay(timeDelay, () =>
+        LevelManager.Instance.Delay(timeDelay, () =>
         {
             DOTween.Play(IdVisualTween);
         });
@@ -711,9 +712,8 @@ public class EnemyBehavior : BaseEnemy
             turnSpawnNumberFreeTemp = null;
         }
 
-        // Both flags are reset here, so the next activation fires first-sight events again and
-        // starts the stuck timer from zero.
-        isFiredEventAfterSecondVisible = false;
+        // The stuck timer starts again from zero. The first-sight flag is reset in Die, so the next
+        // activation fires first-sight events again.
         timerEnemyStuck = 0;
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Uni Bullet Hell's UbhObjectPool, with the game's ReleaseAllBulletEnemy: bullets by prefab under the pool object; an inactive one is free for the next shot; the initial list is made at wake-up.
+// Stand-in for Uni Bullet Hell's UbhObjectPool, with the game's ReleaseAllBulletEnemy: bullets by prefab under the pool object; an inactive one is free for the next shot; the initial list, with the scene's StoreBulletUbhPool's bullets added, is made at wake-up.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +19,12 @@ public class UbhObjectPool : UbhSingletonMonoBehavior<UbhObjectPool>
 
     void Awake()
     {
+        // The game's copy of the library first hands the pool to the scene's StoreBulletUbhPool,
+        // which adds the bullets of the slotted aircraft and wingmen.
+        Type store = Type.GetType("StoreBulletUbhPool, Game");
+        UnityEngine.Object storeInScene = store == null ? null : FindObjectOfType(store);
+        if (storeInScene != null) store.GetMethod("InsertStoreBulletSlot").Invoke(storeInScene, new object[] { this });
+
         foreach (InitializePool entry in m_initializePoolList)
         {
             if (entry.m_bulletPrefab == null) continue;
