@@ -104,8 +104,8 @@ public class BossCanon : EnemyParent
             EnemyBehavior enemy = SgkSingleton<LevelManager>.Instance.AliveEnemy[i] as EnemyBehavior;
             if(enemy.id == BossCanon_Gun3 ||enemy.id == BossCanon_Gun6 || enemy.id == BossCanon_Gun7)
             {
-                // Each listed gun loses HP equal to this boss's current HP.
-                enemy.CurrentHP -= CurrentHP;
+                // Each listed gun loses all its HP.
+                enemy.CurrentHP -= enemy.CurrentHP;
             }
         }
 

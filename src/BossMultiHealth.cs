@@ -68,8 +68,8 @@ public class BossMultiHealth : BossSeaPort
     {
         // Both values take Hp2, so the second bar starts full and later hits scale against the new
         // maximum.
-        CurrentHP = Hp2;
         startHP = Hp2;
+        CurrentHP = Hp2;
         gun1.SetActive(false);
         if (exploseWing != null)
         {

@@ -51,7 +51,7 @@ public class BulletBehaviorHavillandSkill : BulletBehavior
     {
         try
             {
-            for (int i = 0, count = LevelManager.Instance.AliveEnemy.Count; i < count; i++)
+            for (int i = LevelManager.Instance.AliveEnemy.Count - 1; i >= 0; i--)
                 {
                 var enemyBehavior = LevelManager.Instance.AliveEnemy[i] as EnemyBehavior;
                 if (enemyBehavior.stateEnemy == EnemyBehavior.StateEnemy.Running)

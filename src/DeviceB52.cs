@@ -98,7 +98,7 @@ public class DeviceB52 : DeviceStats
             {
                 EnemyBehavior itemEnemy = LevelManager.Instance.AliveEnemy[i] as EnemyBehavior;
 
-                if (itemEnemy.stateEnemy == StateEnemy.Normal)
+                if (itemEnemy.stateEnemy == EnemyBehavior.StateEnemy.Running)
                 {
                     Vector3 viewPos = Camera.main.WorldToViewportPoint(LevelManager.Instance.AliveEnemy[i].transform.position);
 

@@ -2,7 +2,6 @@
  * Base for every device. Awake writes the cooldown of this device kind's upgrade into the play
  * UI's button timer, and GetLevel chooses where the level comes from by the active scene's name.
  */
-using DeviceInfo;
 using MoreMountains.Tools;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -17,4 +17,19 @@ public class DeviceUpgradeInfoWrapper
         info.value = row.value;
         return info;
     }
+
+    /// <summary>
+    /// The device's stats at this level. A level past the sheet's last value throws
+    /// IndexOutOfRangeException.
+    /// </summary>
+    public static DeviceUpgradeInfo GetUpgradeInfo(DeviceKind kind, int level)
+    {
+        var row = DeviceUpgradeInfoSheet.Get((int)kind);
+        var info = new DeviceUpgradeInfo();
+        info.coolDown = row.coolDown[level];
+        info.duration = row.duration[level];
+        info.damage = row.damage[level];
+        info.ratioByTime = row.ratioByTime[level];
+        return info;
+    }
 }

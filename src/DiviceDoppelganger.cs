@@ -6,7 +6,6 @@
  * TryEquipment scene, and otherwise the one indexed by the aircraft in the unlocked slot that
  * holds this device. Disabling this component also hides the copy.
  */
-using DeviceInfo;
 using DG.Tweening;
 using MoreMountains.Tools;
 using SkyGameKit;

@@ -50,7 +50,7 @@ public class ParentTurnA : TurnManager
         public bool _isShowTimeToNext;
 
         /// <summary>
-        /// Accumulates only while the parent is active and Time is set. It keeps growing after the
+        /// Accumulates from the round's activation while Time is set. It keeps growing after the
         /// round has stopped running.
         /// </summary>
         [ReadOnly]
@@ -303,7 +303,7 @@ public class ParentTurnA : TurnManager
     {
         if (roundParentActive)
         {
-            foreach (var _listRound in listRound)
+            foreach (var _listRound in listRound.GetRange(0, nextIndexRound))
             {
                 if (_listRound.nextRound.HasFlag(ConditionNextRound.AllEnemyDead))
                 {

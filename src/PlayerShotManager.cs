@@ -85,7 +85,7 @@ public class PlayerShotManager : SerializedMonoBehaviour
         {
             int indexRank1 = ubhShotCtrl.m_shotList.Count;
 
-            if (valueAmmo)
+            if (valueAmmo && ubhShotCtrl == ubhShotCtrls[0])
             {
                 Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).ResetState();
                 // Raises rank 1 damage by the ammo fraction, truncating the added part: 50 with a

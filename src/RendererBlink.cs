@@ -127,6 +127,7 @@ public class RendererBlink : HitBoxCore
         {
             startBlinking = false;
             spriteBlinkingTotalTimer = 0;
+            cacheFillPhase = 0;
             BlinkEffectChange(0);
             return;
         }

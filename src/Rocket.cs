@@ -21,5 +21,6 @@ public class Rocket : EnemyEx {
         gameObject.tag = "Enemy";
         spriteRenderer.SetActive(true);
         boxEnemy.SetActive(true);
+        m_splineMove.ChangeSpeed(speed);
     }
 }

@@ -41,9 +41,9 @@ public class TakeDameDeviceCoilOverload : MonoBehaviour
                 {
                     // Rockets get their whole current HP as the hit value instead of the set
                     // power.
-                    power = enemyBehavior.CurrentHP;
+                    enemy.OnHit(enemyBehavior.CurrentHP);
                 }
-                enemy.OnHit(power);
+                else enemy.OnHit(power);
             }      
         }
         else if (collision.CompareTag("EnemyBullet")) 

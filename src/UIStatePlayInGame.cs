@@ -21,6 +21,29 @@ public class UIStatePlayInGame : SgkSingleton<UIStatePlayInGame>
     public Action playerDie;
 
     /// <summary>
+    /// Raised when the player's death sequence ends, timeDieEnd seconds after playerDie.
+    /// </summary>
+    public Action playerDieEnd;
+    public float timeDieEnd = 1f;
+
+    /// <summary>
+    /// Raised by the device button; the device the player carries subscribes its use while enabled.
+    /// </summary>
+    public Action useDevice;
+
+    /// <summary>
+    /// The device button's cooldown in seconds, which the device (DeviceStats) sets from its level:
+    /// the button works once this long has passed since the level began or since its last use.
+    /// </summary>
+    public float timeRemainButtonDevice;
+    private float timeUseDevice;
+
+    /// <summary>
+    /// Raised by the skill button; the player's guns switch to the skill slot for a while.
+    /// </summary>
+    public Action useSkill;
+
+    /// <summary>
     /// Seconds on the level's timer, set by the scene; enemies drop event items only while it is
     /// under 30.
     /// </summary>
@@ -51,6 +74,7 @@ public class UIStatePlayInGame : SgkSingleton<UIStatePlayInGame>
         gem = GameStatistic.Instance.gem;
         ring = GameStatistic.Instance.ring;
         combatEnergy = GameStatistic.Instance.combatEnergy;
+        timeUseDevice = UnityEngine.Time.time;
     }
 
     private void Update()
@@ -75,6 +99,38 @@ public class UIStatePlayInGame : SgkSingleton<UIStatePlayInGame>
             combatEnergy = GameStatistic.Instance.combatEnergy;
             OnChangeCombatEnergy?.Invoke();
         }
+    }
+
+    /// <summary>
+    /// The device button: uses the device once its cooldown has passed; before that a press does
+    /// nothing.
+    /// </summary>
+    public void OnClickDevice()
+    {
+        if (UnityEngine.Time.time - timeUseDevice < timeRemainButtonDevice)
+        {
+            return;
+        }
+        timeUseDevice = UnityEngine.Time.time;
+        useDevice?.Invoke();
+    }
+
+    /// <summary>
+    /// The skill button.
+    /// </summary>
+    public void OnClickSkill()
+    {
+        useSkill?.Invoke();
+    }
+
+    /// <summary>
+    /// The player's aircraft died (PlayerHealth): playerDie at once, playerDieEnd when the death
+    /// sequence ends.
+    /// </summary>
+    public void OnPlayerDie()
+    {
+        playerDie?.Invoke();
+        this.Delay(timeDieEnd, () => playerDieEnd?.Invoke());
     }
 
     /// <summary>

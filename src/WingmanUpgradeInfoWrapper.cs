@@ -15,4 +15,13 @@ public class WingmanUpgradeInfoWrapper
         var gameUnit = (GameUnit)Enum.Parse(typeof(GameUnit), row.gameUnit);
         return new Tuple<GameUnit, int>(gameUnit, row.value);
     }
+
+    /// <summary>
+    /// The damage of one hit of the wingman's gun at this level. A level past the sheet's last
+    /// value throws IndexOutOfRangeException.
+    /// </summary>
+    public static float GetDamagePerHitUpgradeInfo(WingmanKind kind, int level)
+    {
+        return WingmanUpgradeInfoSheet.Get((int)kind).damagePerHit[level];
+    }
 }

@@ -26,5 +26,8 @@ public static class Deserializer
         XmasEventRewardSheet.Set(set.XmasEventRewardSheet);
         ShopXmasEventSheet.Set(set.ShopXmasEventSheet);
         EnemyInfoSheet.Set(set.EnemyInfoSheet);
+        DeviceUpgradeInfoSheet.Set(set.DeviceUpgradeInfoSheet);
+        AircraftUpgradeInfoSheet.Set(set.AircraftUpgradeInfoSheet);
+        WingmanUpgradeInfoSheet.Set(set.WingmanUpgradeInfoSheet);
     }
 }

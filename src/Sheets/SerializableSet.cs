@@ -24,4 +24,7 @@ public class SerializableSet : UnityEngine.ScriptableObject
     public XmasEventRewardSheet[] XmasEventRewardSheet;
     public ShopXmasEventSheet[] ShopXmasEventSheet;
     public EnemyInfoSheet[] EnemyInfoSheet;
+    public DeviceUpgradeInfoSheet[] DeviceUpgradeInfoSheet;
+    public AircraftUpgradeInfoSheet[] AircraftUpgradeInfoSheet;
+    public WingmanUpgradeInfoSheet[] WingmanUpgradeInfoSheet;
 }

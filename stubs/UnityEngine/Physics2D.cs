@@ -174,7 +174,7 @@ namespace UnityEngine
             return RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
         }
 
-        /// <summary>Marches along the ray in small steps and reports the colliders it enters, nearest first.</summary>
+        /// <summary>Marches along the ray in small steps and reports the colliders it enters, nearest first, with the point on their surface and its normal.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
         {
             Vector2 dir = direction.normalized;
@@ -186,9 +186,34 @@ namespace UnityEngine
             {
                 Vector2 p = origin + dir * d;
                 foreach (var c in candidates)
-                    if (!seen.Contains(c) && c.Contains(p)) { seen.Add(c); hits.Add(new RaycastHit2D { collider = c, point = p, distance = d, normal = -dir }); }
+                    if (!seen.Contains(c) && c.Contains(p)) { seen.Add(c); hits.Add(Hit(c, origin, dir, d, step)); }
             }
             return hits.ToArray();
+        }
+
+        /// <summary>Where the ray enters c (found between the last step outside and the first inside) and the surface's normal there; a ray starting inside hits at its origin, facing back.</summary>
+        static RaycastHit2D Hit(Collider2D c, Vector2 origin, Vector2 dir, float d, float step)
+        {
+            if (d <= 0f) return new RaycastHit2D { collider = c, point = origin, distance = 0f, normal = -dir };
+            float outside = d - step, inside = d;
+            for (int i = 0; i < 20; i++)
+            {
+                float mid = (outside + inside) / 2f;
+                if (c.Contains(origin + dir * mid)) inside = mid; else outside = mid;
+            }
+            Vector2 point = origin + dir * inside;
+            Vector2 normal = -dir;
+            if (c is BoxCollider2D box)
+            {
+                Vector2 l = (Vector2)box.transform.InverseTransformPoint(point) - box.offset;
+                Vector2 face = Mathf.Abs(l.x) / box.size.x >= Mathf.Abs(l.y) / box.size.y ? new Vector2(Mathf.Sign(l.x), 0f) : new Vector2(0f, Mathf.Sign(l.y));
+                normal = ((Vector2)(box.transform.rotation * face)).normalized;
+            }
+            else if (c is CircleCollider2D circle)
+            {
+                normal = (point - circle.Center).normalized;
+            }
+            return new RaycastHit2D { collider = c, point = point, distance = inside, normal = normal };
         }
         #endregion
     }
