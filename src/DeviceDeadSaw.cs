@@ -20,6 +20,7 @@ public class DeviceDeadSaw : DeviceStats {
         base.Awake();
 
         duration = DeviceUpgradeInfoWrapper.GetUpgradeInfo(deviceKind, GetLevel()).duration;
+        deadSaw.GetComponent<DeadSawControl>().timer = duration;
         power = DeviceUpgradeInfoWrapper.GetUpgradeInfo(deviceKind, GetLevel()).damage;
 
         bonusDameRatio = PilotRankSheet.Get(UserInfoDataWrapper.GetUserInfo().pilotRank).bonusDamageRatio;

@@ -63,7 +63,7 @@ public class LingtningControl : MonoBehaviour
                 var enemyBehavior = LevelManager.Instance.AliveEnemy[index] as EnemyBehavior;
                 // Shot skips enemies outside their start state, those whose id is Rocket or
                 // Trap_Bomb, and anything not tagged Enemy.
-                if (enemyBehavior.stateEnemy == UberStateMachine.eIUberState.StartState
+                if (enemyBehavior.stateEnemy == EnemyBehavior.StateEnemy.Running
                     && (!enemyBehavior.id.Equals("Rocket")) && (!enemyBehavior.id.Equals("Trap_Bomb")) && enemyBehavior.gameObject.CompareTag("Enemy"))
                 {
                     var view = Camera.main.WorldToViewportPoint(enemyBehavior.transform.position);
@@ -91,7 +91,7 @@ public class LingtningControl : MonoBehaviour
                 var enemyBehavior = LevelManager.Instance.AliveEnemy[index] as EnemyBehavior;
                 // Shot2 filters Rocket by object name rather than id and has no tag or Trap_Bomb
                 // check.
-                if (enemyBehavior.stateEnemy == UberStateMachine.eIUberState.StartState
+                if (enemyBehavior.stateEnemy == EnemyBehavior.StateEnemy.Running
                     && (!enemyBehavior.gameObject.name.Contains("Rocket")))
                 {
                     var view = Camera.main.WorldToViewportPoint(enemyBehavior.transform.position);
