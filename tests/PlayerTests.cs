@@ -538,4 +538,27 @@ public class PlayerTests : GameTest
         Frames(2);
         Assert.Equal((0, false, LevelState.Defeat), (escort.currentHp, escort.move.gameObject.activeSelf, LevelManager.Instance.State));
     }
+
+    [Fact]
+    public void ChainLightningStrikesTheFirstAliveEnemiesOnScreenOnePerTrackerWithTheRank3Damage()
+    {
+        Play("Level_1");
+        var guns = Aircraft();
+        guns.gameObject.SetActive(true);
+        var chain = Make<LingtningControl>(l =>
+        {
+            l.playerShotManager = guns;
+            l.trackerLights = Enumerable.Range(0, 3).Select(i => Obj("Tracker", l).AddComponent<DigitalRuby.ThunderAndLightning.LightningBoltTransformTrackerScript>()).ToArray();
+            foreach (var tracker in l.trackerLights) tracker.LightningScript = tracker.gameObject.AddComponent<DigitalRuby.ThunderAndLightning.LightningBoltPrefabScriptBase>();
+        });
+        var enemies = Enemies("Plane", ("Plane", 0f, 2f), ("Rocket", 1f, 2f), ("Plane", 0f, 9f), ("Plane", -1f, 1f), ("Plane", 1f, 1f));
+        enemies.ForEach(e => e.CurrentHP = 100000);
+        chain.Shot();
+
+        // 3 trackers and 5 enemies: only the first three, and of those the rocket and the one off screen are spared.
+        Assert.True(guns.dameRank3 > 0);
+        Assert.Equal(new long[] { 100000 - guns.dameRank3, 100000, 100000, 100000, 100000 }, enemies.Select(e => e.CurrentHP));
+        Assert.Equal(new[] { 1, 0, 0 }, chain.trackerLights.Select(t => t.LightningScript.TriggerCount));
+        Assert.Equal(enemies[0].transform, chain.trackerLights[0].EndTarget);
+    }
 }
