@@ -16,7 +16,7 @@ public class PlayerTests : GameTest
 {
     /// <summary>The first scene, then (when named) a play scene loaded by name, with what every
     /// play scene holds: the camera (view x ±2.8, y ±5), the pools and the play state.</summary>
-    static UIStatePlayInGame Play(string scene = null)
+    internal static UIStatePlayInGame Play(string scene = null)
     {
         StartGame();
         if (scene != null)
@@ -31,7 +31,7 @@ public class PlayerTests : GameTest
         return new GameObject("UIStatePlayInGame").AddComponent<UIStatePlayInGame>();
     }
 
-    static GameObject Obj(string name, Component parent = null, bool active = true)
+    internal static GameObject Obj(string name, Component parent = null, bool active = true)
     {
         var go = new GameObject(name);
         go.SetActive(active);
@@ -41,7 +41,7 @@ public class PlayerTests : GameTest
 
     /// <summary>A component on a new object, its fields set before it wakes (as a scene or prefab
     /// holds them); a prefab stays inactive.</summary>
-    static T Make<T>(Action<T> set = null, Component parent = null, bool prefab = false) where T : Component
+    internal static T Make<T>(Action<T> set = null, Component parent = null, bool prefab = false) where T : Component
     {
         var go = Obj(typeof(T).Name, parent, false);
         var c = go.AddComponent<T>();
@@ -60,7 +60,7 @@ public class PlayerTests : GameTest
         return gun;
     }
 
-    static BoxCollider2D Box(GameObject go, string tag, float width = 0.5f, float height = 0.5f)
+    internal static BoxCollider2D Box(GameObject go, string tag, float width = 0.5f, float height = 0.5f)
     {
         go.tag = tag;
         var box = go.AddComponent<BoxCollider2D>();
@@ -71,7 +71,7 @@ public class PlayerTests : GameTest
 
     /// <summary>Enemies of the sheet's kind ("Plane" HP 100, "Boss" HP 5000), each with its id,
     /// spawned by a level's turns at the points; the list in spawn order.</summary>
-    static List<BaseEnemy> Enemies(string sheet, params (string id, float x, float y)[] at)
+    internal static List<BaseEnemy> Enemies(string sheet, params (string id, float x, float y)[] at)
     {
         var level = new GameObject("LevelManager").AddComponent<LevelManager>();
         var wave = Obj("Wave", level).AddComponent<SequenceWave>();
