@@ -16,7 +16,15 @@ public class UbhShotCtrl : MonoBehaviour
 
     public List<ShotInfo> m_shotList = new List<ShotInfo>();
 
+    /// <summary>Fires by itself whenever the object is enabled (the library's auto-start option; the player's guns have it on).</summary>
+    public bool m_autoStart;
+
     Coroutine m_shotRoutine;
+
+    void OnEnable()
+    {
+        if (m_autoStart) StartShotRoutine();
+    }
 
     /// <summary>Starts firing after startDelay seconds; a routine already running goes on alone.</summary>
     public void StartShotRoutine(float startDelay = 0f)

@@ -169,13 +169,14 @@ namespace UnityEngine
             return Live().Where(c => InMask(c, layerMask) && Overlaps(circle, c)).ToArray();
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
+        /// <summary>As in Unity, a ray left without a mask skips the "Ignore Raycast" layer (2): DefaultRaycastLayers is -5.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -5)
         {
             return RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
         }
 
         /// <summary>Marches along the ray in small steps and reports the colliders it enters, nearest first, with the point on their surface and its normal.</summary>
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1)
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -5)
         {
             Vector2 dir = direction.normalized;
             float max = float.IsInfinity(distance) ? 100f : distance, step = 0.02f;
