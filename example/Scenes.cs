@@ -93,7 +93,7 @@ public static class Scenes
     /// <summary>The menu scene: a 1080×1920 canvas with the ZUI menus (main menu with the five-page scroll view starting
     /// on page 2, profile, chapter select, slot upgrade), the quit popup, the border lights and the menu manager, whose
     /// page prefabs wait under an inactive holder.</summary>
-    public static UIMenuManager BuildMenu()
+    public static UIMenuManager BuildMenu(bool turnOnTutorial = true)
     {
         var canvas = Node(null, "Canvas");
         canvas.sizeDelta = new Vector2(1080f, 1920f);
@@ -115,7 +115,7 @@ public static class Scenes
         var prefabs = Node(null, "Prefabs");
         prefabs.gameObject.SetActive(false);
         var tutorial = Add<TutorialSystem>(prefabs, "UITutorialSystem");
-        tutorial.panelTutorial = Node(tutorial.transform, "Panel").gameObject;
+        (tutorial.turnOnTutorial, tutorial.panelTutorial) = (turnOnTutorial, Node(tutorial.transform, "Panel").gameObject);
         var field = Add<AircraftField>(prefabs, "UIAircraftField");
         field.slotFields = new[] { Add<SlotField>(field.transform, "Slot0"), Add<SlotField>(field.transform, "Slot1") };
         foreach (var slot in field.slotFields) slot.btnSelectSlot = Btn(slot.transform);

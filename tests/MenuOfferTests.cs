@@ -19,73 +19,14 @@ public class MenuOfferTests : GameTest
 
     static void Escape() { Host.KeyUp(KeyCode.Escape); Frames(2); }
 
-    /// <summary>A launch with the first levels of chapter 1 complete (one more unlocked), then the menu scene asking for keyMenu: a 1080×1920
-    /// canvas holding the ZUI menus (main menu with the five-page scroll view starting on page 2, profile, chapter select, slot upgrade),
-    /// the quit popup, the border lights and the menu manager, its prefabs under an inactive holder.</summary>
+    /// <summary>A launch with the first levels of chapter 1 complete (one more unlocked), then the start's menu scene
+    /// (example/Scenes.cs) asking for keyMenu.</summary>
     static UIMenuManager LaunchMenu(int levels, int keyMenu, bool turnOnTutorial = true)
     {
         StartGame();
         for (int i = 0; i < levels; i++) CampainLevelManager.Instance.CompleteLevel(LevelKind.CampainNormal, DifficultKind.Easy, i);
         AutoNextMenu.keyMenu = keyMenu;
-        var canvas = Node(null, "Canvas");
-        canvas.sizeDelta = new Vector2(1080f, 1920f);
-        var zui = new GameObject("ZUIManager").AddComponent<ZUIManager>();
-        var main = Add<Menu>(canvas, "MainMenu");
-        zui.AllMenus = new List<Menu> { main, Add<Menu>(canvas, "UIProfile"), Add<Menu>(canvas, "UISelectChapterManager"), Add<Menu>(canvas, "UISlotUpgrade") };
-        foreach (var other in zui.AllMenus.Skip(1))
-        {
-            other.PreviousMenu = main;
-            other.gameObject.SetActive(false);
-        }
-        var scroll = Add<ScrollSnapMenu>(main.transform, "ScrollMenu");
-        scroll.startingIndex = 2;
-        var content = Node(scroll.transform, "Content");
-        content.gameObject.AddComponent<GridLayoutGroup>();
-        scroll.GetComponent<ScrollRect>().content = content;
-        var pages = Enumerable.Range(0, 5).Select(i => Node(content, "Page" + i)).ToArray();
-
-        var prefabs = Node(null, "Prefabs");
-        prefabs.gameObject.SetActive(false);
-        var tutorial = Add<TutorialSystem>(prefabs, "UITutorialSystem");
-        (tutorial.turnOnTutorial, tutorial.panelTutorial) = (turnOnTutorial, Node(tutorial.transform, "Panel").gameObject);
-        var field = Add<AircraftField>(prefabs, "UIAircraftField");
-        field.slotFields = new[] { Add<SlotField>(field.transform, "Slot0"), Add<SlotField>(field.transform, "Slot1") };
-        foreach (var slot in field.slotFields) slot.btnSelectSlot = Btn(slot.transform);
-        field.btnPlayGame = Btn(field.transform, "Play");
-        var upgrade = Add<UISlotUpgrade>(prefabs, "UISlotUpgrade");
-        upgrade.btnOpenTabUpgrades = Enumerable.Range(0, 3).Select(i => Btn(upgrade.transform, "Tab" + i)).ToArray();
-        (upgrade.btnCloseUpgrade, upgrade.btnOpenShopMoney) = (Btn(upgrade.transform, "Close"), Btn(upgrade.transform, "ShopMoney"));
-        (upgrade.uiSelectAircraftManager = Add<UISelectAircraftManager>(upgrade.transform, "Aircrafts")).btnUseAircraft = Btn(upgrade.transform);
-        (upgrade.uiSelectWingmanManager = Add<UISelectWingmanManager>(upgrade.transform, "Wingmen")).btnUseWingman = Btn(upgrade.transform);
-        (upgrade.uiSelectDeviceManager = Add<UISelectDeviceManager>(upgrade.transform, "Devices")).btnUseDevice = Btn(upgrade.transform);
-        var chapters = Add<UIChapterManager>(prefabs, "UIChapterManager");
-        (chapters.btnCloseSelectChapter, chapters.groupButtonNavUIChapterManager) = (Btn(chapters.transform, "Close"), Node(chapters.transform, "Nav"));
-        var chapter = Add<ItemChapter>(chapters.transform, "Chapter1");
-        chapter.uiSelectLevels = Enumerable.Range(0, 4).Select(i => Add<UISelectLevel>(chapter.transform, "Level" + i)).ToArray();
-        foreach (var level in chapter.uiSelectLevels) level.btnSelectLevel = Btn(level.transform);
-        chapters.itemChapters = new[] { chapter };
-        var news = Add<UINotifyNews>(prefabs, "UINotifyNews");
-        (news.popupNewsToDay = Add<Popup>(news.transform, "PopupNews")).gameObject.SetActive(false);
-        var offers = Add<UIOfferManager>(prefabs, "UIOfferManager");
-        (offers.backgroundPurchaseCompletes, offers.boxItemPurchaseCompletes) = (new RectTransform[0], new UIOfferManager.BoxItemPurchaseComplete[0]);
-
-        var go = Node(canvas, "UIMenuManager").gameObject;
-        go.SetActive(false);
-        var menu = go.AddComponent<UIMenuManager>();
-        (menu.canvasRoot, menu.scrollRectMenu, menu.scrollSnap) = (canvas, scroll.GetComponent<ScrollRect>(), scroll);
-        (menu.rootParentUIShop, menu.rootParentUIQuest, menu.rootParentUIAircraftField, menu.rootParentUIEvent) = (pages[0], pages[1], pages[2], pages[4]);
-        (menu.rootParentUISelectChapter, menu.rootParentUIUpgrade) = ((RectTransform)zui.AllMenus[2].transform, (RectTransform)zui.AllMenus[3].transform);
-        (menu.rootParentUINotifyNews, menu.rootParentHUD) = (canvas, Node(canvas, "HUD"));
-        (menu.uiTutorialSystemObject, menu.UINotificationManagerObject, menu.uiProfiler) = ((RectTransform)tutorial.transform, Node(prefabs, "UINotificationManager"), Node(prefabs, "UIProfiler"));
-        (menu.uiAircraftField, menu.uiShop, menu.uiQuestManager, menu.uiEventManager) = ((RectTransform)field.transform, Node(prefabs, "UIShop"), Node(prefabs, "UIQuest"), Node(prefabs, "UIEvent"));
-        (menu.uiUpgrade, menu.uiChapterManager, menu.uiNotifyNews) = ((RectTransform)upgrade.transform, (RectTransform)chapters.transform, (RectTransform)news.transform);
-        menu.UIAnimationSpawnItemUIObject = (RectTransform)Add<AnimationSpawnItemUI>(prefabs, "UIAnimationSpawnItemUI").transform;
-        menu.UIOfferManagerObject = (RectTransform)offers.transform;
-        (menu.popupQuitGame = Add<Popup>(canvas, "PopupQuitGame")).gameObject.SetActive(false);
-        (menu.hideObject1, menu.hideObject2) = (Node(canvas, "Hide1").gameObject, Node(canvas, "Hide2").gameObject);
-        (menu.borderLightAircraftFieldLeft, menu.borderLightAircraftFieldRight) = (Add<Animator>(canvas, "LightLeft"), Add<Animator>(canvas, "LightRight"));
-        (menu.masterAudioMenu, menu.playlistMenu) = (Node(prefabs, "MasterAudio_Menu").gameObject, Node(prefabs, "PlaylistController_Menu").gameObject);
-        go.SetActive(true);
+        var menu = Scenes.BuildMenu(turnOnTutorial);
         Frames(15);
         return menu;
     }
