@@ -26,8 +26,10 @@ public static class Program
 
         var wallet = GameUnitWrapper.Instance;
         Console.WriteLine("Save folder: " + Application.persistentDataPath + (firstStart ? " (first start)" : " (saved game)"));
-        Console.WriteLine("Boot: GameInit filled " + typeof(GameInit).Assembly.GetTypes().Count(t => t.Name.EndsWith("Sheet")) + " data sheets; GameMasterController made "
-            + UnityEngine.Object.FindObjectOfType<GameMasterController>().transform.childCount + " handlers; scene now " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("Boot: frame rate " + Application.targetFrameRate + ", vSync " + QualitySettings.vSyncCount + ", Unity logging " + (Debug.unityLogger.logEnabled ? "on" : "off")
+            + "; GameMasterController made " + UnityEngine.Object.FindObjectOfType<GameMasterController>().transform.childCount + " handlers; scene now " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("  sheets filled from the data file (rows): " + string.Join(", ", typeof(GameInit).Assembly.GetTypes().Where(t => t.Name.EndsWith("Sheet")).OrderBy(t => t.Name)
+            .Select(t => t.Name + " " + ((System.Collections.ICollection)t.GetMethod("GetDictionary").Invoke(null, null)).Count)));
         Console.WriteLine("  wallet: money " + wallet.Money + ", gem " + wallet.Gem + ", energy " + wallet.Energy + "; pilot rank " + UserInfoHandler.Instance.UserInfo.pilotRank
             + "; campaign levels unlocked " + CampainLevelManager.Instance.GetCampainChapter(0).NumberOfUnlockedLevel());
         PrintMenu();
