@@ -146,7 +146,7 @@ public class CombatEventController : Singleton<CombatEventController>
         int lengthList = CombatEventController.Instance.listCombatGunStock.Count;
         for (int i = 0; i < lengthList; i++)
         {
-            for (int j = 0; j < lengthList; j++)
+            for (int j = 0; j < CombatEventManager.Instance.CombatEventBoss.listEnemies.Count; j++)
             {
                 if (CombatEventManager.Instance.CombatEventBoss.listEnemies[j].id == listCombatGunStock[i].id)
                 {
@@ -173,7 +173,7 @@ public class CombatEventController : Singleton<CombatEventController>
             int lengthList = CombatEventController.Instance.listCombatGunStock.Count;
             for (int i = 0; i < lengthList; i++)
             {
-                for (int j = 0; j < lengthList; j++)
+                for (int j = 0; j < CombatEventManager.Instance.CombatEventBoss.listEnemies.Count; j++)
                 {
                     if (CombatEventManager.Instance.CombatEventBoss.listEnemies[j].id == listCombatGunStock[i].id)
                     {

@@ -187,8 +187,7 @@ public class WingmanHandler : Singleton<WingmanHandler>
             var curMoney = Singleton<GameUnitWrapper>.Instance.Money;
             if (curMoney < upgradeCost)
             {
-                // The third argument here is the full cost, not the shortfall.
-                OnUpgradeFail(kind, GameUnit.Money, upgradeCost);
+                OnUpgradeFail(kind, GameUnit.Money, upgradeCost - curMoney);
                 return false;
             }
 

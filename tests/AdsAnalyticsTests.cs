@@ -1,19 +1,11 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using Facebook.Unity;
 using SkyGameKit;
 using UnityEngine;
 using Xunit;
 
 public class AdsAnalyticsTests : GameTest
 {
-    /// <summary>The player signs in to the social network, as the game's sign-in button would have it.</summary>
-    static void SignInToFacebook()
-    {
-        typeof(FB).GetField("loggedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-    }
-
     /// <summary>Counts the interstitials the player sees from now on.</summary>
     static Func<int> CountInterstitials()
     {
@@ -190,9 +182,14 @@ public class AdsAnalyticsTests : GameTest
         Assert.False(avatar.IsUsedAvatarFB());
         avatar.ApplyUsedAvatarFB();
 
-        SignInToFacebook();
+        SocialManager.Instance.FBLogIn();
+        var errors = new System.IO.StringWriter();
+        var console = Console.Error;
+        Console.SetError(errors);
         avatar.gameObject.SetActive(false);
         avatar.gameObject.SetActive(true);
+        Console.SetError(console);
+        Assert.Equal("", errors.ToString());
         var picture = avatar.texture2DAvatarFB;
         Assert.NotNull(picture);
         avatar.gameObject.SetActive(false);

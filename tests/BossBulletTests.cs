@@ -190,7 +190,7 @@ public class BossBulletTests : GameTest
 
         Shoot(Vector3.zero, (int)boss.CurrentHP); Assert.Equal(0, Alive("BossCanon_Gun3")); door.SpawnRandomGun(new[] { "GunB" }); Frames(3);
         Assert.Equal(1, Alive("BossCanon_Gun3")); level.State = LevelState.Victory; Assert.Equal(0, Alive("BossCanon_Gun3"));
-        Assert.Contains(door, level.AliveEnemy);
+        Assert.Contains(door, level.AliveEnemy); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -228,7 +228,7 @@ public class BossBulletTests : GameTest
         Assert.Equal(0.25f, boss.ProgessHp.transform.localScale.x); Shoot(Vector3.zero, 1250);
         Assert.Equal(new object[] { 3000L, 3000L, 1f, false, 1 }, new object[] { boss.CurrentHP, boss.startHP, boss.ProgessHp.transform.localScale.x, boss.gun1.activeSelf, Out("ExplosionPool") });
         Shoot(Vector3.zero, 3000); Assert.DoesNotContain(boss, level.AliveEnemy);
-        Assert.Equal(new[] { 2, kills + 1 }, new[] { Out("ItemPool"), PersistentSingleton<GameStatistic>.Instance.enemyAircraftKilledNumber });
+        Assert.Equal(new[] { 2, kills + 1 }, new[] { Out("ItemPool"), PersistentSingleton<GameStatistic>.Instance.enemyAircraftKilledNumber }); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -246,7 +246,7 @@ public class BossBulletTests : GameTest
         gun3.transform.SetParent(boss.transform); gun3.AddComponent<SeaPortGun3CheckTrigger>().bossSeaPort = boss;
         Spawn(Prefab<EnemyBehavior>(null, "BossSeaPort_Gun2_Left", "Plane"), new Vector2(2.5f, 3f));
         boss.MoveBackForth(new Vector2(10f, 0f), new Vector2(-10f, 0f), 3f); Host.Run(1f); Assert.False(boss.directV);
-        Assert.InRange(boss.transform.position.x, -1.5f, 1.5f);
+        Assert.InRange(boss.transform.position.x, -1.5f, 1.5f); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -254,14 +254,14 @@ public class BossBulletTests : GameTest
     {
         Scene();
         var ship = Spawn(Prefab<BossShip>(b => (b.ubh_ShotCtrl, b.gunLaser) = (new[] { Gun(b, 1f), Gun(b, 1f) }, Obj(b, "Laser", false))), Vector2.zero);
-        ship.ShotBulletbyId(2, 0.5f); ship.ShootLaser(); Host.Run(0.45f); Assert.Equal(0, Shots(ship.ubh_ShotCtrl[1])); Host.Run(1.1f);
-        Assert.Equal(new[] { 0, 2 }, ship.ubh_ShotCtrl.Select(Shots)); ship.StopBulletbyId(2); Host.Run(1f);
-        Assert.Equal(new[] { false }, Active(ship.gunLaser)); Host.Run(2f); Assert.Equal(new[] { true }, Active(ship.gunLaser));
+        ship.ShotBulletbyId(2, 0.5f); ship.ShootLaser(); Host.Run(0.45f); Assert.Equal(new object[] { 0, true }, new object[] { Shots(ship.ubh_ShotCtrl[1]), ship.gunLaser.activeSelf }); Host.Run(1.1f);
+        Assert.Equal(new[] { 0, 2 }, ship.ubh_ShotCtrl.Select(Shots)); ship.StopBulletbyId(2);
+        Assert.Equal(new[] { true, false, false, true }, new[] { 0.9f, 0.1f, 1.9f, 0.1f }.Select(t => { Host.Run(t); return ship.gunLaser.activeSelf; }));
         Assert.Equal(2, Shots(ship.ubh_ShotCtrl[1]));
 
         var gunToa = Prefab<BossShip_GunToaTau>(b => (b.ubh_ShotCtrl, b.burnObject) = (new UbhShotCtrl[0], Obj(null, "Burn", false)));
         var holder = Spawn(gunToa, new Vector2(2f, 2f), "GunToa"); holder.CustomID = "guntoa"; var mine = Spawn(gunToa, new Vector2(-2f, 2f), "Mine");
-        mine.ActiveBurn(); Assert.True(mine.cacheBurnObject.gameObject.activeSelf); Assert.Equal(holder.transform, mine.cacheBurnObject.parent);
+        mine.ActiveBurn(); Assert.True(mine.cacheBurnObject.gameObject.activeSelf); Assert.Equal(holder.transform, mine.cacheBurnObject.parent); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -301,7 +301,7 @@ public class BossBulletTests : GameTest
         tank.PoolVetXeTang(); tank.ChangeFireRate(); Host.Run(0.65f); Assert.Equal(0, Out("ExplosionPool")); Host.Run(0.8f);
         Assert.Equal(new object[] { 4, 3f }, new object[] { Out("ExplosionPool"), tank.ubhShotCtrl.m_shotList[1].m_afterDelay });
         Shoot(Vector3.zero, 2500); Assert.DoesNotContain(tank, level.AliveEnemy);
-        Assert.Equal(new object[] { false, 2, kills + 1 }, new object[] { tank.BarHp.activeSelf, Out("ItemPool"), PersistentSingleton<GameStatistic>.Instance.enemyBossKilledNumber });
+        Assert.Equal(new object[] { false, 2, kills + 1 }, new object[] { tank.BarHp.activeSelf, Out("ItemPool"), PersistentSingleton<GameStatistic>.Instance.enemyBossKilledNumber }); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -340,13 +340,13 @@ public class BossBulletTests : GameTest
         Assert.Equal(new object[] { false, 1.46f }, new object[] { enemyBullet.activeSelf, (float)Math.Round(a10.transform.localScale.x, 2) });
         Host.Run(0.1f); Assert.False(a10.gameObject.activeSelf);
 
-        var rocket = Prefab<EnemyBehavior>(null, "Rocket", "Plane");
+        var rocket = Prefab<EnemyBehavior>(null, "Rocket", "Plane"); var tough = Plane(new Vector2(0f, 3f), 300);
         foreach (var skill in new BulletBehavior[] { Bullet<BulletBehaviorArsenalDelanneSkill>(b => b.DestroyBulletEnemy = true, ""), Bullet<BulletBehaviorCurtissSkill>(null, ""), Bullet<BulletBehaviorF6FSkill>(null, "") })
         {
             var target = Spawn(rocket, new Vector2(0f, 3f));
             target.CurrentHP = 40;
-            Place(skill, target.transform.position);
-            Assert.DoesNotContain(target, level.AliveEnemy);
+            Place(skill, target.transform.position).gameObject.SetActive(false);
+            Assert.DoesNotContain(target, level.AliveEnemy); Assert.Equal(0, target.CurrentHP);
         }
         var xf5uPrefab = Bullet<BulletBehaviorXF5U>();
         Assert.False(Place(xf5uPrefab, Thing("EnemyBullet", new Vector3(-2f, -4f)).transform.position).gameObject.activeSelf);
@@ -361,7 +361,7 @@ public class BossBulletTests : GameTest
         var sweep = Fire(Bullet<BulletBehaviorHavillandSkill>(null, ""), new Vector3(0f, -3f), 50); Host.Run(1.05f);
         Assert.Equal(Vector3.zero, sweep.transform.position);
         Assert.Equal(new long[] { 10, 0, 50, 100 }, new[] { first, second, third, far }.Select(x => x.CurrentHP)); Host.Run(4f);
-        Assert.Equal(new[] { far }, level.AliveEnemy); Assert.False(sweep.gameObject.activeSelf);
+        Assert.Equal(new[] { tough, far }, level.AliveEnemy); Assert.Equal(300 - 5 * 50, tough.CurrentHP); Assert.False(sweep.gameObject.activeSelf);
 
         var struck = Plane(new Vector2(-2f, 0f)); var apache = Obj(null, "Apache", false).AddComponent<BulletBehaviorApacheSkill>();
         (apache.explosionPrefab, apache.tag) = (boom, "PlayerBullet"); apache.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -391,7 +391,7 @@ public class BossBulletTests : GameTest
         store.storeBulletWingmans = Enumerable.Range(0, 20).Select(i => new StoreBulletUbhPool.StoreBulletWingman { poolBullets = new[] { new StoreBulletUbhPool.PoolBullet { prefabBullet = Obj(null, "Wingman " + i, false) } } }).ToArray();
         var pool = UbhObjectPool.instance;
         Assert.Equal(new[] { "Aircraft 0 69", "Wingman 1 69" }, pool.m_initializePoolList.Select(x => x.m_bulletPrefab.name + " " + x.m_initialPoolNum));
-        Assert.Equal(138, pool.transform.childCount);
+        Assert.Equal(138, pool.transform.childCount); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -444,7 +444,7 @@ public class BossBulletTests : GameTest
         (moc.enemyBehavior, fire.enemyBehavior, fire.box) = (tank, tank, fire.gameObject.AddComponent<BoxCollider2D>());
         moc.gameObject.SetActive(true); fire.gameObject.SetActive(true);
         Assert.Equal(new[] { 5, 5 }, new BulletCore[] { moc, fire }.Select(x => x.power)); Host.Run(0.26f); Assert.False(fire.box.enabled);
-        Host.Run(0.3f); Assert.True(fire.box.enabled);
+        Host.Run(0.3f); Assert.True(fire.box.enabled); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -455,9 +455,9 @@ public class BossBulletTests : GameTest
         for (int hit = 0; hit < 2; hit++)
         {
             box.OnHit(10f);
-            Assert.Equal(new[] { 0.25f, 0f, 0.25f, 0f }, Enumerable.Range(0, 4).Select(_ => { Frames(1); return box.renderAvatars[0].material.GetFloat("_FillPhase"); }));
+            Assert.Equal(new[] { 0.25f, 0f, 0.25f, 0f, 0f, 0f }, Enumerable.Range(0, 6).Select(_ => { Frames(1); return box.renderAvatars[0].material.GetFloat("_FillPhase"); }));
         }
-        Assert.Equal(80, box.enemyBehavior.CurrentHP);
+        Assert.Equal(80, box.enemyBehavior.CurrentHP); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -484,6 +484,12 @@ public class BossBulletTests : GameTest
         Thing("Untagged", new Vector3(2f, 0f)).AddComponent<TriggerLineRenderLaser>();
         var eaten = Fire(Bullet<BulletBehavior>(b => b.explosionPrefab = Obj(null, "Boom", false)), new Vector3(2f, -2f), speed: 2f); Host.Run(0.8f);
         Assert.Equal(new object[] { false, 1 }, new object[] { eaten.gameObject.activeSelf, Out("ExplosionPool") });
+
+        var struck = Plane(new Vector2(-2f, 2f), 1000); var burner = Obj(null, "Burner", false).AddComponent<TakeDameLaser>();
+        (burner.reflectiveLasers, burner.takeDameEnemy) = (new[] { Obj(null, "Beam").AddComponent<ReflectiveLaser>() }, 10);
+        burner.reflectiveLasers[0].transform.position = new Vector3(-2f, 0f); burner.gameObject.SetActive(true);
+        var beats = Enumerable.Range(0, 30).Select(_ => { long hp = struck.CurrentHP; Frames(1); return hp - struck.CurrentHP == 10 ? Time.time : -1f; }).Where(t => t >= 0f).ToList();
+        Assert.Equal(new[] { 0.1, 0.1, 0.1 }, beats.Zip(beats.Skip(1), (x, y) => Math.Round(y - x, 1)).Take(3)); Assert.Equal(1000 - 10 * beats.Count, struck.CurrentHP);
 
         var follow = Obj(null, "Lightning").AddComponent<LightingFollowByLineRender>();
         (follow.startPoint, follow.endPoint) = (Obj(follow, "From").transform, Obj(follow, "To").transform);

@@ -191,6 +191,16 @@ public class CombatEventTests : GameTest
         Assert.Equal(new object[] { "GameUnit", (int)GameUnit.ModuleAircraft, 10, 2 }, new object[] { module.kindOfEnum, module.kindOfReward, module.number, module.numberOfKind });
         var wingman = CombatEventWrapper.GetReward(7);
         Assert.Equal(new object[] { "WingmanKind", (int)WingmanKind.A10Warthog, 1, -1 }, new object[] { wingman.kindOfEnum, wingman.kindOfReward, wingman.number, wingman.kindOfDeterminedModule });
+        // Owned, the device and wingman rows past the pointer pay modules; claiming the wingman's adds them to it.
+        WingmanHandler.Instance.Buy(WingmanKind.A10Warthog);
+        DeviceHandler.Instance.Buy(DeviceKind.BouncingShot);
+        var (device, ace) = (CombatEventWrapper.GetReward(3), WingmanHandler.Instance.GetWingmanInfo(WingmanKind.A10Warthog));
+        Assert.Equal(((int)GameUnit.ModuleDevice, CombatEventRewardSheet.Get(3).number, (int)DeviceKind.BouncingShot), (device.kindOfReward, device.number, device.kindOfDeterminedModule));
+        wingman = CombatEventWrapper.GetReward(7);
+        Assert.Equal(((int)GameUnit.ModuleWingman, CombatEventRewardSheet.Get(7).number, (int)WingmanKind.A10Warthog), (wingman.kindOfReward, wingman.number, wingman.kindOfDeterminedModule));
+        (int modules, _) = (ace.moduleNumber, events.CombatEventBoss); // the screen reads the boss before any claim
+        Assert.Empty(events.ClaimReward(7));
+        Assert.Equal((modules + wingman.number, 1), ((int)ace.moduleNumber, CombatEventWrapper.GetReward(3).number));
 
         AircraftHandler.Instance.Buy(AircraftKind.XP55Ascender);
         events.SetDatumPointGot(10);

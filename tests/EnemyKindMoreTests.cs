@@ -1,5 +1,5 @@
 // Jobs 10-15 of issue 10, in the style and with the helpers of tests/EnemyKindTests.cs; left out of that file by
-// its 300-line limit. To use: mark EnemyKindTests partial and place this file beside it in tests/.
+// its 300-line limit.
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
@@ -95,8 +95,9 @@ public partial class EnemyKindTests
         Host.Run(1.1f);
         Assert.Equal((true, "Enemy"), (laser.boxEnemy.activeSelf, laser.boxEnemy.tag));
         var seen = new List<string>();
-        for (int i = 0; i < 11; i++) { seen.Add(Active(laser.GunCong.Concat(laser.GunX).ToArray())); Host.Run(1f); }   // 1.1 s to 11.1 s
-        Assert.Equal("1100 1100 1100 0000 0011 0011 0011 0000 0000 1100 1100", string.Join(" ", seen));
+        float now = 1.1f;
+        foreach (float t in new[] { 3.4f, 3.6f, 4.4f, 4.6f, 7.9f, 8.1f, 9.4f, 9.6f }) { Host.Run(t - now); now = t; seen.Add(Active(laser.GunCong.Concat(laser.GunX).ToArray())); }
+        Assert.Equal("1100 0000 0000 0011 0011 0000 0000 1100", string.Join(" ", seen));   // off 3.5 to 4.5, then 1.5 s from 8
     }
 
     [Fact]

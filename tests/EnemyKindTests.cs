@@ -106,13 +106,15 @@ public partial class EnemyKindTests : GameTest, IDisposable
     {
         PlayScene();
         var parts = CombatEventManager.Instance.CombatEventBoss.listEnemies;   // part 1: 25000 HP and 100 damage on the sheet
-        (parts[1].currentHp, parts[2].state, CombatEventController.Instance.enabled) = (20000, EnemyStates.Dead, true);
+        (parts[0].currentHp, parts[1].currentHp, parts[2].state, CombatEventController.Instance.enabled) = (10000, 20000, EnemyStates.Dead, true);
         var prefab = Prefab<EnemyBossEventA>(gun: true);
         (prefab.deadObject, prefab.item, prefab.anim) = (Child(prefab, "Wreck").transform, new[] { Item("Gem") }, Child<MeshRenderer>(prefab, "Gun").gameObject.AddComponent<Animator>());
         (prefab.groupBulletHells, prefab.exploseBoss) = (Children(prefab, "Stage 0", "Stage 1", "Stage 2"), Children(prefab, "Fire 0", "Fire 1"));
         var view = new GameObject("Camera Boss").AddComponent<CameraBossEvent>();
         view.partPositions = new[] { Vector3.zero, new Vector3(0f, -4f) };
         var dead = Spawn(prefab, new Vector2(2f, 2f), Field("indexEnemy", 2));
+        var half = Spawn(prefab, new Vector2(-2f, 2f), Field("indexEnemy", 0), On("started", "ForceActiveBulletHellShindenByHealth"));   // 10000 of 20000
+        Assert.Equal("010", Active(half.groupBulletHells));                    // 0.5 gives stage 1
         var part = Spawn(prefab, new Vector2(0f, 2f), Field("indexEnemy", 1), On("started", "AcceptEnemyIsActive"), On("started", "ForceActiveBulletHellShindenByHealth"),
             On("started", "SetLayerGun", 7), On("started", "TransformBossToCameraController", view), On("started", "RemoteStartPart", 1), On("started", "ExploseBoss", 1),
             On("started", "TimingPartEndless", 1.5f, 0.2f, EventNewGroup.NewGroup_1), Sound("newGroup1", "Endless"));
@@ -120,7 +122,12 @@ public partial class EnemyKindTests : GameTest, IDisposable
         Host.Run(0.6f);                                                         // compartment 1 < 3: the first delay
         Assert.Equal((EnemyState.Stop, 30000L, "01", ""), (dead.State, parts[2].currentHp, Active(part.exploseBoss), Played()));
         Host.Run(1.5f);
-        Assert.Equal((new Vector3(0f, -4f), "Endless"), (part.transform.position, Played()));
+        var boss = CombatEventManager.Instance.CombatEventBoss;
+        Assert.Equal((new Vector3(0f, -4f), "Endless", 1), (part.transform.position, Played(), boss.currentCompartment));
+        boss.currentCompartment = 3;                                            // compartment 3: the second delay
+        part.TimingPartEndless(1.5f, 0.2f, EventNewGroup.NewGroup_1);
+        Host.Run(0.3f);
+        Assert.Equal("Endless Endless", Played());
         Shoot(part, 2500);                                                      // 17500 of 25000 = 0.7
         Assert.Equal((17500L, "010"), (parts[1].currentHp, Active(part.groupBulletHells)));
         Shoot(part, 10000);                                                     // 0.3
@@ -138,6 +145,7 @@ public partial class EnemyKindTests : GameTest, IDisposable
         var prefab = Prefab<ShindenEnemy>();
         prefab.animShiden = Child<SkeletonAnimation>(prefab, "Skeleton");
         (prefab.targetSkeleton, prefab.trigger, prefab.groupBulletHells) = (prefab.animShiden.transform, prefab.transform.GetChild(0).gameObject, Children(prefab, "Guns 0", "Guns 1"));
+        prefab.dieExplosion = Item("Boom");                                     // only a Player kill explodes
         prefab.barHP = Child(Child(prefab, "Bar").transform, "Progress").transform;
         var shinden = Spawn(prefab, new Vector2(0f, 2f), Field("rationHPEscape", 0.4f), On("started", "ActiveBulletHellShinden", 1),
             On("started", "ChangeTimeScaleAnimation", 2f), After(0.1f, "StartMoveLoopShinden"), Sound("eventCheckHP", "Hurt", 0.8f));
@@ -150,7 +158,7 @@ public partial class EnemyKindTests : GameTest, IDisposable
         Host.Run(2.1f);
         Assert.Equal(2f, shinden.transform.position.y);
         Host.Run(1.1f);
-        Assert.Equal((EnemyState.Stop, 13f, false), (shinden.State, shinden.transform.position.y, shinden.barHP.parent.gameObject.activeSelf));
+        Assert.Equal((EnemyState.Stop, 13f, false, 0), (shinden.State, shinden.transform.position.y, shinden.barHP.parent.gameObject.activeSelf, Spawned("ExplosionPool", prefab.dieExplosion).Count));
     }
 
     [Fact]

@@ -14,6 +14,8 @@ public class EquipmentTests : GameTest
         var legacy = SaveLoadHandler.Load<AircraftInfo>("BoeingP26Peashooter");
         legacy.moduleNumber = 7;
         legacy.Save();
+        new WingmanInfo((int)WingmanKind.P47Thunderbolt) { moduleNumber = 4 }.Save();
+        new DeviceInfo((int)DeviceKind.B52) { craftNumber = 5 }.Save();
 
         var aircrafts = Aircrafts; var wingmen = WingmanHandler.Instance; var devices = DeviceHandler.Instance;
         Frames(1);
@@ -24,19 +26,22 @@ public class EquipmentTests : GameTest
         Assert.True(SaveLoadHandler.Exist("Wingman_XFY1Pogo"));
         Assert.True(SaveLoadHandler.Exist("Device_Doppelganger"));
         Assert.Equal(EquipmentState.Bought, wingmen.GetWingmanInfo(WingmanKind.P47Thunderbolt).state);
+        Assert.Equal(5, (int)devices.GetDeviceInfo(DeviceKind.B52).craftNumber);
         devices.GetDeviceInfo(DeviceKind.B52).AddModule(3);
 
         Relaunch();
         Frames(1);
         Assert.Equal(7, (int)Aircrafts.GetAircraftInfo(AircraftKind.BoeingP26Peashooter).moduleNumber);
         Assert.Equal(3, (int)DeviceHandler.Instance.GetDeviceInfo(DeviceKind.B52).moduleNumber);
+        Assert.Equal(5, (int)DeviceHandler.Instance.GetDeviceInfo(DeviceKind.B52).craftNumber);
+        Assert.Equal(4, (int)WingmanHandler.Instance.GetWingmanInfo(WingmanKind.P47Thunderbolt).moduleNumber);
     }
 
     [Fact]
     public void PromotionUnlocksAndSavesTheItemsItReaches()
     {
         StartGame();
-        var aircrafts = Aircrafts;
+        var aircrafts = Aircrafts; var wingmen = WingmanHandler.Instance; var devices = DeviceHandler.Instance;
         Frames(1);
         var locked = (AircraftKind)Enumerable.Range(0, 26).First(i => AircraftInfoInitSheet.Get(i).rankToUnlock == 2);
         Assert.Equal(EquipmentState.Locked, aircrafts.GetAircraftInfo(locked).state);
@@ -45,13 +50,17 @@ public class EquipmentTests : GameTest
 
         Assert.Equal(EquipmentState.Unlocked, aircrafts.GetAircraftInfo(locked).state);
         Assert.Equal(EquipmentState.Unlocked, SaveLoadHandler.Load<AircraftInfoNew>("Aircraft_" + locked).state);
+        Assert.Equal(EquipmentState.Unlocked, SaveLoadHandler.Load<WingmanInfoNew>("Wingman_" + (WingmanKind)2).state);
+        Assert.Equal(EquipmentState.Unlocked, devices.GetDeviceInfo((DeviceKind)1).state);
+        Assert.Equal(EquipmentState.Locked, wingmen.GetWingmanInfo((WingmanKind)5).state);
+        Assert.Equal(2, SaveLoadHandler.Load<UserInfo>(GameDataInfo.USER_INFO).pilotRank);
     }
 
     [Fact]
     public void UpgradeWithGoldPaysRaisesTheLevelCountsTheQuestAndLogs()
     {
         StartGame();
-        var aircrafts = Aircrafts;
+        var aircrafts = Aircrafts; var wingmen = WingmanHandler.Instance;
         Frames(1);
         var kind = AircraftKind.BoeingP26Peashooter;
         int cost = GameUnitToUpgradeAircraftSheet.Get(1).value;
@@ -64,13 +73,20 @@ public class EquipmentTests : GameTest
         Assert.Equal(1, SaveLoadHandler.Load<AircraftInfoNew>("Aircraft_" + kind).GetLevel());
         Assert.Equal(1, QuestHandlerRework.Instance.listQuest[QuestName.PrepareForBattle]);
         Assert.Contains("Gold -" + cost, GameServer.Find(AccountManager.Instance.Code).logs.Last());
+
+        GameUnitWrapper.Instance.AddMoney(300);
+        Assert.True(wingmen.Upgrade(WingmanKind.P47Thunderbolt));
+        Assert.Equal(20, GameUnitWrapper.Instance.Money);
+        Assert.Equal(1, SaveLoadHandler.Load<WingmanInfoNew>("Wingman_P47Thunderbolt").GetLevel());
+        Assert.Equal(1, QuestHandlerRework.Instance.listQuest[QuestName.MoreGunsMoreFun]);
+        Assert.Contains("Gold -300", GameServer.Find(AccountManager.Instance.Code).logs.Last());
     }
 
     [Fact]
     public void UpgradeShortOfGoldSendsTheShortfallAndChangesNothing()
     {
         StartGame();
-        var aircrafts = Aircrafts;
+        var aircrafts = Aircrafts; var wingmen = WingmanHandler.Instance;
         Frames(1);
         int cost = GameUnitToUpgradeAircraftSheet.Get(1).value;
         GameUnitWrapper.Instance.AddMoney(cost - 180);
@@ -84,6 +100,14 @@ public class EquipmentTests : GameTest
         Assert.Equal(180, sent);
         Assert.Equal(cost - 180, GameUnitWrapper.Instance.Money);
         Assert.Equal(0, aircrafts.GetAircraftInfo(AircraftKind.BoeingP26Peashooter).GetLevel());
+
+        // The wingman's level 1 costs 300 gold: 120 held sends 180.
+        GameUnitWrapper.Instance.MinusMoney(cost - 180 - 120);
+        System.Action<WingmanKind, GameUnit, int> wingmanFail = (k, unit, n) => sent = n;
+        WingmanHandler.OnUpgradeFail += wingmanFail;
+        Assert.False(wingmen.Upgrade(WingmanKind.P47Thunderbolt));
+        WingmanHandler.OnUpgradeFail -= wingmanFail;
+        Assert.Equal((180, 120), (sent, GameUnitWrapper.Instance.Money));
     }
 
     [Fact]
@@ -106,6 +130,17 @@ public class EquipmentTests : GameTest
         Assert.Equal(1, GameUnitWrapper.Instance.ModuleGoldenAircraft);
         Assert.Equal(2, info.GetRank());
         Assert.Equal(0, info.GetSubrank());
+        Assert.Equal(2, SaveLoadHandler.Load<AircraftInfoNew>("Aircraft_" + kind).GetRank());
+
+        var device = DeviceHandler.Instance.GetDeviceInfo(DeviceKind.B52);
+        device.SetSubrank(3);
+        device.AddModule(6);
+        GameUnitWrapper.Instance.AddModuleGoldenDevice(4);
+        Assert.True(DeviceHandler.Instance.Upgrade(DeviceKind.B52));
+        Assert.Equal(0, GameUnitWrapper.Instance.ModuleGoldenDevice);
+        Assert.Equal(0, (int)SaveLoadHandler.Load<DeviceInfoNew>("Device_B52").moduleNumber);
+        Assert.Equal(4, SaveLoadHandler.Load<DeviceInfoNew>("Device_B52").GetLevel());
+        Assert.Equal(1, QuestHandlerRework.Instance.listQuest[QuestName.EngineeringSideJob]);
     }
 
     [Fact]

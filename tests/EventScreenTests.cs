@@ -197,17 +197,18 @@ public class EventScreenTests : GameTest
         // Going to the background saves the fight so far.
         events.CombatEventBoss.listEnemies[5].currentHp = 1234;
         controller.SendMessage("OnApplicationPause", true);
-        Assert.Equal((1234, false), (SavedBoss.listEnemies[5].currentHp, events.CombatEventBoss.isFistTimeFighting));
+        Assert.Equal((1234, 1234L, false), (SavedBoss.listEnemies[5].currentHp, events.combatEventBossStateServer.listEnemies[5].currentHp, events.CombatEventBoss.isFistTimeFighting));
         Die();
         controller.UserEnergy();
         controller.ExitPopUpGem();
         controller.DelayTurnOffGem();
         Assert.Equal((1, 1f, false), (bossLeaves, Time.timeScale, player.gameObject.activeSelf));
-        (events.CombatEventBoss.listEnemies[4].currentHp, events.CombatEventBoss.listEnemies[4].state) = (0, EnemyStates.Dead);
+        events.CombatEventBoss.listEnemies[4].currentHp = 0;
         Host.Run(3.9f);
         Assert.Equal("Main", Scene);
         Host.Run(0.2f);
         Assert.Equal(("Menu", 3, EnemyStates.Dead), (Scene, AutoNextMenu.keyMenu, SavedBoss.listEnemies[4].state));
+        Assert.Equal(("Dead", 0L), (events.combatEventBossStateServer.listEnemies[4].state, events.combatEventBossStateServer.listEnemies[4].currentHp));
         AutoNextMenu.keyMenu = -1;
         Assert.Empty(Host.exceptions);
     }

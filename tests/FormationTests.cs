@@ -3,6 +3,7 @@ using System.Linq;
 using DarkTonic.MasterAudio;
 using PathologicalGames;
 using SkyGameKit;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -54,6 +55,19 @@ public class FormationTests : GameTest
         turn.settings.units.AddRange(units);
         return turn;
     }
+
+    class CountShot : UbhBaseShot { public int shots; public override void Shot() { shots++; } }
+
+    /// <summary>A gun under parent whose one shot counts its firings, 0.4 s apart.</summary>
+    static UbhShotCtrl Gun(Component parent)
+    {
+        var gun = new GameObject("Gun").AddComponent<UbhShotCtrl>();
+        gun.transform.SetParent(parent.transform);
+        gun.m_shotList.Add(new UbhShotCtrl.ShotInfo { m_shotObj = gun.gameObject.AddComponent<CountShot>(), m_afterDelay = 0.4f });
+        return gun;
+    }
+
+    static (int, int) Shots(EnemyParent x) => (((CountShot)x.ubhShotCtrl.m_shotList[0].m_shotObj).shots, ((CountShot)x.ubhShotCtrl2.m_shotList[0].m_shotObj).shots);
 
     static void Show(params Component[] turns) { foreach (Component turn in turns) turn.gameObject.SetActive(true); }
     static EnemySettings.ActionUnit On(string eventName, string action, params object[] args) => new EnemySettings.ActionUnit(eventName, action, args);
@@ -141,19 +155,32 @@ public class FormationTests : GameTest
     {
         PlayScene();
         var prefab = Prefab<EnemyParent>(Item("Explosion"));
-        GameObject gem = Item("Gem"), gold = Item("Gold");
-        prefab.money = new[] { Item("Coin"), gold, Item("Silver") };
+        GameObject gem = Item("Gem"), gold = Item("Gold"), silver = Item("Silver"), body = Item("Dead body"), burn = Item("Burn");
+        prefab.money = new[] { Item("Coin"), gold, silver };
         prefab.anim = prefab.gameObject.AddComponent<Animator>();
+        prefab.spinAnimation = prefab.gameObject.AddComponent<SkeletonAnimation>();
+        (prefab.ubhShotCtrl, prefab.ubhShotCtrl2, prefab.burnObject, prefab.burnDeadBodyObject) = (Gun(prefab), Gun(prefab), burn, body);
+        burn.transform.SetParent(prefab.transform);
+        prefab.gameObject.AddComponent<LockOnTarget>();
+        var turret = prefab.gameObject.AddComponent<LookAtAxisY>().targetRotate = new GameObject("Turret").transform;
+        turret.SetParent(prefab.transform);
+        var player = new GameObject("Player") { tag = "Player" };
+        player.transform.position = new Vector3(2f, -3f);
         var pointWave = new GameObject("Point Wave").AddComponent<WaveManager>();
         var turn = Turn<SpawnByPosition>(wave, 0f, 3f, prefab, 0f, On("started", "DropItem", 2, gem), On("started", "DropGold"),
             On("started", "StateBoxEnemy", false), On("started", "StopPointWave", pointWave), After(1f, "ResumePointWave", pointWave),
-            After(1f, "StateBoxEnemy", true), After(1f, "ActiveExplose"), After(1f, "PlayAnimation", "Open"), After(1f, "SetVictory"));
+            After(1f, "StateBoxEnemy", true), After(1f, "ActiveExplose"), After(1f, "PlayAnimation", "Open"), After(1f, "SetVictory"),
+            On("started", "DropSilver"), On("started", "ShotBullet"), On("started", "DelayShotBullet2", 0.5f), After(1f, "StopBullet"),
+            After(1f, "StopBullet2"), After(1.1f, "DelayShotBullet", 0.3f), After(1f, "StateBurnObject", true), After(1f, "ActiveMineBurn"),
+            After(1f, "ActiveDeadBodyBurn"), After(1f, "LookAtToPlayer"), After(1f, "LookAtToPlayerDirMinusY"),
+            After(1f, "PlaySpinAnimation", "Spin"), After(1f, "SetTriggerAnimation", "Fire"));
         turn.position.AddRange(Row(-1f, 1f));
         Show(turn);
         Frames(4);
         var enemies = level.AliveEnemy.Cast<EnemyParent>().ToList();
         Assert.Equal(new Vector3(1f, 3f, 0f), Spawned("ItemPool", gem).Single().position);   // item 2: the enemy of Index 1
-        Assert.Equal(4, Spawned("ItemPool", gold).Count);
+        Assert.Equal(new[] { 4, 4 }, new[] { gold, silver }.Select(x => Spawned("ItemPool", x).Count));
+        Assert.All(enemies, x => Assert.Equal((1, 0), Shots(x)));
         Assert.All(enemies, x => Assert.Equal(EnemyBehavior.StateEnemy.Sleep, x.stateEnemy));
         Shoot(enemies[0]);   // its box is off
         Assert.Equal((100, false), (enemies[0].CurrentHP, pointWave.enabled));
@@ -162,6 +189,13 @@ public class FormationTests : GameTest
         Assert.All(enemies, x => Assert.True(x.boxEnemy.activeSelf && x.stateEnemy == EnemyBehavior.StateEnemy.Running && x.anim.playedState == "Open"));
         Assert.Equal(2, Spawned("ExplosionPool", enemies[0].dieExplosion).Count);
         Assert.Equal(LevelState.Victory, level.State);
+        Assert.Equal(2, Spawned("ExplosionPool", body).Count);
+        Assert.All(enemies, x => Assert.True(x.anim.lastTrigger == "Fire" && x.spinAnimation.AnimationName == "Spin" && x.burnObject.activeSelf
+            && x.cacheBurnObject.gameObject.activeSelf && x.cacheBurnObject.parent == x.transform.parent && x.GetComponent<LockOnTarget>().m_targetTransform == player.transform));
+        Assert.All(enemies, x => Assert.Equal((3, 2), Shots(x)));   // 0, 0.4, 0.8 s and 0.5, 0.9 s, stopped at 1 s
+        Host.Run(0.6f);
+        Assert.All(enemies, x => Assert.Equal((4, 2), Shots(x)));   // again 0.3 s after 1.1 s
+        Assert.All(enemies, x => Assert.NotEqual(0f, x.GetComponent<LookAtAxisY>().targetRotate.eulerAngles.z));
         Assert.Empty(Host.exceptions);
     }
 
@@ -171,7 +205,7 @@ public class FormationTests : GameTest
         PlayScene();
         var explosion = Item("Explosion");
         var (hull, parts) = Battleship<EnemyParent>(0.5f, explosion, Toggle("StateBoxEnemy").Concat(new[] { After(1f, "ActiveBattleShip"),
-            Sound("enemyCustom1", "round 1 gone"), Sound("enemyCustom2", "round 2 gone"), On("CheckHetHp", "DeadBattleshipParentByPlayer") }),
+            Sound("enemyCustom1", "round 1 gone"), Sound("enemyCustom2", "round 2 gone"), On("CheckHetHp", "CheckDieByPlayer"), On("CheckHetHp", "KillDieEnemy") }),
             new[] { -1.8f, -0.6f, 0.6f, 1.8f }, Toggle("StateBoxEnemy"));
         hull.tarticleGroup = new[] { 1, 2, 2 };
         Show(hull, parts);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -45,18 +46,23 @@ public class LeaderboardTests : GameTest
     {
         StartBoard();
         Board.UpdateProtectUserScore(9);
-        SaveLoadHandler.Save("KeyUserProtectScore", new FakeLeaderboardHandler.UserLeaderboardScore());
         var record = GameServer.Find(Me);
+        record.scores[(int)LeaderboardType.Protect] = 15;
+        record.pendingRewards.Add(new GameServer.RewardRow { rank = 3, type = (int)LeaderboardType.Event, gem = 50 });
+        var mondayAtReward = default(DateTime);
+        Board.OnHasReward = list => mondayAtReward = Board.CurrentMondayOfWeek;
         record.medals[(int)LeaderboardType.Bombarding] = new GameServer.Medals { gold = 2 };
         record.medals[(int)LeaderboardType.Protect] = new GameServer.Medals { silver = 3 };
 
         Board.CheckYourLeagueReward();
 
-        Assert.Equal(9, Board.ProtectTopLeagueScore);
-        Assert.Equal(9, SaveLoadHandler.Load<int>(GameDataInfo.KEY_PROTECT_TOP_LEAGUE_SCORE));
+        Assert.Equal(15, Board.ProtectTopLeagueScore);
+        Assert.Equal(15, SaveLoadHandler.Load<int>(GameDataInfo.KEY_PROTECT_TOP_LEAGUE_SCORE));
+        Assert.Equal(15, Board.GetUserLeaderboardScore(LeaderboardKind.Protect).score);
         Assert.Equal(2, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Bombarding").numberOfGoldAchievement);
         Assert.Equal(3, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Protect").numberOfSilverAchievement);
         Assert.Equal(0, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Event").numberOfSilverAchievement);
+        Assert.Equal(new DateTime(2026, 12, 14), mondayAtReward.Date);
         Assert.Equal(new DateTime(2026, 12, 14), SaveLoadHandler.Load<DateTime>("LastMondayOpenGame").Date);
         Assert.False(Board.IsFirsTimeOpenThisWeek());
     }
@@ -111,6 +117,20 @@ public class LeaderboardTests : GameTest
         var data = new List<LeaderData> { Row(3, 10, Me), Row(1, 90, 7), Row(2, 50, 8) };
         Board.ConvertYourLeague(LeaderboardType.Event, data);
         Assert.Equal(new[] { 7, 8, Me }, got.Select(r => r.code));
+
+        int fails = 0;
+        Board.OnGetYourLeagueFail = kind => fails++;
+        got = null;
+        Board.OpenYourLeague(LeaderboardKind.Event);
+        Assert.Null(got);
+        Frames(1);
+        Assert.Equal(new[] { 7, 8, Me }, got.Select(r => r.code));
+        typeof(GameServer).GetField("OnYourLeague", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Board.OpenYourLeague(LeaderboardKind.Protect);
+        Host.Run(4.9f);
+        Assert.Equal(0, fails);
+        Host.Run(0.2f);
+        Assert.Equal(1, fails);
     }
 
     static LeaderData Row(int rank, int score, int code)
@@ -173,7 +193,9 @@ public class LeaderboardTests : GameTest
             .Select(t => board.listLeaderboard.Count(r => !r.isUser && r.typeCompare == t)));
         Assert.True(board.listLeaderboard.Last().isUser);
         Assert.Equal(0, Board.GetUserLeaderboardScore(LeaderboardKind.Bombarding).score);
-        Assert.All(board.listLeaderboard.Take(19), r => Assert.InRange(r.pilotRank, 1, 11));
+        Assert.All(board.listLeaderboard.Take(14), r => Assert.Equal(11, r.pilotRank));
+        Assert.All(board.listLeaderboard.Skip(14).Take(5), r => Assert.InRange(r.pilotRank, 9, 10));
+        Assert.All(board.listLeaderboard.Take(19), r => Assert.Contains(LeaderboardFakeUserDataSheet.GetDictionary().Values, u => (u.name, u.sex, u.country) == (r.name, r.sex, r.country)));
 
         var scores = new[] { 40, 50, 30, 40 };
         var ranked = new FakeUserLeaderboardAndDate();

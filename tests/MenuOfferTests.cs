@@ -117,6 +117,15 @@ public class MenuOfferTests : GameTest
         return popup;
     }
 
+    /// <summary>An event offer popup: three packs and their three buy buttons, each with an amount, an icon and a price.</summary>
+    static Popup EventPopup(Transform canvas, string name)
+    {
+        var popup = OfferPopup(canvas, name, "PackBell1", "PackBell2", "PackBell3", "btnBuyBell1", "btnBuyBell2", "btnBuyBell3");
+        foreach (Transform part in popup.transform)
+            foreach (var child in new[] { "txtAmount", "IconItem", "txtPrice" }) Add<Image>(part, child).gameObject.AddComponent<TextMeshProUGUI>();
+        return popup;
+    }
+
     /// <summary>The offer manager in the HUD with its popups, the purchase-complete popup (seven slots) and the container popup.</summary>
     static UIOfferManager Offers()
     {
@@ -131,6 +140,11 @@ public class MenuOfferTests : GameTest
             "btnBuyOffer", "bgCountDownPack", "GroupIconAdTech", "txtTitlePack", "txtGemGold");
         offers.popupAirmanSupplyPack = OfferPopup(canvas, "PopupAirmanSupplyPack", "txtPriceOriginal", "txtPriceSale", "GroupIconContainer", "Box",
             "btnBuyOffer", "bgCountDownPack", "6", "7", "8", "9", "10", "11", "imgIconRank");
+        offers.popupOfferPremium = OfferPopup(canvas, "PopupPremium", "txtPriceOriginal", "txtPriceSale", "btnBuyOffer");
+        var five = offers.popupOfferFiveStarPack = OfferPopup(canvas, "PopupFiveStarPack", "txtPriceOriginal", "txtPriceSale", "Layout0", "Layout1", "Layout2", "Layout3", "Layout4", "btnBuyOffer");
+        for (int i = 2; i < 7; i++) { var box = Node(five.transform.GetChild(i), "boxExtraBonus"); for (int t = 0; t < 4; t++) Add<TextMeshProUGUI>(box, "Bonus" + t); }
+        offers.popupOfferChristmas = EventPopup(canvas, "PopupChristmas");
+        offers.popupHoliFestival = EventPopup(canvas, "PopupHoliFestival");
         var complete = offers.popupShowPurchaseComplete = OfferPopup(canvas, "PopupPurchaseComplete");
         offers.btnClosePopupShowPurchaseComplete = Btn(complete.transform, "btnClose");
         offers.backgroundPurchaseCompletes = new[] { Node(complete.transform, "Background") };
@@ -223,6 +237,65 @@ public class MenuOfferTests : GameTest
         Host.Run(1.8f);
         Assert.Equal(new[] { "500", "50000", "3", "2", "5", "5" }, Shown(offers));
         Assert.Equal(new[] { 1, 1, 1, 2, 2 }, CloseAndOpenContainers(offers));
+        Assert.Empty(Host.exceptions);
+    }
+
+    static string[] Amounts(Popup popup) => Enumerable.Range(1, 3).Select(i => Text(popup.transform.FindInChildren("PackBell" + i), "txtAmount")).ToArray();
+    static Button Pack(Popup popup, int i) => popup.transform.FindInChildren("btnBuyBell" + i).GetComponent<Button>();
+    static void At(int month, int day) => GameServer.UtcNow = () => new System.DateTime(2019, month, day, 12, 0, 0, System.DateTimeKind.Utc);
+
+    [Fact]
+    public void PremiumFiveStarAndBothModesOfEachEventOfferShowTheirPacksAndBuyThroughTheShop()
+    {
+        At(3, 23); // a Saturday: combat-event energy packs, a five-star day
+        var offers = LaunchOffers();
+        var (wallet, zui, icons) = (GameUnitWrapper.Instance, ZUIManager.Instance, ResourceChapter.Instance);
+        EasyMobile.InAppPurchasing.Answer = productId => true;
+        var news = Add<UINotifyNews>(null, "UINotifyNews");
+        (news.panelPremiumPack, news.notifyPremiumPack) = (OfferPopup(null, "PanelPremium"), Node(news.transform, "Notify").gameObject);
+        var menu = new GameObject("UIMenuManager").AddComponent<UIMenuManager>();
+        (menu.enabled, menu.uiNotifyNews) = (false, (RectTransform)news.transform);
+        offers.ShowPopupOfferPremium("5 USD", "2 USD", false, () => { });
+        Assert.Equal("2 USD", Text(offers.popupOfferPremium, "txtPriceSale"));
+        BuyButton(offers.popupOfferPremium).onClick.Invoke();
+        Assert.Equal((true, news.panelPremiumPack, true), (news.notifyPremiumPack.activeSelf, zui.CurActivePopup, SaveLoadHandler.Exist("PremiumStatusSubscription")));
+
+        // With the first three packs' aircraft owned, the fourth five-star pack is sold.
+        for (int i = 0; i < 3; i++) AircraftHandler.Instance.Buy(EquipmentOfferMechanim.GetAircraftKind(i));
+        offers.ShowPopupFiveStarPack("", "", false, () => { });
+        var bonus = offers.popupOfferFiveStarPack.transform.Cast<Transform>().Single(t => t.name.StartsWith("Layout") && t.gameObject.activeSelf).GetChild(0);
+        Assert.Equal(new[] { "+300", "+30000", "+2" }, Enumerable.Range(1, 3).Select(i => bonus.GetChild(i).GetComponent<TextMeshProUGUI>().text));
+        var (gems, gold) = (wallet.Gem, wallet.Money);
+        BuyButton(offers.popupOfferFiveStarPack).onClick.Invoke();
+        Frames(2);
+        Assert.Equal((gems + 300, gold + 30000, false), (wallet.Gem, wallet.Money, ShopHandler.Instance.IsShowFiveStarPack()));
+        Assert.Equal(new[] { "1", "1", "1", "300", "30000", "2" }, Shown(offers));
+        Assert.Equal(new[] { 2, 2 }, CloseAndOpenContainers(offers));
+
+        // Energy and bell packs leave the popup open; after each event, equipment not yet owned is sold.
+        var (holi, xmas) = (offers.popupHoliFestival, offers.popupOfferChristmas);
+        offers.ShowPopupOfferEventHoliFestival();
+        Assert.Equal(new[] { "1000", "3000", "6000" }, Amounts(holi));
+        Pack(holi, 3).onClick.Invoke();
+        Assert.Equal((6000, holi), (CombatEventManager.Instance.NumberOfEventEnergy, zui.CurActivePopup));
+        At(4, 27);
+        offers.ShowPopupOfferEventMerryChristmas();
+        Assert.Equal(new[] { "100", "300", "700" }, Amounts(xmas));
+        Pack(xmas, 2).onClick.Invoke();
+        Assert.Equal((300, xmas), (XmasEventManager.Instance.NumberOfBell, zui.CurActivePopup));
+
+        WingmanHandler.Instance.Buy(WingmanKind.A10Warthog);
+        At(4, 6);
+        offers.ShowPopupOfferEventHoliFestival();
+        At(5, 18);
+        offers.ShowPopupOfferEventMerryChristmas();
+        foreach (var (popup, aircraft) in new[] { (holi, AircraftKind.XP55Ascender), (xmas, AircraftKind.GrummanF6FHellcat) })
+        {
+            Assert.Equal(new[] { "x1", "x1", "x1" }, Amounts(popup));
+            Assert.False(Pack(popup, 2).gameObject.activeSelf);
+            Pack(popup, 1).onClick.Invoke();
+            Assert.Equal((offers.popupShowPurchaseComplete, icons.iconAircraftKinds[(int)aircraft]), (zui.CurActivePopup, offers.boxItemPurchaseCompletes[0].imgIcon.sprite));
+        }
         Assert.Empty(Host.exceptions);
     }
 }

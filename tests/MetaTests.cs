@@ -104,6 +104,11 @@ public class MetaTests : GameTest
         statistic.UpdateToServer();
         Assert.Equal("", statistic.logForServer);
         Assert.Equal("Gold +5", GameServer.Find(AccountManager.Instance.Code).logs.Last());
+
+        CampainLevelManager.Instance.SetChapter(4);
+        SceneManager.LoadScene("Introduce");
+        Frames(1);
+        Assert.Equal(1, CampainLevelManager.Instance.CurrentChapter);
     }
 
     [Fact]

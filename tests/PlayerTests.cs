@@ -159,7 +159,12 @@ public class PlayerTests : GameTest
         Assert.Equal("001", Slots());
         guns.SwitchWeapon(0);
 
-        guns.GetPowerUp();
+        // The first power-up is an item the aircraft picks up; the second a call, as a re-pickup.
+        Box(guns.gameObject, "Player").gameObject.AddComponent<PlayerCollectItem>().playerShotManager = guns;
+        var item = Make<ItemInGame>(i => (i.kind, i.gameObject.AddComponent<CircleCollider2D>().radius) = (GameStatistic.ItemKind.Powerup, 0.2f), null, true);
+        PoolManager.Pools["ItemPool"].Spawn(item.transform, Vector3.zero, Quaternion.identity);
+        Frames(2);
+        Assert.Equal(("010", 0), (Slots(), Spawned("ItemPool")));
         Host.Run(3f);
         guns.GetPowerUp();
         Host.Run(4.9f);
@@ -341,16 +346,17 @@ public class PlayerTests : GameTest
         Assert.All(device.ubhShotCtrls, g => Assert.False(g.gameObject.activeSelf));
 
         var enemies = Enemies("Plane", ("Plane", -2f, 3f), ("Rocket", 1f, 2f));
-        var missile = Make<BulletDeviceMissile>(m => (m.explosionPrefab, m.transform.position) = (Obj("Blast", null, false), new Vector3(0f, -3f)));
-        var homing = missile.gameObject.AddComponent<MissileHommingDevice>();
-        Box(missile.gameObject, "PlayerBullet");
+        // A missile launched straight up from (0, -3) passes the rocket 1 to its right unless it turns.
+        var prefab = Make<BulletDeviceMissile>(m => { m.explosionPrefab = Obj("Blast", null, false); m.gameObject.AddComponent<MissileHommingDevice>().speedRotation = 10f; Box(m.gameObject, "PlayerBullet"); }, null, true);
+        var launcher = Make<UbhNwayShot>(s => (s.m_bulletPrefab, s.m_wayNum, s.m_centerAngle, s.m_bulletSpeed, s.transform.position) = (prefab.gameObject, 1, 0f, 3f, new Vector3(0f, -3f)));
+        launcher.Shot();
+        var homing = UbhObjectPool.instance.GetComponentInChildren<MissileHommingDevice>();
         Host.Run(1f);
         Assert.Null(homing.m_target);
         Host.Run(0.2f);
         Assert.Equal(enemies[1].transform, homing.m_target);
-        missile.transform.position = enemies[1].transform.position;
-        Frames(2);
-        Assert.Equal((0L, 100L, false, 1), (enemies[1].CurrentHP, enemies[0].CurrentHP, missile.gameObject.activeSelf, Spawned("ExplosionPool")));
+        Host.Run(1f);
+        Assert.Equal((0L, 100L, false, 1), (enemies[1].CurrentHP, enemies[0].CurrentHP, homing.gameObject.activeSelf, Spawned("ExplosionPool")));
     }
 
     [Fact]
@@ -471,13 +477,24 @@ public class PlayerTests : GameTest
         Assert.Equal((false, 5000L - 40), (pulse.Gun.activeSelf, boss.CurrentHP));
         Host.Run(0.6f);
         Assert.True(pulse.Gun.activeSelf);
+        pulse.gameObject.SetActive(false);
+        long hp = boss.CurrentHP;
 
+        // Su34's guns hit at once, each at most every 0.1 s: 200 + 77, then again.
         var stats = Make<PlayerStats>();
-        Assert.Equal(200, Make<GunNormalControlSu34>(g => (g.playerStats, g.laser) = (stats, g.gameObject.AddComponent<ReflectiveLaser>())).takeDameEnemy);
+        var normal = Make<GunNormalControlSu34>(g => (g.playerStats, g.laser) = (stats, g.gameObject.AddComponent<ReflectiveLaser>()));
+        Assert.Equal(200, normal.takeDameEnemy);
         var su34 = Make<LaserBulletSu34Control>(c => (c.laser, c.bulletBehavior) = (c.gameObject.AddComponent<ReflectiveLaser>(), Make<BulletBehavior>(b => b.power = 77)));
         var burst = Make<ActiveGunLaser>(a => a.GunLaser = new[] { Obj("Laser") });
         Frames(1);
-        Assert.Equal((77, false), (su34.takeDameEnemy, burst.GunLaser[0].activeSelf));
+        Assert.Equal((77, false, hp - 277), (su34.takeDameEnemy, burst.GunLaser[0].activeSelf, boss.CurrentHP));
+        Host.Run(0.05f);
+        Assert.Equal(hp - 277, boss.CurrentHP);
+        Host.Run(0.1f);
+        Assert.Equal(hp - 554, boss.CurrentHP);
+        normal.gameObject.SetActive(false);
+        su34.gameObject.SetActive(false);
+        hp = boss.CurrentHP;
         burst.ActiveGun();
         Host.Run(1.45f);
         Assert.True(burst.GunLaser[0].activeSelf);
@@ -492,7 +509,7 @@ public class PlayerTests : GameTest
         var xf85 = Make<GunWingmanXF85>(g => { Host.Set(g, "wingmanKind", WingmanKind.XF85Goblin); (g.Gun, g.laser) = (Obj("Beam", g), g.gameObject.AddComponent<ReflectiveLaser>()); });
         Assert.Equal((20, false), (xf85.takeDameEnemy, xf85.Gun.activeSelf));
         Host.Run(0.55f);
-        Assert.True(xf85.Gun.activeSelf);
+        Assert.Equal((true, hp - 5 * 20), (xf85.Gun.activeSelf, boss.CurrentHP)); // 20 a hit, 7 frames apart
     }
 
     /// <summary>The escort of a protect level: its wander (RandomMove) at x 2 carrying the plane
@@ -533,6 +550,22 @@ public class PlayerTests : GameTest
         Host.Run(7.5f);
         Assert.True(escort.transform.position.y > 1f && escort.move.transform.localScale.x < 1f);
 
+        Host.Reset();
+        escort = Escort();
+        (escort.maxHP, escort.currentHp) = (50, 50);
+        Make<BulletCore>(b => { (b.power, b.transform.position) = (13, new Vector3(2f, 0f)); Box(b.gameObject, "BulletFire"); });
+        Frames(2);
+        Assert.Equal((37, "74%"), (escort.currentHp, escort.txtProgessHp.text));
+        Host.Run(0.5f);
+        var crashers = Enemies("Plane", ("Plane", 2f, 0f), ("Plane", -2f, 3f));
+        Assert.Equal(27, escort.currentHp); // a plane's crash deals 10; one that kills on crash takes all
+        Host.Run(0.5f);
+        ((EnemyBehavior)crashers[1]).powerEnemyEditor.crashingType = CrashingType.PlayerDie;
+        crashers[1].transform.position = new Vector3(2f, 0f);
+        Frames(2);
+        Assert.Equal(0, escort.currentHp);
+
+        Host.Reset();
         escort = Escort();
         Box(Obj("Bomb"), "EnemyOneHit").transform.position = new Vector3(2f, 0f);
         Frames(2);
@@ -551,14 +584,17 @@ public class PlayerTests : GameTest
             l.trackerLights = Enumerable.Range(0, 3).Select(i => Obj("Tracker", l).AddComponent<DigitalRuby.ThunderAndLightning.LightningBoltTransformTrackerScript>()).ToArray();
             foreach (var tracker in l.trackerLights) tracker.LightningScript = tracker.gameObject.AddComponent<DigitalRuby.ThunderAndLightning.LightningBoltPrefabScriptBase>();
         });
-        var enemies = Enemies("Plane", ("Plane", 0f, 2f), ("Rocket", 1f, 2f), ("Plane", 0f, 9f), ("Plane", -1f, 1f), ("Plane", 1f, 1f));
+        var enemies = Enemies("Plane", ("Plane", 0f, 2f), ("Rocket", 1f, 2f), ("Plane", 0f, -2f), ("Plane", -1f, 1f), ("Plane", 1f, 1f));
         enemies.ForEach(e => e.CurrentHP = 100000);
         chain.Shot();
 
-        // 3 trackers and 5 enemies: only the first three, and of those the rocket and the one off screen are spared.
+        // 3 trackers and 5 enemies: only the first three, and of those the rocket is spared, then the one gone off screen.
+        enemies[0].transform.position = new Vector3(0f, 9f);
+        chain.Shot();
+        long hit = 100000 - guns.dameRank3;
         Assert.True(guns.dameRank3 > 0);
-        Assert.Equal(new long[] { 100000 - guns.dameRank3, 100000, 100000, 100000, 100000 }, enemies.Select(e => e.CurrentHP));
-        Assert.Equal(new[] { 1, 0, 0 }, chain.trackerLights.Select(t => t.LightningScript.TriggerCount));
-        Assert.Equal(enemies[0].transform, chain.trackerLights[0].EndTarget);
+        Assert.Equal(new long[] { hit, 100000, hit - guns.dameRank3, 100000, 100000 }, enemies.Select(e => e.CurrentHP));
+        Assert.Equal(new[] { 1, 0, 2 }, chain.trackerLights.Select(t => t.LightningScript.TriggerCount));
+        Assert.Equal((enemies[0].transform, enemies[2].transform), (chain.trackerLights[0].EndTarget, chain.trackerLights[2].EndTarget));
     }
 }

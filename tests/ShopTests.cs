@@ -117,6 +117,25 @@ public class ShopTests : GameTest
         Assert.All(modules, m => Assert.Equal(before[m.kindOfModule] + m.amount, (int)aircrafts.GetAircraftInfo((AircraftKind)m.kindOfModule).moduleNumber));
         Assert.Equal(2, completed);
         Assert.EndsWith("Change many in open chest 2", LastServerLog());
+
+        // Every row made to drop: combo 1's boost row split over both boosters, combo 2's craft row
+        // and a craft wingman and device row each to the one craft kind of its type.
+        var combos = shop.GetListComboInShop();
+        combos.ForEach(c => c.lstItem.ForEach(i => i.ratio = 1f));
+        var boostRow = combos[1].lstItem.Single(i => i.kind == GameUnit.Boost);
+        (boostRow.min, boostRow.max, boostRow.numberOfKind) = (5, 5, 2);
+        var boosts = shop.BuyCombo(1).Where(r => r.kind == GameUnit.Boost).ToList();
+        Assert.Equal(new[] { 2, 3 }, boosts.Select(b => b.amount));
+        Assert.Equal(new[] { 0, 1 }, boosts.Select(b => b.kindOfModule).OrderBy(k => k));
+        Assert.All(boosts, b => Assert.Equal(b.amount, BoostHandler.Instance.GetBoost((BoosterKind)b.kindOfModule).numberOfBoost));
+        foreach (var kind in new[] { GameUnit.CraftWingman, GameUnit.CraftDevice })
+            combos[2].lstItem.Add(new ItemComboInShop.ItemInCombo { kind = kind, ratio = 1f, min = 2, max = 2, numberOfKind = 1 });
+        int su34 = aircrafts.GetAircraftInfo(AircraftKind.Su34Fullback).craftNumber;
+        var crafts = shop.BuyCombo(2).Where(r => r.kind >= GameUnit.CraftAircraft).ToList();
+        Assert.Equal(new[] { (int)AircraftKind.Su34Fullback, (int)WingmanKind.XFY1Pogo, (int)DeviceKind.Doppelganger }, crafts.Select(c => c.kindOfModule));
+        Assert.InRange(crafts[0].amount, 1, 3);
+        Assert.Equal(new[] { su34 + crafts[0].amount, 2, 2 }, new int[] { aircrafts.GetAircraftInfo(AircraftKind.Su34Fullback).craftNumber,
+            WingmanHandler.Instance.GetWingmanInfo(WingmanKind.XFY1Pogo).craftNumber, DeviceHandler.Instance.GetDeviceInfo(DeviceKind.Doppelganger).craftNumber });
     }
 
     [Fact]
