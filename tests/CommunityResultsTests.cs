@@ -202,6 +202,11 @@ public class CommunityResultsTests : GameTest
         Assert.Equal(new[] { "Supply Aircraft Health: 0%", "key_mission_fail" }, new[] { "txtTotalDestroy", "txtTitle" }.Select(c => Text(screen, c)));
         Assert.Equal(gold + 40, wallet.Money);
         Assert.True(screen.tick.All(t => t.gameObject.activeSelf));
+
+        (Time.timeScale, AutoNextMenu.keyMenu) = (0f, 3);
+        screen.OpenNextSceneChapter();
+        Frames(1);
+        Assert.Equal(("Menu", 1, 1f), (SceneManager.GetActiveScene().name, AutoNextMenu.keyMenu, Time.timeScale));
     }
     #endregion
 

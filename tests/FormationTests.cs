@@ -310,7 +310,14 @@ public class FormationTests : GameTest
     {
         PlayScene();
         var parent = Formation(0f, (Round.AllEnemyDead, 0, Row(0f)), (Round.Time, 1, Row(0f)), (Round.AllEnemyDead, 0, Row(0f)));
+        // Unsynced root: the children hang on the parent enemy's AvatarSpine bones by number (round 3 names none).
+        parent.isSyncBoneImagine = false;
+        parent.enemyPrefab.gameObject.AddComponent<AvatarSpine>().lstSkeletonSpine = new[] { "Wing", "Tail" }.Select((name, i) => new AvatarSpine.SkeletonSpine
+            { sttBone = i + 1, transformBone = new GameObject(name) { transform = { parent = parent.enemyPrefab.transform } }.transform }).ToList();
+        for (int i = 0; i < 2; i++) parent.listRound[i].lstChildTurn[0].sttBone.Add(2 - i);
         Host.Run(1.5f);   // round 2's second does not run while round 1 holds
+        var enemy = parent.EnemyList.Single().transform;
+        Assert.Equal(new[] { enemy.Find("Tail"), enemy.Find("Wing"), parent.boneImagine }, Enumerable.Range(0, 3).Select(i => Children(parent, i)[0].transform.parent));
         Assert.Equal(new[] { "active 0" }, MasterAudio.playedSounds);
         Shoot(Children(parent, 0)[0]);
         Assert.Equal(new[] { "active 0", "active 1", "custom 1" }, MasterAudio.playedSounds);

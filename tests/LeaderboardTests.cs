@@ -94,6 +94,15 @@ public class LeaderboardTests : GameTest
         Board.OpenTopLeague(LeaderboardKind.Bombarding);
         var moved = got[2].Item2.Single(r => r.isUser);
         Assert.Equal(new object[] { 1, RankMovementState.Up, 1 }, new object[] { moved.leaderboardRank, moved.rankState, moved.offset });
+        var rival = got[2].Item2.Single(r => !r.isUser);
+        Assert.Equal(new object[] { 2, RankMovementState.Down, 1 }, new object[] { rival.leaderboardRank, rival.rankState, rival.offset });
+
+        // Another day asks the server again even within 60 s: the answer comes at once.
+        At(2026, 12, 16, 23, 3590);
+        Board.OpenTopLeague(LeaderboardKind.Bombarding);
+        At(2026, 12, 17, 0, 10);
+        Board.OpenTopLeague(LeaderboardKind.Bombarding);
+        Assert.Equal(5, got.Count);
 
         Board.OpenTopLeague(LeaderboardKind.Steal);
         Host.Run(5.1f);

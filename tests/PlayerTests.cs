@@ -386,19 +386,21 @@ public class PlayerTests : GameTest
     public void DoppelgangerCopyFliesInFiresFromOneSecondToDurationPlusOneAndFliesOut()
     {
         var ui = Play();
-        Singleton<SlotHandler>.Instance.GetSlot(0).deviceHolding = DeviceKind.Doppelganger;
+        // The slot's Hellcat (index 2) picks the third prefab.
+        (Singleton<SlotHandler>.Instance.GetSlot(0).deviceHolding, Singleton<SlotHandler>.Instance.GetSlot(0).aircraftHolding) = (DeviceKind.Doppelganger, AircraftKind.GrummanF6FHellcat);
         var copy = Aircraft();
         copy.GunPlayer = new[] { Obj("Gun", copy) };
         var path = new GameObject("Path").AddComponent<SWS.PathManager>();
         foreach (float y in new[] { 0f, 2f }) Obj("Waypoint", path).transform.localPosition = new Vector3(0f, y);
         var move = copy.gameObject.AddComponent<MoveDeviceDoppelganger>();
         (move._splineMove, move.path) = (copy.gameObject.AddComponent<SWS.splineMove>(), new[] { path });
-        Make<DiviceDoppelganger>(d => (d.deviceKind, d.devicePlayerSpawn) = (DeviceKind.Doppelganger, new[] { copy.gameObject }));
+        Make<DiviceDoppelganger>(d => (d.deviceKind, d.devicePlayerSpawn) = (DeviceKind.Doppelganger, new[] { Obj("P26", null, false), Obj("Aircraft1", null, false), copy.gameObject }));
         Frames(1);
 
         // Level 0: duration 5.
         ui.useDevice();
         var twin = UnityEngine.Object.FindObjectOfType<MoveDeviceDoppelganger>().GetComponent<PlayerShotManager>();
+        Assert.Equal("Player(Clone)", twin.name);
         Host.Run(0.9f);
         Assert.Equal((true, false), (twin.gameObject.activeSelf, twin.GunPlayer[0].activeSelf));
         Host.Run(0.2f);
@@ -422,7 +424,12 @@ public class PlayerTests : GameTest
         var stats = Make<PlayerStats>();
         var laser = Make<LaserControlOnOff>(l => l.laser = l.gameObject.AddComponent<ReflectiveLaser>(), null, true);
         var bee = Make<GunSkillBeecraft>(g => (g.Laser, g.playerStats) = (laser.gameObject, stats));
-        Host.Run(1.6f);
+        // One laser every 0.5 s: 1 by 0.45 s, 2 by 0.55 s, 3 by 1.45 s, 4 by 1.6 s.
+        foreach (var (wait, count) in new[] { (0.45f, 1), (0.1f, 2), (0.9f, 3), (0.15f, 4) })
+        {
+            Host.Run(wait);
+            Assert.Equal(count, Spawned("ItemPool"));
+        }
         var lasers = PoolManager.Pools["ItemPool"].GetComponentsInChildren<LaserControlOnOff>();
         Assert.Equal(new[] { 3f, -3f, 1.5f, -3f }, lasers.Select(l => l.transform.position.x));
         Assert.All(lasers, l => Assert.Equal((200, -5f), (l.takeDameEnemy, l.transform.position.y)));
@@ -457,7 +464,16 @@ public class PlayerTests : GameTest
         plane.splineMove.pathContainer = path;
         Make<BulletSkillP51Controller>(c => (c.planeSupport, c.pos) = (plane.gameObject, new[] { new Vector3(-1f, -6f), new Vector3(1f, -6f) }));
         Frames(1);
-        Assert.Equal(new[] { 200, 200 }, PoolManager.Pools["ExplosionPool"].GetComponentsInChildren<PlaneSupportP51>().Select(p => Damage(p.ubhShotCtrls[0])));
+        var planes = PoolManager.Pools["ExplosionPool"].GetComponentsInChildren<PlaneSupportP51>();
+        Assert.Equal(new[] { 200, 200 }, planes.Select(p => Damage(p.ubhShotCtrls[0])));
+        // They fly their path (to the waypoint at 0, 0); Despawn (the path's end event) puts one
+        // back where it started and returns it to the pool at the end of the frame.
+        Host.Run(0.5f);
+        Assert.All(planes, p => Assert.True(p.transform.position.y > -5f));
+        planes[0].Despawn();
+        Assert.Equal(new Vector3(-1f, -6f), planes[0].transform.position);
+        Frames(1);
+        Assert.Equal(1, Spawned("ExplosionPool"));
 
         var hook = Make<AnimGunSkillPlayerP26>(a => (a.GunOn, a.GunOff) = (new[] { Obj("On", null, false) }, new[] { Obj("Off") }));
         hook.Anim();
