@@ -62,7 +62,7 @@ public class LeaderboardTests : GameTest
         Assert.Equal(2, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Bombarding").numberOfGoldAchievement);
         Assert.Equal(3, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Protect").numberOfSilverAchievement);
         Assert.Equal(0, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Event").numberOfSilverAchievement);
-        Assert.Equal(new DateTime(2026, 12, 14), mondayAtReward.Date);
+        Assert.Equal(new DateTime(2026, 12, 14, 0, 0, 0, DateTimeKind.Utc).ToLocalTime(), mondayAtReward);
         Assert.Equal(new DateTime(2026, 12, 14), SaveLoadHandler.Load<DateTime>("LastMondayOpenGame").Date);
         Assert.False(Board.IsFirsTimeOpenThisWeek());
     }
@@ -98,9 +98,10 @@ public class LeaderboardTests : GameTest
         Assert.Equal(new object[] { 2, RankMovementState.Down, 1 }, new object[] { rival.leaderboardRank, rival.rankState, rival.offset });
 
         // Another day asks the server again even within 60 s: the answer comes at once.
-        At(2026, 12, 16, 23, 3590);
+        var midnight = new DateTime(2026, 12, 17, 0, 0, 0, DateTimeKind.Local).ToUniversalTime();
+        GameServer.UtcNow = () => midnight.AddSeconds(-10);
         Board.OpenTopLeague(LeaderboardKind.Bombarding);
-        At(2026, 12, 17, 0, 10);
+        GameServer.UtcNow = () => midnight.AddSeconds(10);
         Board.OpenTopLeague(LeaderboardKind.Bombarding);
         Assert.Equal(5, got.Count);
 
