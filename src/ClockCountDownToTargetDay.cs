@@ -19,10 +19,6 @@ public class ClockCountDownToTargetDay : ClockSystem
     public void SetTargetDate(DateTime targetDate)
     {
         targetTime = targetDate;
-        if (coroutineCountDown != null)
-        {
-            StopCoroutine(coroutineCountDown);
-        }
         StartCountDown();
     }
 }

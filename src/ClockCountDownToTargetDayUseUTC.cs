@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using UnityEngine;
 
 /// <summary>
 /// Shows the time left to a target date given in UTC, as the events' end dates are: the trusted
@@ -9,29 +7,12 @@ using UnityEngine;
 public class ClockCountDownToTargetDayUseUTC : ClockSystem
 {
     /// <summary>
-    /// Starts counting down to targetDate (UTC), replacing any countdown already running.
+    /// Starts counting down to targetDate (UTC), replacing any countdown already running. The
+    /// countdown runs on local time, to the local moment as far ahead as targetDate is in UTC.
     /// </summary>
     public void SetTargetDate(DateTime targetDate)
     {
-        targetTime = targetDate;
-        startTimeInSecond = targetTime.Subtract(DateTime1945.UTCNow).TotalSeconds;
-        if (coroutineCountDown != null)
-        {
-            StopCoroutine(coroutineCountDown);
-        }
-        coroutineCountDown = StartCoroutine(CoroutineStartCountDownUTC());
-    }
-
-    private IEnumerator CoroutineStartCountDownUTC()
-    {
-        timer = targetTime.Subtract(DateTime1945.UTCNow);
-        while (timer > TimeSpan.Zero)
-        {
-            timerOnString = string.Format(textTimeFormat, timer.Hours, timer.Minutes, timer.Seconds);
-            txtTimer.SetText(timerOnString);
-            yield return new WaitForSeconds(timeOffset);
-            timer = targetTime.Subtract(DateTime1945.UTCNow);
-        }
-        OnCompleteCountDownTime();
+        targetTime = DateTime1945.Now.Add(targetDate.Subtract(DateTime1945.UTCNow));
+        StartCountDown();
     }
 }

@@ -71,124 +71,83 @@ public class GameUnitWrapper : Singleton<GameUnitWrapper>
     }
     #endregion
 
-    #region MONEY
+    #region ADD AND MINUS
     public void AddMoney(int amount)
     {
-        LoadData();
-        money += amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MONEY, money);
+        Add(ref money, GameDataInfo.GAME_UNIT_MONEY, amount);
     }
 
     public bool MinusMoney(int amount)
     {
-        LoadData();
-        if (amount > money)
-        {
-            return false;
-        }
-        money -= amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MONEY, money);
-        return true;
+        return Minus(ref money, GameDataInfo.GAME_UNIT_MONEY, amount);
     }
-    #endregion
 
-    #region GEM
     public void AddGem(int amount)
     {
-        LoadData();
-        gem += amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_GEM, gem);
+        Add(ref gem, GameDataInfo.GAME_UNIT_GEM, amount);
     }
 
     public bool MinusGem(int amount)
     {
-        LoadData();
-        if (amount > gem)
-        {
-            return false;
-        }
-        gem -= amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_GEM, gem);
-        return true;
+        return Minus(ref gem, GameDataInfo.GAME_UNIT_GEM, amount);
     }
-    #endregion
 
-    #region ENERGY
     public void AddEnergy(int amount)
     {
-        LoadData();
-        energy += amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_ENERGY, energy);
+        Add(ref energy, GameDataInfo.GAME_UNIT_ENERGY, amount);
     }
 
     public bool MinusEnergy(int amount)
     {
-        LoadData();
-        if (amount > energy)
-        {
-            return false;
-        }
-        energy -= amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_ENERGY, energy);
-        return true;
+        return Minus(ref energy, GameDataInfo.GAME_UNIT_ENERGY, amount);
     }
-    #endregion
 
-    #region MODULE GOLDEN
     public void AddModuleGoldenAircraft(int amount)
     {
-        LoadData();
-        moduleGoldenAircraft += amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MODULE_GOLDEN_AIRCRAFT, moduleGoldenAircraft);
+        Add(ref moduleGoldenAircraft, GameDataInfo.GAME_UNIT_MODULE_GOLDEN_AIRCRAFT, amount);
     }
 
     public bool MinusModuleGoldenAircraft(int amount)
     {
-        LoadData();
-        if (amount > moduleGoldenAircraft)
-        {
-            return false;
-        }
-        moduleGoldenAircraft -= amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MODULE_GOLDEN_AIRCRAFT, moduleGoldenAircraft);
-        return true;
+        return Minus(ref moduleGoldenAircraft, GameDataInfo.GAME_UNIT_MODULE_GOLDEN_AIRCRAFT, amount);
     }
 
     public void AddModuleGoldenWingman(int amount)
     {
-        LoadData();
-        moduleGoldenWingman += amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MODULE_GOLDEN_WINGMAN, moduleGoldenWingman);
+        Add(ref moduleGoldenWingman, GameDataInfo.GAME_UNIT_MODULE_GOLDEN_WINGMAN, amount);
     }
 
     public bool MinusModuleGoldenWingman(int amount)
     {
-        LoadData();
-        if (amount > moduleGoldenWingman)
-        {
-            return false;
-        }
-        moduleGoldenWingman -= amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MODULE_GOLDEN_WINGMAN, moduleGoldenWingman);
-        return true;
+        return Minus(ref moduleGoldenWingman, GameDataInfo.GAME_UNIT_MODULE_GOLDEN_WINGMAN, amount);
     }
 
     public void AddModuleGoldenDevice(int amount)
     {
-        LoadData();
-        moduleGoldenDevice += amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MODULE_GOLDEN_DEVICE, moduleGoldenDevice);
+        Add(ref moduleGoldenDevice, GameDataInfo.GAME_UNIT_MODULE_GOLDEN_DEVICE, amount);
     }
 
     public bool MinusModuleGoldenDevice(int amount)
     {
+        return Minus(ref moduleGoldenDevice, GameDataInfo.GAME_UNIT_MODULE_GOLDEN_DEVICE, amount);
+    }
+
+    private void Add(ref int balance, string key, int amount)
+    {
         LoadData();
-        if (amount > moduleGoldenDevice)
+        balance += amount;
+        SaveLoadHandler.Save(key, balance);
+    }
+
+    private bool Minus(ref int balance, string key, int amount)
+    {
+        LoadData();
+        if (amount > balance)
         {
             return false;
         }
-        moduleGoldenDevice -= amount;
-        SaveLoadHandler.Save(GameDataInfo.GAME_UNIT_MODULE_GOLDEN_DEVICE, moduleGoldenDevice);
+        balance -= amount;
+        SaveLoadHandler.Save(key, balance);
         return true;
     }
     #endregion

@@ -26,26 +26,12 @@ namespace MoreMountains.Tools
         }
     }
 
-    public class PersistentSingleton<T> : MonoBehaviour where T : Component
+    public class PersistentSingleton<T> : Singleton<T> where T : Component
     {
-        protected static T _instance;
         protected bool _enabled;
 
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<T>();
-                    if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                }
-                return _instance;
-            }
-        }
-
         /// <summary>The first copy keeps itself across scene loads; a later copy destroys itself.</summary>
-        protected virtual void Awake()
+        protected override void Awake()
         {
             if (_instance == null)
             {
