@@ -79,7 +79,7 @@ public static class Scenes
     {
         var prefabs = Obj("Prefabs", null, false);
         UnityEngine.Object.DontDestroyOnLoad(prefabs);   // prefabs are assets: no scene load removes them
-        var handlers = new[] { typeof(GameUnitWrapper), typeof(UserInfoHandler), typeof(AircraftHandler), typeof(WingmanHandler), typeof(DeviceHandler),
+        var handlers = new[] { typeof(GameStatistic), typeof(GameUnitWrapper), typeof(UserInfoHandler), typeof(AircraftHandler), typeof(WingmanHandler), typeof(DeviceHandler),
             typeof(SlotHandler), typeof(BoostHandler), typeof(ShopHandler), typeof(CombatEventManager), typeof(XmasEventManager), typeof(FakeLeaderboardHandler) }
             .Select(type => { var prefab = Obj(type.Name, prefabs.transform); prefab.AddComponent(type); return prefab; }).ToArray();
         var master = Obj("GameMasterController", prefabs.transform);

@@ -66,7 +66,7 @@ public class BoostHandler : Singleton<BoostHandler>
         if (listBoost == null)
             InitData();
 
-        if ((int) kind < 0 || (int) kind > listBoost.Count)
+        if ((int) kind < 0 || (int) kind >= listBoost.Count)
         {
             Debug.LogError("There is no Boost you wanna get");
             return null;

@@ -26,6 +26,8 @@ public class CombatEventController : Singleton<CombatEventController>
     {
         listCombatGunStock = new List<CombatEventManager.EnemyInBossInfo>();
         isContinuePlay = false;
+        // The player's death in the fight opens the continue popup.
+        UIStatePlayInGame.Instance.playerDie += ShowPopUpUseEnergy;
     }
 
     #region popup_energy

@@ -51,8 +51,8 @@ public class EnemyDeadCircle : EnemyEx
                         // count rises before CurrentHP = Hp2 re-enters this setter. If Hp2 is zero
                         // or less, that nested call goes straight to death.
                         count++;
-                        CurrentHP = Hp2;
                         startHP = Hp2;
+                        CurrentHP = Hp2;
                         if (CheckHetHp != null)
                             CheckHetHp.Invoke();
                         if (ubhShotCtrl != null)

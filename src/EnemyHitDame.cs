@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// An enemy's hit box (the collider tagged "Enemy" on the enemy or one of its parts): a player
 /// bullet that enters it takes its power off enemyBehavior's HP, blinks the listed renderers and
-/// explodes. Other damage sources call OnHit with their own power.
+/// explodes, unless it pierces. Other damage sources call OnHit with their own power.
 /// </summary>
 public class EnemyHitDame : RendererBlink
 {
@@ -18,7 +18,9 @@ public class EnemyHitDame : RendererBlink
         {
             BulletCore bullet = col.GetComponent<BulletCore>();
             OnHit(bullet.power);
-            bullet.Explosion();
+            // A piercing bullet spends its own power budget on the enemies it meets and ends itself.
+            if (!(bullet is BulletBehaviorHavillandNormal))
+                bullet.Explosion();
         }
     }
 

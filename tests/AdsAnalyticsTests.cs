@@ -27,6 +27,16 @@ public class AdsAnalyticsTests : GameTest
         return wave;
     }
 
+    /// <summary>A level ended: won by playing its one wave, which has no enemies, or lost as the escort's loss ends it.</summary>
+    static void EndLevel(bool victory)
+    {
+        var level = new GameObject("Level").AddComponent<LevelManager>();
+        if (victory) new GameObject("Wave").AddComponent<SequenceWave>().transform.SetParent(level.transform);
+        Frames(2);
+        if (!victory) level.EndLevel(false);
+        UnityEngine.Object.Destroy(level.gameObject);
+    }
+
     [Fact]
     public void RewardedVideoRunsTheLatestCallbackOnceRewardedAndClosed()
     {
@@ -66,7 +76,7 @@ public class AdsAnalyticsTests : GameTest
         Frames(1);
         var shown = CountInterstitials();
         var config = ConfigManager.Instance.ExtData;
-        EndGame.win = true;
+        EndLevel(true);
 
         config.percentShowInter = 100;
         handler.ShowFullScreen();
@@ -89,14 +99,14 @@ public class AdsAnalyticsTests : GameTest
         var shown = CountInterstitials();
         var config = ConfigManager.Instance.ExtData;
         config.percentShowInter = 100;
-        EndGame.win = true;
+        EndLevel(true);
 
         config.minLevelShowInter = CampainLevelManager.Instance.HighestLevel;
         handler.ShowFullScreen();
         config.minLevelShowInter = -1;
-        EndGame.win = false;
+        EndLevel(false);
         handler.ShowFullScreen();
-        EndGame.win = true;
+        EndLevel(true);
         SaveLoadHandler.Save("IsBuyIAP", true);
         handler.ShowFullScreen();
         SaveLoadHandler.DeleteKey("IsBuyIAP");

@@ -352,15 +352,18 @@ public class BossBulletTests : GameTest
         Assert.False(Place(xf5uPrefab, Thing("EnemyBullet", new Vector3(-2f, -4f)).transform.position).gameObject.activeSelf);
         Assert.Empty(GameObject.FindGameObjectsWithTag("EnemyBullet"));
 
+        // The piercing bullet (its prefab's power as its shot's), out of the pool before the planes come, kills both and
+        // ends on the second: 100 - 60 - 50 < 0.
+        var piercing = Fire(Bullet<BulletBehaviorHavillandNormal>(b => (b.power, b.explosionPrefab) = (100, boom)), new Vector3(-2f, -4f), 100);
         var (first, second) = (Plane(new Vector2(-2f, 3f), 60), Plane(new Vector2(2f, 3f), 50));
-        var piercing = Fire(Bullet<BulletBehaviorHavillandNormal>(null, ""), new Vector3(-2f, 2f), 100); Frames(2);
+        piercing.transform.position = first.transform.position; Frames(2);
         Assert.True(piercing.gameObject.activeSelf); piercing.transform.position = second.transform.position; Frames(2);
-        Assert.False(piercing.gameObject.activeSelf);
+        Assert.Equal(new object[] { false, false, false }, new object[] { piercing.gameObject.activeSelf, level.AliveEnemy.Contains(first), level.AliveEnemy.Contains(second) });
 
         var (third, far) = (Plane(new Vector2(0f, -2f)), Plane(new Vector2(0f, 8f)));
         var sweep = Fire(Bullet<BulletBehaviorHavillandSkill>(null, ""), new Vector3(0f, -3f), 50); Host.Run(1.05f);
         Assert.Equal(Vector3.zero, sweep.transform.position);
-        Assert.Equal(new long[] { 10, 0, 50, 100 }, new[] { first, second, third, far }.Select(x => x.CurrentHP)); Host.Run(4f);
+        Assert.Equal(new long[] { 50, 100 }, new[] { third, far }.Select(x => x.CurrentHP)); Host.Run(4f);
         Assert.Equal(new[] { tough, far }, level.AliveEnemy); Assert.Equal(300 - 5 * 50, tough.CurrentHP); Assert.False(sweep.gameObject.activeSelf);
 
         var struck = Plane(new Vector2(-2f, 0f)); var apache = Obj(null, "Apache", false).AddComponent<BulletBehaviorApacheSkill>();

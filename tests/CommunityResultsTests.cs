@@ -15,12 +15,8 @@ public class CommunityResultsTests : GameTest
     {
         var utc = new DateTime(year, month, day, 12, 0, 0, DateTimeKind.Local).ToUniversalTime();
         GameServer.UtcNow = () => utc;
-        StartGame();
-        // The run's statistics live from the first scene on and follow the scene changes.
-        var stat = GameStatistic.Instance;
-        Frames(1);
+        Boot();
         Host.RegisterScene("Menu", () => { });
-        Load("Menu");
     }
 
     /// <summary>A child object holding one component, as the prefab holds it.</summary>

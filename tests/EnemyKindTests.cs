@@ -278,6 +278,7 @@ public partial class EnemyKindTests : GameTest, IDisposable
         Shoot(circle, 100);
         int shots = Shots(circle.ubhShotCtrl);                                  // refilled to the HP table's index 1: 300
         Assert.Equal((300L, 300L, EnemyState.Started, "Second stage", prefab.sprites[1]), (circle.CurrentHP, circle.startHP, circle.State, Played(), bar.sprite));
+        Assert.Equal(1f, circle.ProgessHp.transform.localScale.x);              // the refilled bar is full
         Shoot(circle, 150);
         Assert.Equal((0.5f, shots), (circle.ProgessHp.transform.localScale.x, Shots(circle.ubhShotCtrl)));
         Shoot(circle, 150);

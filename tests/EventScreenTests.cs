@@ -172,15 +172,19 @@ public class EventScreenTests : GameTest
         var controller = Hidden<CombatEventController>(null, "CombatEventController");
         var popups = Many(3, i => Hidden<RectTransform>(null, "Popup" + i).gameObject);
         foreach (var (field, i) in new[] { ("popupEnergy", 0), ("popupGem", 1), ("notEnoughGem", 2) }) Host.Set(controller, field, popups[i]);
+        Add<UIStatePlayInGame>(null, "UIStatePlayInGame");
         var player = Add<PlayerHealth>(null, "Player");
         (player.maxHP, Add<SpawnPlayer>(null, "SpawnPlayer").player) = (100, player);
+        var crash = Add<BoxCollider2D>(null, "Bomb");
+        crash.tag = "EnemyOneHit";
         controller.gameObject.SetActive(true);
         Frames(1);
         // The parts of the fight register their records, as EnemyBossEventA does.
         controller.listCombatGunStock.AddRange(events.CombatEventBoss.listEnemies.Skip(4).Take(4));
         int bossLeaves = 0;
         controller.playerDieCombatEvent += () => bossLeaves++;
-        void Die() { player.CurrentHP = 0; player.gameObject.SetActive(false); controller.ShowPopUpUseEnergy(); }
+        // A crash kills the aircraft (PlayerHealth), and the death opens the energy popup.
+        void Die() => player.SendMessage("OnTriggerEnter2D", crash);
         Die();
         Assert.Equal(("100", 0f), (Flags(popups.Select(p => p.transform)), Time.timeScale));
         controller.UserEnergy();

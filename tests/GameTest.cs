@@ -23,6 +23,17 @@ public abstract class GameTest : IDisposable
         Frames(1);
     }
 
+    /// <summary>A launch on a saved game as the start boots: the first scene, the loader and the GameMasterController's
+    /// handlers, then the frames until the menu is up.</summary>
+    protected static void Boot()
+    {
+        SaveLoadHandler.Save("TimeFirstOpenGame", true);
+        Scenes.Register();
+        Scenes.BuildFirstScene();
+        Scenes.BuildBoot();
+        for (int i = 0; i < 600 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != GameDataInfo.SCENE_NAME_MENU; i++) Frames(1);
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++) Host.Step(1f / 60f);

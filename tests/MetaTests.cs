@@ -9,7 +9,7 @@ using Xunit;
 public class MetaTests : GameTest
 {
     [Fact]
-    public void BoostersAreOnePerKindChosenAndRefilled()
+    public void BoostersAreOnePerKindChosenAndRefilledAndNoneOutsideTheKinds()
     {
         StartGame();
         var boosts = BoostHandler.Instance;
@@ -17,6 +17,7 @@ public class MetaTests : GameTest
         var gun = boosts.GetBoost(BoosterKind.RefinedGun);
         Assert.Equal(BoosterKind.RefinedGun, gun.id);
         Assert.Equal(Enum.GetNames(typeof(BoosterKind)).Length, boosts.listBoosters.Count);
+        Assert.Null(boosts.GetBoost((BoosterKind)boosts.listBoosters.Count));
 
         Assert.False(boosts.ChooseBoost(BoosterKind.RefinedGun));
         gun.AddBoostNumber(2);
@@ -139,27 +140,30 @@ public class MetaTests : GameTest
     [Fact]
     public void WaveLoggerRecordsHpLostPerWaveAndOnDefeat()
     {
-        StartGame();
-        var statistic = GameStatistic.Instance;
-        var level = new GameObject("Level").AddComponent<LevelManager>();
-        var health = new GameObject("Player").AddComponent<PlayerHealth>();
-        health.maxHP = 100;
-        var wave = new GameObject("Wave1").AddComponent<SequenceWave>();
-        new GameObject("NextWave").AddComponent<SequenceWave>();
-        new GameObject("Logger").AddComponent<WavePowerFireBaseLogger>();
-        Host.Run(0.6f);
+        Boot();
+        // The start's level, with the logger placed in it.
+        var lostAtWaveStart = new System.Collections.Generic.List<int>();
+        Host.RegisterScene(Scenes.LevelScene, () =>
+        {
+            new GameObject("Logger").AddComponent<WavePowerFireBaseLogger>();
+            Scenes.Level = Scenes.BuildLevel();
+            Scenes.Level.level.OnNextSequenceWave += wave => lostAtWaveStart.Add(Scenes.Level.hpLost);
+        });
+        SceneManager.LoadScene(Scenes.LevelScene);
+        Frames(60);
+        var run = Scenes.Level;
+        run.player.CurrentHP -= 30;
+        run.player.CurrentHP -= 20;
+        for (int i = 0; i < 3600 && lostAtWaveStart.Count < 2; i++) Frames(1);
+        int lostBeforeDeath = run.hpLost;
+        run.player.CurrentHP = -10000000;
+        run.level.EndLevel(false);
 
-        wave.StartWave();
-        health.CurrentHP -= 30;
-        health.CurrentHP -= 20;
-        wave.EndWave();
-        wave.StartWave();
-        health.CurrentHP = -10000000;
-        level.State = LevelState.Defeat;
-
-        var log = statistic.listWavePowerInfoFireBase;
-        Assert.Equal(new[] { "Wave1", "Wave1" }, log.Select(w => w.Name));
-        Assert.Equal(50, log[0].Power);
-        Assert.Equal(1, log[1].deathBulletNumber);
+        var log = GameStatistic.Instance.listWavePowerInfoFireBase;
+        Assert.Equal(new[] { "Wave 1", "Wave 2" }, log.Select(w => w.Name));
+        Assert.Equal(new[] { lostAtWaveStart[1], lostBeforeDeath - lostAtWaveStart[1] }, log.Select(w => w.Power));
+        Assert.InRange(log[0].Power, 50, 1000);
+        Assert.Equal(new[] { 0, 1 }, log.Select(w => w.deathBulletNumber));
+        Assert.Empty(Host.exceptions);
     }
 }

@@ -118,6 +118,7 @@ namespace SkyGameKit
         /// </summary>
         public void EndLevel(bool isVictory)
         {
+            EndGame.win = isVictory;
             State = isVictory ? LevelState.Victory : LevelState.Defeat;
         }
     }
