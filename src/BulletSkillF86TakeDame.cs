@@ -21,9 +21,9 @@ public class BulletSkillF86TakeDame : MonoBehaviour
 
                 if (enemyBehavior.id.Equals("Rocket"))
                 {
-                    power = enemyBehavior.CurrentHP;
+                    hit.OnHit(enemyBehavior.CurrentHP);
                 }
-                hit.OnHit(power);
+                else hit.OnHit(power);
             }
 
         }else if (collision.CompareTag("EnemyBullet"))

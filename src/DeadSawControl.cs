@@ -55,11 +55,10 @@ public class DeadSawControl : MonoBehaviour {
             if (enemyHitDame != null) {
                 enemyBehavior = enemyHitDame.enemyBehavior;
                 if (enemyBehavior.id.Equals(EnumTypeEnemy.Rocket.ToString())) {
-                    // Against a rocket, the hit uses the rocket's current HP as power, and power
-                    // keeps that value for later hits.
-                    power = enemyBehavior.CurrentHP;
+                    // Against a rocket, the hit uses the rocket's current HP instead of power.
+                    enemyHitDame.OnHit(enemyBehavior.CurrentHP);
                 }
-                enemyHitDame.OnHit(power);
+                else enemyHitDame.OnHit(power);
             }
         } else if (collision.CompareTag("EnemyBullet")) {
             // Enemy bullets the saw touches are disabled.

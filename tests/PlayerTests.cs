@@ -482,6 +482,20 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void F86ShieldKillsARocketAndHitsTheNextEnemyWithItsPower()
+    {
+        Play();
+        var enemies = Enemies("Plane", ("Rocket", 0f, 2f), ("Plane", 2f, 2f));
+        var shield = Make<BulletSkillF86TakeDame>(s => { s.power = 30; Box(s.gameObject, "PlayerBullet"); });
+        foreach (var enemy in enemies)
+        {
+            shield.transform.position = enemy.transform.position;
+            Frames(2);
+        }
+        Assert.Equal((0L, 70L), (enemies[0].CurrentHP, enemies[1].CurrentHP));
+    }
+
+    [Fact]
     public void PulsedLasersBlinkAndHitAtMostEveryTenthOfASecond()
     {
         Play("Level_1");
