@@ -20,6 +20,7 @@ public class DeviceFlamethrower : DeviceStats
     public float bonusRatio = 0.2f;
 
     float timer;
+    Coroutine wait;
 
     protected override void Awake()
     {
@@ -56,13 +57,16 @@ public class DeviceFlamethrower : DeviceStats
     {
         Gun.SetActive(true);
 
-        StartCoroutine(Wait());
+        if (wait != null)
+        {
+            StopCoroutine(wait);
+        }
+        wait = StartCoroutine(Wait());
     }
 
     IEnumerator Wait()
     {
-        // timer is a field shared by every running Wait, so a second press resets it for both.
-        // While both run, each subtracts deltaTime every frame, and they end together.
+        // A second press stops the running Wait, so the flame burns duration from the last press.
         timer = duration;
         while (timer > 0)
         {

@@ -330,6 +330,15 @@ public class PlayerTests : GameTest
         Assert.True(flamethrower.Gun.activeSelf);
         Host.Run(0.2f);
         Assert.Equal((5000L - 12 * 139, false), (boss.CurrentHP, flamethrower.Gun.activeSelf));
+
+        // A press while it burns makes it burn its duration from that press.
+        ui.useDevice();
+        Host.Run(3f);
+        ui.useDevice();
+        Host.Run(5.9f);
+        Assert.True(flamethrower.Gun.activeSelf);
+        Host.Run(0.2f);
+        Assert.False(flamethrower.Gun.activeSelf);
     }
 
     [Fact]
