@@ -1,8 +1,8 @@
 /*
  * Entry flight for the copy aircraft. On enable it picks a random path and snaps to (0, -11), then
  * rises 4.5 units in 0.5 s at scale 1.5. It rises 1 more unit while scaling back to 1, then spawns
- * the chosen path from the PathPool at its position and gives it to the spline mover. Only the
- * latest tween is held in kill, which OnDisable kills.
+ * the chosen path from the PathPool at its position and gives it to the spline mover. The running
+ * move is held in kill and the running scale in scale, and OnDisable kills both.
  */
 using DG.Tweening;
 using SWS;
@@ -11,6 +11,7 @@ using UnityEngine;
 public class MoveDeviceDoppelganger : MonoBehaviour
 {
     private Tween kill;
+    private Tween scale;
 
     public splineMove _splineMove;
 
@@ -30,13 +31,13 @@ public class MoveDeviceDoppelganger : MonoBehaviour
         // SetRelative makes both moves offsets: y goes from -11 to -6.5 and then to -5.5.
         kill = transform.DOMoveY(4.5f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
         {
-            kill = transform.DOScale(1.5f, 0f);
+            scale = transform.DOScale(1.5f, 0f);
         })
         .OnComplete(() =>
         {
             kill = transform.DOMoveY(1f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
             {
-                kill = transform.DOScale(1f, 0.5f);
+                scale = transform.DOScale(1f, 0.5f);
             }).OnComplete(() =>
             {
                 newPathTransform = PathologicalGames.PoolManager.Pools["PathPool"].Spawn(path[numberRandom].transform, transform.position, path[numberRandom].transform.rotation);
@@ -63,6 +64,10 @@ public class MoveDeviceDoppelganger : MonoBehaviour
         if (kill != null)
         {
             kill.Kill();
+        }
+        if (scale != null)
+        {
+            scale.Kill();
         }
     }
 

@@ -423,6 +423,14 @@ public class PlayerTests : GameTest
         Assert.True(twin.gameObject.activeSelf && twin.transform.position.y > 5f);
         Host.Run(0.2f);
         Assert.Equal((false, new Vector3(0f, -11f)), (twin.gameObject.activeSelf, twin.transform.position));
+
+        // Hidden while it rises, the copy takes no path.
+        int paths = Spawned("PathPool");
+        ui.useDevice();
+        Host.Run(0.3f);
+        twin.gameObject.SetActive(false);
+        Host.Run(1f);
+        Assert.Equal(paths, Spawned("PathPool"));
         Assert.Empty(Host.exceptions);
     }
 
