@@ -48,6 +48,8 @@ public class ProtectHitDame : MonoBehaviour
     void OnEnable()
     {
         currentHp = maxHP;
+        // OnDisable may stop the damage-window coroutine while it blocks hits.
+        protectCanTakeDamage = true;
         txtProgessHp.gameObject.SetActive(false);
         // Both singletons must exist when this component is enabled, because these subscriptions
         // are made without a null check. OnDisable removes them.

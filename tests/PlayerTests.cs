@@ -617,6 +617,19 @@ public class PlayerTests : GameTest
         Box(Obj("Bomb"), "EnemyOneHit").transform.position = new Vector3(2f, 0f);
         Frames(2);
         Assert.Equal((0, false, LevelState.Defeat), (escort.currentHp, escort.move.gameObject.activeSelf, LevelManager.Instance.State));
+
+        // Hidden and shown again while a hit blocks the next ones, it takes hits again.
+        Host.Reset();
+        escort = Escort();
+        var shot = Make<BulletCore>(b => { (b.power, b.transform.position) = (10, new Vector3(2f, 0f)); Box(b.gameObject, "BulletFire"); });
+        Frames(3);
+        shot.gameObject.SetActive(false);
+        escort.gameObject.SetActive(false);
+        escort.gameObject.SetActive(true);
+        Host.Run(0.5f);
+        shot.gameObject.SetActive(true);
+        Frames(2);
+        Assert.Equal(90, escort.currentHp);
     }
 
     [Fact]
