@@ -58,8 +58,10 @@ public class PlayerShotManager : SerializedMonoBehaviour
     {
 
         // Unity calls OnEnable before Start, so on the first enable numberOfWeapon is still 0 and
-        // this switches nothing; later re-enables return the player to slot 0.
+        // this switches nothing; later re-enables return the player to slot 0, which ends a
+        // power-up whose coroutine the disable stopped.
         SwitchWeapon(0);
+        isRetainPowerUp = false;
 
     }
     // Use this for initialization

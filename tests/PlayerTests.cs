@@ -172,6 +172,13 @@ public class PlayerTests : GameTest
         Host.Run(0.2f);
         Assert.Equal("100", Slots());
 
+        // Hidden and shown again while a power-up runs, the aircraft takes the next one.
+        guns.GetPowerUp();
+        guns.gameObject.SetActive(false);
+        guns.gameObject.SetActive(true);
+        guns.GetPowerUp();
+        Assert.Equal("010", Slots());
+
         ui.OnClickSkill();
         Host.Run(5.9f);
         Assert.Equal("001", Slots());
