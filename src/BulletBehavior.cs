@@ -117,6 +117,7 @@ public class BulletBehavior : BulletCore
     {
         if (isFollowBackground) bulletFollowBG.Remove(this);
 
+        m_selfFireExtendBullet = 0;
         m_selftFireLoop = 0;
         m_loopStop = 0;
     }

@@ -325,6 +325,10 @@ public class BossBulletTests : GameTest
         var plane = Plane(new Vector2(2.5f, 3f));
         var hitting = Fire(Bullet<BulletBehavior>(b => b.explosionPrefab = boom), new Vector3(2.5f, 1.5f), 40, 2f); Host.Run(0.5f);
         Assert.Equal(new object[] { 60L, false, 2 }, new object[] { plane.CurrentHP, hitting.gameObject.activeSelf, Out("ExplosionPool") });
+        // One that left the screen before it split waits its whole delay when reused.
+        var early = Bullet<BulletBehavior>(b => (b.explosionPrefab, b.isExtendBullet, b.delayActiveExtendBullet, b.bulletExtendShotCtrl) = (boom, true, 0.5f, split));
+        var reused = Fire(early, new Vector3(0f, 4.5f), speed: 5f); Host.Run(0.2f); Assert.False(reused.gameObject.activeSelf);
+        Assert.Same(reused, Fire(early, new Vector3(0f, -4f))); Host.Run(0.45f); Assert.True(reused.gameObject.activeSelf);
 
         var group = Obj(null, "Group", false).AddComponent<BulletHellGroup>();
         (group.delayShot, group.ubhShotCtrls) = (0.5f, new[] { Gun(group, 1f) }); group.gameObject.SetActive(true); Host.Run(0.45f);
