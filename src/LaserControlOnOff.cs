@@ -1,6 +1,6 @@
 /*
  * Base class for lasers that pulse on and off and damage enemies at a limited rate. While enabled,
- * Active runs every timeOn + timeOff seconds, showing Gun and hiding it timeOff seconds later.
+ * Active runs every timeOn + timeOff seconds, showing Gun and hiding it timeOn seconds later.
  * Each laser hit on an enemy deals takeDameEnemy, then blocks further hits for
  * collisionTriggerInterval seconds.
  */
@@ -63,8 +63,7 @@ public class LaserControlOnOff : MonoBehaviour
     }
 
     /// <summary>
-    /// With timeOn 0.6 and timeOff 0.4, the gun shows at 0, hides at 0.4 and shows again at 1.0. So
-    /// the visible span equals timeOff and the hidden span equals timeOn.
+    /// With timeOn 0.6 and timeOff 0.4, the gun shows at 0, hides at 0.6 and shows again at 1.0.
     /// </summary>
     IEnumerator Wait()
     {
@@ -73,7 +72,7 @@ public class LaserControlOnOff : MonoBehaviour
             Gun.SetActive(true);
         }
 
-        yield return new WaitForSeconds(timeOff);
+        yield return new WaitForSeconds(timeOn);
 
         if (Gun != null)
         {

@@ -525,11 +525,11 @@ public class PlayerTests : GameTest
         Play("Level_1");
         var boss = Enemies("Boss", ("Boss", 0f, 3f))[0];
         var pulse = Make<LaserControlOnOff>(l => { l.Gun = Obj("Beam", l); l.laser = l.Gun.AddComponent<ReflectiveLaser>(); (l.timeOn, l.timeOff, l.takeDameEnemy) = (0.6f, 0.4f, 10); });
-        Host.Run(0.35f);
+        Host.Run(0.55f);
         Assert.True(pulse.Gun.activeSelf);
         Host.Run(0.1f);
-        Assert.Equal((false, 5000L - 40), (pulse.Gun.activeSelf, boss.CurrentHP));
-        Host.Run(0.6f);
+        Assert.Equal((false, 5000L - 50), (pulse.Gun.activeSelf, boss.CurrentHP));
+        Host.Run(0.4f);
         Assert.True(pulse.Gun.activeSelf);
         pulse.gameObject.SetActive(false);
         long hp = boss.CurrentHP;
