@@ -115,6 +115,8 @@ public class DiviceDoppelganger : DeviceStats
 
                     aircraftHoldDevice = Instantiate(devicePlayerSpawn[GetAircraftIndexInSlot(i)], posSpawn, Quaternion.identity);
                     aircraftHoldDevice.SetActive(false);
+                    // GetAircraftIndexInSlot finds the same slot for every i, so one copy is enough.
+                    break;
                 }
             }
         }
