@@ -21,15 +21,16 @@ public class DeviceFlamethrowerTakeDame : MonoBehaviour
     EnemyBehavior enemyBehavior;
 
     float collisionTriggerInterval = .25f;
+    Coroutine hitTrigger;
 
     private void OnEnable()
     {
-        StartCoroutine(HitTrigger());
+        hitTrigger = StartCoroutine(HitTrigger());
     }
 
     private void OnDisable()
     {
-        StopCoroutine(HitTrigger());
+        StopCoroutine(hitTrigger);
     }
 
     IEnumerator HitTrigger()
