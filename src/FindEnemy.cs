@@ -41,9 +41,9 @@ public class FindEnemy : MonoBehaviour
                 if(m_angle > angleRight || m_angle < angleLeft)
                 {
                     gun.SetActive(true);
-                    // The Lerp factor is speed times the fixed timestep, for example 10 × 0.02 =
-                    // 0.2. Each frame therefore closes that share of the remaining rotation.
-                    gun.transform.localRotation = Quaternion.Lerp(gun.transform.localRotation, Quaternion.Euler(Vector3.forward * m_angle), speed * Time.fixedDeltaTime);
+                    // The Lerp factor is speed times the frame time, for example 10 × 0.02 = 0.2.
+                    // Each frame therefore closes that share of the remaining rotation.
+                    gun.transform.localRotation = Quaternion.Lerp(gun.transform.localRotation, Quaternion.Euler(Vector3.forward * m_angle), speed * Time.deltaTime);
                 }
                 else
                 {
