@@ -584,7 +584,9 @@ public class CombatEventManager : Singleton<CombatEventManager>
     {
         if (IsShowEventEnergyOffer())
         {
-            return DateTimeExtensions.StartOfWeek(DateTime1945.Now.AddDays(3), DayOfWeek.Monday);
+            // The same end as ResetOffer's energy offer: Monday midnight from a Saturday, else the
+            // next midnight.
+            return DateTime1945.Now.AddDays(DateTime1945.Now.DayOfWeek == DayOfWeek.Saturday ? 2 : 1).Date;
         }
         else
         {

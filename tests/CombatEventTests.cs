@@ -98,6 +98,7 @@ public class CombatEventTests : GameTest
         Assert.Null(events.GetOffer());
         At(2019, 3, 19, 10);
         Assert.Equal(new DateTime(2019, 3, 20), events.GetOffer().endDate);
+        Assert.Equal(new DateTime(2019, 3, 20), events.GetEndOfOffer());
     }
 
     [Fact]
