@@ -129,8 +129,8 @@ public class UIEventCombatBoss : Popup
                     {
                         UIPopupInfoMini.ForceOpen();
 
-                        // Only tiers 0 and 1 map a slot to a mini-popup kind. For tier 2 the popup
-                        // is force-opened with no kind chosen.
+                        // Tiers 0 and 1 map a slot to a mini-popup kind; tier 2 takes it from the
+                        // slot's own unit, as its icon does.
                         switch (indexReward)
                         {
                             case 0:
@@ -180,6 +180,33 @@ public class UIEventCombatBoss : Popup
                                                 Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.RandomDeviceModule, 0);
                                                 break;
                                             }
+                                    }
+
+                                    break;
+                                }
+
+                            case 2:
+                                {
+                                    switch ((GameUnit)lstRowReward3[indexIcon].kindOfReward)
+                                    {
+                                        case GameUnit.ModuleAircraft:
+                                            Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.RandomAircraftModule, 0);
+                                            break;
+                                        case GameUnit.ModuleWingman:
+                                            Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.RandomWingmanModule, 0);
+                                            break;
+                                        case GameUnit.ModuleDevice:
+                                            Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.RandomDeviceModule, 0);
+                                            break;
+                                        case GameUnit.ModuleGoldenAircraft:
+                                            Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.GoldenAircraftModule, 0);
+                                            break;
+                                        case GameUnit.ModuleGoldenWingman:
+                                            Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.GoldenWingmanModule, 0);
+                                            break;
+                                        case GameUnit.ModuleGoldenDevice:
+                                            Singleton<UIPopupInfoMini>.Instance.ShowPopupMini(UIPopupInfoMini.PopupMiniKind.GoldenDeviceModule, 0);
+                                            break;
                                     }
 
                                     break;

@@ -158,6 +158,9 @@ public class EventScreenTests : GameTest
         Assert.Equal((true, false), (chests.rewardsOpened.Any(r => r.kind == GameUnit.Gem), chests.rewardsOpened.Any(r => r.kind == GameUnit.Money)));
         Tap(boss.btnOpenRewards[0]);
         Assert.Equal("1011", Flags(boss.iconRWs.Select(i => i.transform.parent.GetChild(2)).Append(boss.iconRewardEpic.transform.parent.GetChild(4))));
+        Tap(boss.btnOpenRewards[2]);
+        Tap(boss.iconRWs[1].transform.parent);
+        Assert.Equal("RandomWingmanModule", UIPopupInfoMini.Instance.txtName.text);
         Assert.Empty(Host.exceptions);
     }
 
