@@ -901,6 +901,11 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
     public void OpenTopLeague(LeaderboardKind kind)
     {
         currentTopLeaderboard = kind;
+        // An earlier open still waiting gives way, so only the newest timer holds the handle.
+        if (coroutineLoadTopLeagueFail != null)
+        {
+            StopCoroutine(coroutineLoadTopLeagueFail);
+        }
         coroutineLoadTopLeagueFail = StartCoroutine(CoroutineLoadTopLeagueFail(kind));
         switch (kind)
         {
