@@ -65,6 +65,12 @@ public class LeaderboardTests : GameTest
         Assert.Equal(new DateTime(2026, 12, 14, 0, 0, 0, DateTimeKind.Utc).ToLocalTime(), mondayAtReward);
         Assert.Equal(new DateTime(2026, 12, 14), SaveLoadHandler.Load<DateTime>("LastMondayOpenGame").Date);
         Assert.False(Board.IsFirsTimeOpenThisWeek());
+
+        // A record taken in with no reward to pay is saved under its own mode's key as well.
+        Board.SetProtectAchievement(new AchievementInfoServer { bronze = 4 });
+        Board.SetEventAchievement(new AchievementInfoServer { gold = 1 });
+        Assert.Equal((2, 4, 1), (SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Bombarding").numberOfGoldAchievement,
+            SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Protect").numberOfBronzeAchievement, SaveLoadHandler.Load<AchievementInfo>("UserLeaderboardReward_Event").numberOfGoldAchievement));
     }
 
     [Fact]
