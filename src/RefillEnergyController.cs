@@ -82,6 +82,8 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
     protected void StartCountDown()
     {
         startTimeInSecond = targetTime.Subtract(DateTime1945.Now).TotalSeconds;
+        // Only one countdown runs: CheckRefill may start one through ResetTime and then another.
+        StopCounting();
         coroutineCountDown = StartCoroutine(CoroutineStartCountDown());
     }
 

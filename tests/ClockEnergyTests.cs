@@ -156,6 +156,17 @@ public class ClockEnergyTests : GameTest
         Assert.Equal(100, Energy);
         Pass(300);
         Assert.Equal(100, Energy);
+
+        // Energy spent right after the top-up comes back one per countdown, not two.
+        Host.Reset();
+        At(now);
+        SaveLoadHandler.Save("TimeRefillEnergy", now.AddMinutes(-30).AddSeconds(-10));
+        EnergyAt(95);
+        refill = RefillEnergyController.Instance;
+        Host.Step(1f);
+        EnergyAt(90);
+        Pass(120);
+        Assert.Equal(91, Energy);
     }
 
     [Fact]
