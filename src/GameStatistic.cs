@@ -186,7 +186,7 @@ public class GameStatistic : PersistentSingleton<GameStatistic>
         {
             // Integer division truncates: 505 / 10 = 50. If the scene matches none of these names,
             // levelGoldUnit keeps its previous value.
-            levelGoldUnit = LevelRewardWrapper.GetCampainLevelReward(currentlevel + 1, this.difficult).money / 10;
+            levelGoldUnit = LevelRewardWrapper.GetCampainLevelReward(currentlevel + 1, Singleton<CampainLevelManager>.Instance.CurrentDifficult).money / 10;
         }
         else if (currentlevelName.Contains("Protect"))
         {

@@ -100,6 +100,8 @@ public class MetaTests : GameTest
         statistic.money = 1; statistic.flyKilometerNumber = 90f;
         Assert.Equal(500, LevelRewardWrapper.GetCampainLevelReward(1, DifficultKind.Easy).money);
         Assert.Equal(50 * 90 / 120, statistic.MoneyCollect());
+        Host.Set(CampainLevelManager.Instance, "<CurrentDifficult>k__BackingField", DifficultKind.Hard);
+        Assert.Equal(150 * 90 / 240, statistic.MoneyCollect());
 
         statistic.logForServer = "Gold +5";
         statistic.UpdateToServer();
