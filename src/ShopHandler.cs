@@ -155,6 +155,8 @@ public class ShopHandler : Singleton<ShopHandler>
             case "package_gem_5_sale_off":
             case "package_gem_6_sale_off":
                 ShopGemSaleOffMechanim.BoughtGemSaleOff();
+                // The next read of ShopGemInDexSaleOff fetches the package now on sale.
+                shopGemIndexSaleOff = -1;
                 OnBuyShopGemSaleOff();
                 break;
         }

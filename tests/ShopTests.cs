@@ -194,7 +194,7 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { Vector3.one }, at);
         shop.BuyGemSale(shop.ShopGemInDexSaleOff, Vector3.zero, p => at.Add(p));
         Assert.Equal((600, 1), (wallet.Gem, saleOffs));
-        Assert.Equal(2, ShopGemSaleOffMechanim.GetCurrentGemSaleOff().currentIndexOfGem);
+        Assert.Equal((2, 2), (ShopGemSaleOffMechanim.GetCurrentGemSaleOff().currentIndexOfGem, shop.ShopGemInDexSaleOff));
 
         shop.BuyOffer(OfferKind.StarterPack, calls.Add);
         Assert.Equal(new[] { "package_offer_starterpack" }, calls);
