@@ -83,9 +83,11 @@ public class UIOfferManager : Singleton<UIOfferManager> {
     }
 
     /// <summary>
-    /// Opens the shared purchase-complete popup. The callers fill the reward slots after this call.
+    /// Hides the slots of an earlier purchase and opens the shared purchase-complete popup. The
+    /// callers fill the reward slots after this call.
     /// </summary>
     void OpenPopupPurchaseComplete() {
+        DeactiveItemPurchaseComplete();
         ZUIManager.Instance.OpenPopup(popupShowPurchaseComplete);
     }
 

@@ -295,6 +295,7 @@ public class MenuOfferTests : GameTest
             Assert.False(Pack(popup, 2).gameObject.activeSelf);
             Pack(popup, 1).onClick.Invoke();
             Assert.Equal((offers.popupShowPurchaseComplete, icons.iconAircraftKinds[(int)aircraft]), (zui.CurActivePopup, offers.boxItemPurchaseCompletes[0].imgIcon.sprite));
+            Assert.Equal(new[] { "1" }, Shown(offers));
         }
         Assert.Empty(Host.exceptions);
     }
