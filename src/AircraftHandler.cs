@@ -89,6 +89,7 @@ public class AircraftHandler : Singleton<AircraftHandler>
         {
             aircraftsInfoNew[i].CheckUnlock(currentRank);
         }
+        SetDataForServer();
     }
 
     /// <summary>
@@ -220,7 +221,7 @@ public class AircraftHandler : Singleton<AircraftHandler>
             // parts takes 4 golden and leaves 0 own.
             if ((int)aircraftsInfoNew[(int) kind].moduleNumber < upgradeInfo.Item2)
             {
-                PersistentSingleton<GameStatistic>.Instance.logForServer += $"Module A {kind} -" + upgradeInfo.Item2 + ", Golden Aircraft -" + (upgradeInfo.Item2 - (int) aircraftsInfoNew[(int) kind].moduleNumber) + " upgrade A";
+                PersistentSingleton<GameStatistic>.Instance.logForServer += $"Module A {kind} -" + (int) aircraftsInfoNew[(int) kind].moduleNumber + ", Golden Aircraft -" + (upgradeInfo.Item2 - (int) aircraftsInfoNew[(int) kind].moduleNumber) + " upgrade A";
                 GameUnitWrapper.Instance.MinusModuleGoldenAircraft(upgradeInfo.Item2 - (int)aircraftsInfoNew[(int) kind].moduleNumber);
                 aircraftsInfoNew[(int) kind].MinusModule((int) aircraftsInfoNew[(int) kind].moduleNumber);
             }

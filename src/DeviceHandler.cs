@@ -84,6 +84,7 @@ public class DeviceHandler : Singleton<DeviceHandler>
     {
         var n = devicesInfoNew.Length;
         for (var i = 0; i < n; i++) devicesInfoNew[i].CheckUnlock(currentRank);
+        SetDataForServer();
     }
 
     /// <summary>
@@ -220,7 +221,7 @@ public class DeviceHandler : Singleton<DeviceHandler>
         // and 5 golden, this leaves 0 own and 1 golden.
         if (devicesInfoNew[(int) kind].moduleNumber < upgradeInfo.value)
         {
-            PersistentSingleton<GameStatistic>.Instance.logForServer += "Module D " + kind + " -" + upgradeInfo.value +
+            PersistentSingleton<GameStatistic>.Instance.logForServer += "Module D " + kind + " -" + devicesInfoNew[(int) kind].moduleNumber +
                                                                         ", Golden Device -" +
                                                                         (upgradeInfo.value -
                                                                          devicesInfoNew[(int) kind].moduleNumber) +

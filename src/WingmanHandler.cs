@@ -69,6 +69,7 @@ public class WingmanHandler : Singleton<WingmanHandler>
     {
         var n = wingmansNew.Length;
         for (var i = 0; i < n; i++) wingmansNew[i].CheckUnlock(currentRank);
+        SetDataForServer();
     }
 
     /// <summary>
