@@ -17,13 +17,14 @@ public class EasyMobileInit : Singleton<EasyMobileInit>
         IronSource.Agent.validateIntegration();
         FB.Init();
 
-        // Requested only once. The ID is saved inside the callback, so it is missing until that
-        // returns.
+        // Requested until an ID comes back. The ID is saved inside the callback, so it is missing
+        // until that returns.
         if(!SaveLoadHandler.Exist("AdvertisingID"))
         {
             Application.RequestAdvertisingIdentifierAsync((advertisingId, trackingEnabled, error) =>
             {
-                SaveLoadHandler.Save("AdvertisingID",advertisingId);
+                if (!string.IsNullOrEmpty(advertisingId))
+                    SaveLoadHandler.Save("AdvertisingID",advertisingId);
             });
         }
     }

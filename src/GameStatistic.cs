@@ -94,7 +94,8 @@ public class GameStatistic : PersistentSingleton<GameStatistic>
             Application.RequestAdvertisingIdentifierAsync((advertisingId, trackingEnabled, error) =>
             {
                 deviceID = advertisingId;
-                SaveLoadHandler.Save("GAID", deviceID);
+                if (!string.IsNullOrEmpty(deviceID))
+                    SaveLoadHandler.Save("GAID", deviceID);
             });
         }
 
