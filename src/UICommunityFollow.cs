@@ -99,6 +99,7 @@ public class UICommunityFollow : Popup
             {
                 SocialManager.Instance.InstagramSetAlreadyFollow();
                 Singleton<GameUnitWrapper>.Instance.AddMoney(rewards[2]);
+                LogResourceManager.LogResource("source", "community_mission", "follow_instagram", "gold", rewards[2]);
 
                 PersistentSingleton<GameStatistic>.Instance.logForServer += "Gold +" + rewards[2] + " community";
                 PersistentSingleton<GameStatistic>.Instance.UpdateToServer();
