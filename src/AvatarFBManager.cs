@@ -62,6 +62,9 @@ public class AvatarFBManager : MonoBehaviour
         using (WWW www = new WWW(url))
         {
             yield return www;
+            // A failed download leaves the sync undone, so the next enable asks again.
+            if (!string.IsNullOrEmpty(www.error))
+                yield break;
 
             //assign texture
             www.LoadImageIntoTexture(texture2DAvatarFB);

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly string error;
+        public string error { get; }
 
         public WWW(string url)
         {
