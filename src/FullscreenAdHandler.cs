@@ -15,9 +15,9 @@ public class FullscreenAdHandler : MonoBehaviour
 
         if (CheckCanPlayAds())
         {
-            // Range(0, 100) gives 0 to 99, so a value of 100 or more always passes, and 0 still
-            // passes one time in 100.
-            if (UnityEngine.Random.Range(0, 100) <= ConfigManager.Instance.ExtData.percentShowInter)
+            // Range(0, 100) gives 0 to 99, so a value of 100 or more always passes, and 0 never
+            // does.
+            if (UnityEngine.Random.Range(0, 100) < ConfigManager.Instance.ExtData.percentShowInter)
             {
                 MoreMountains.Tools.Singleton<IronSourceManager>.Instance.ShowInterstitialAd();
             }
