@@ -895,20 +895,25 @@ public class EnemyBehavior : BaseEnemy
         {
             foreach (DamageEnemyEditor dmgInfo in powerEnemyEditor.damageEnemyEditors)
             {
+                // A row without a controller, or a shot without its shot object, is logged and
+                // skipped, so the other rows still get their damage.
+                if (dmgInfo.ubhShotCtrl == null)
+                {
+                    Debug.Log("dmgInfo.ubhShotCtrl == null");
+                    continue;
+                }
                 int lenght2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
                 for (int j = 0; j < lenght2; j++)
                 {
-                    if (dmgInfo.ubhShotCtrl == null)
-                    {
-                        Debug.Log("dmgInfo.ubhShotCtrl == null");
-                    }
                     if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
                     {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j] == null");
+                        continue;
                     }
                     if (dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null)
                     {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null");
+                        continue;
                     }
                     // Every shot in one controller gets the same damage, taken from the row chosen
                     // by indexSelectDmg.

@@ -129,15 +129,24 @@ public class EnemyBossEventA : EnemyParent
                 for (int i = 0; i < total; i++)
                 {
                     EnemyBehavior.DamageEnemyEditor dmgInfo = powerEnemyEditor.damageEnemyEditors[i];
+                    if (dmgInfo.ubhShotCtrl == null)
+                    {
+                        Debug.Log("dmgInfo.ubhShotCtrl == null");
+                        continue;
+                    }
                     int total2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
                     for (int j = 0; j < total2; j++)
                     {
-                        if (dmgInfo.ubhShotCtrl == null)
-                            Debug.Log("dmgInfo.ubhShotCtrl == null");
                         if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
+                        {
                             Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j] == null");
+                            continue;
+                        }
                         if (dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null)
+                        {
                             Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null");
+                            continue;
+                        }
                         dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj.m_bullet_damage = (int)CombatEventWrapper.GetDamageOfEnemy(indexEnemy);
                     }
                 }

@@ -136,17 +136,25 @@ public class EnemyShape : TweenEnemy
             for (int i = 0; i < length; i++)
             {
                 EnemyBehavior.DamageEnemyEditor dmgInfo = powerEnemyEditor.damageEnemyEditors[i];
+                if (dmgInfo.ubhShotCtrl == null)
+                {
+                    Debug.Log("dmgInfo.ubhShotCtrl == null");
+                    continue;
+                }
                 var length2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
                 for (int j = 0; j < length2; j++)
                 {
-                    if (dmgInfo.ubhShotCtrl == null)
-                        Debug.Log("dmgInfo.ubhShotCtrl == null");
-                    
                     if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
+                    {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j] == null");
+                        continue;
+                    }
                     
                     if (dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null)
+                    {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null");
+                        continue;
+                    }
                     
                     // Every shot of every damage editor gets the same enemy damage, truncated to
                     // int.

@@ -110,14 +110,17 @@ public class EnemyMovementTests : GameTest
         prefab.powerEnemyEditor.indexDamageCrashHit = 1;
         prefab.powerEnemyEditor.damageEnemyEditors = new[]
         {
+            new DamageEnemyEditor { indexSelectDmg = 0 },
             new DamageEnemyEditor { indexSelectDmg = 1, ubhShotCtrl = Gun(prefab, 2, 7) },
             new DamageEnemyEditor { indexSelectDmg = 0, ubhShotCtrl = Gun(prefab, 1, 7) }
         };
+        prefab.powerEnemyEditor.damageEnemyEditors[1].ubhShotCtrl.m_shotList.Insert(0, new UbhShotCtrl.ShotInfo());
         Gun(prefab, 1, 7);
 
         var enemy = Spawn(prefab, new Vector2(0f, 3f));
         // Chapter 1 reads the sheet's chapter 2, Easy: HP 600 and crash 40 at index 1, damage 20 / 10;
-        // the gun the table does not list keeps the prefab's damage.
+        // the gun the table does not list keeps the prefab's damage, and a row without its gun or a
+        // shot without its object is skipped.
         Assert.Equal(600, enemy.startHP);
         Assert.Equal(600, enemy.CurrentHP);
         Assert.Equal(40, enemy.powerEnemyEditor.damageCrashHit);
