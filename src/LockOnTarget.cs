@@ -36,6 +36,8 @@ public class LockOnTarget : MonoBehaviour
     {
         // Clear
         m_targetTransform = null;
+        if (UIStatePlayInGame.Instance != null)
+            UIStatePlayInGame.Instance.playerDie -= FindTarget;
     }
     void Update()
     {
@@ -75,7 +77,7 @@ public class LockOnTarget : MonoBehaviour
                 last_m_angle = m_angle;
             }
         }
-        else
+        else if (m_targetTransform != null)
         {
             if (!m_targetTransform.gameObject.activeInHierarchy)
             {

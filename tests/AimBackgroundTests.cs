@@ -45,6 +45,23 @@ public class AimBackgroundTests : GameTest
     }
 
     [Fact]
+    public void ATurretWithNoTargetAndNoTagLookupWaitsAndAnOffTurretIgnoresThePlayersDeath()
+    {
+        var ui = Play();
+        Obj("Player").tag = "Player";
+        var aimless = Make<LockOnTarget>(t => t.m_setTargetFromTag = false);
+        aimless.gameObject.AddComponent<LockOn>().lockOnTarget = aimless;
+        var turret = Make<LockOnTarget>();
+        Frames(2);
+        turret.enabled = false;
+        turret.enabled = true;
+        turret.gameObject.SetActive(false);
+        ui.OnPlayerDie();
+        Assert.Equal((null, null), (aimless.m_targetTransform, turret.m_targetTransform));
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
     public void DecorationSpeedScrollsParallaxSwapsBackgroundsOnTimerAndMovesCloudsTilesAndTrails()
     {
         Play();
