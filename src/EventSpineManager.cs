@@ -117,8 +117,8 @@ public class EventSpineManager : MonoBehaviour
         for (int i = 0; i < lenghtEvent; i++)
         {
             // Matching is by event data, so several entries with the same name all fire for one
-            // Spine event.
-            bool isFire = eventDatas[i].Equals(e.Data);
+            // Spine event. An entry whose name the skeleton lacks has no data and never fires.
+            bool isFire = e.Data.Equals(eventDatas[i]);
             if (isFire)
             {
                 signEvents[i].lstEvent.Invoke();

@@ -281,7 +281,8 @@ public class EventScreenTests : GameTest
         var spine = Hidden<RectTransform>(null, "Door").gameObject.AddComponent<EventSpineManager>();
         var (skeleton, open, fired) = (spine.gameObject.AddComponent<SkeletonAnimation>(), new Spine.EventData("open"), "");
         skeleton.Skeleton.Data.Events.AddRange(new[] { open, new Spine.EventData("close") });
-        spine.signEvents = Many(2, i => new EventSpineManager.SignEvent { nameEvent = i == 0 ? "open" : "close", lstEvent = new UnityEvent() });
+        // "shut" is not in the skeleton's data.
+        spine.signEvents = Many(3, i => new EventSpineManager.SignEvent { nameEvent = new[] { "shut", "open", "close" }[i], lstEvent = new UnityEvent() });
         foreach (var sign in spine.signEvents) sign.lstEvent.AddListener(() => fired += sign.nameEvent);
         (spine.skeletonAnimation, spine.autoStartAnimation, spine.loop, spine.delayLoop, spine.startStateAnimation) = (skeleton, true, true, 0.5f, "idle");
         spine.gameObject.SetActive(true);
