@@ -37,7 +37,7 @@ public class WarningRocket : MonoBehaviour
         {
             if (enemySpawnTransform != null) 
             {
-                enemySpawnTransform.position = transform.localPosition + PosSpawnEnemy;
+                enemySpawnTransform.position = transform.position + PosSpawnEnemy;
             }
             if (PathologicalGames.PoolManager.Pools["ItemPool"].IsSpawned(transform))
             {

@@ -263,6 +263,7 @@ public class FormationTests : GameTest
     public void SpawnByPositionExWarnsAtTheTopThenPutsEachEnemyUnderItsWarning()
     {
         PlayScene();
+        PoolManager.Pools["ItemPool"].transform.position = new Vector3(0f, 2f);   // the warnings' parent stands off the origin
         var warning = Item("Warning");
         warning.AddComponent<ParticleSystem>();   // its duration: 5 s
         Host.Set(warning.AddComponent<WarningRocket>(), "PosSpawnEnemy", new Vector3(0f, -1.5f, 0f));
