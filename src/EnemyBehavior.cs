@@ -504,8 +504,8 @@ public class EnemyBehavior : BaseEnemy
     [EnemyAction(displayName = "Enemy Behavior/Switcher Scroll Wave")]
     public void ToggleScrollWave(WaveManager scrollWave, bool isActive)
     {
-        scrollWave.gameObject.SetActive(true);
-        scrollWave.enabled = true;
+        scrollWave.gameObject.SetActive(isActive);
+        scrollWave.enabled = isActive;
     }
 
     [EnemyAction(displayName = "Enemy Behavior/Switcher Scroll Wave with Ratio Speed")]
@@ -523,8 +523,8 @@ public class EnemyBehavior : BaseEnemy
             scrollWave.speedRatio = x;
         }).SetEase(easeType).OnComplete(() => SetupEventNewGroup(eventFire));
 
-        scrollWave.gameObject.SetActive(true);
-        scrollWave.enabled = true;
+        scrollWave.gameObject.SetActive(isActive);
+        scrollWave.enabled = isActive;
     }
 
     [EnemyAction(displayName = "Enemy Behavior/Change Speed Scroll Background")]

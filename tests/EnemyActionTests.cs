@@ -138,7 +138,7 @@ public class EnemyActionTests : GameTest, System.IDisposable
             On("newGroup1", "ChangeSpeedScrollBG", 4f, 1f, Ease.Linear, EventNewGroup.NewGroup_2),
             On("newGroup2", "NextLoopMap"),
             Sound("newGroup2", "Next map"));
-        FirstEnemy();
+        var enemy = FirstEnemy();
         Assert.True(first.gameObject.activeSelf && first.enabled && second.gameObject.activeSelf && second.enabled);
         Host.Run(0.7f);                 // 2 units/s: the first wave passes the view's top (y 5) at 0.5 s
         Assert.True(first.State == WaveState.Started && first.decorationObject.activeSelf);
@@ -150,6 +150,9 @@ public class EnemyActionTests : GameTest, System.IDisposable
         Assert.True(!pair.parallaxRoot.useLoop && pair.parallaxNext.activeUpdate);
         Assert.Equal(new[] { "Next map" }, MasterAudio.playedSounds);
         Assert.Equal(WaveState.NotStarted, second.State);
+        enemy.ToggleScrollWave(first, false);
+        enemy.ToggleScrollWaveWithRatioSpeed(second, false, 1f, 0.1f, Ease.Linear, EventNewGroup.None);
+        Assert.False(first.gameObject.activeSelf || first.enabled || second.gameObject.activeSelf || second.enabled);
         Assert.Empty(Host.exceptions);
     }
 
