@@ -36,21 +36,24 @@ public class EnemyShape : TweenEnemy
 
     public override void OnHoldPositionEnd(int shapeIndex, string shapeName)
     {
-        // Every listener is invoked, whatever shapeIndex and shapeName are.
+        // Only the listeners set to this shape's index are invoked.
         foreach (var item in shapeIndexEnd)
-            item.Invoke();
+            if (item.param == shapeIndex)
+                item.Invoke();
     }
 
     public override void OnHoldPositionStart(int shapeIndex, string shapeName)
     {
         foreach (var item in shapeIndexStart)
-            item.Invoke();
+            if (item.param == shapeIndex)
+                item.Invoke();
     }
 
     public override void OnTransformShapeComplete(int shapeIndex, string shapeName)
     {
         foreach (var item in shapeIndexComplete)
-            item.Invoke();
+            if (item.param == shapeIndex)
+                item.Invoke();
     }
 
     public override void OnChoosingMe()

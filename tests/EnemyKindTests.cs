@@ -171,12 +171,12 @@ public partial class EnemyKindTests : GameTest, IDisposable
         (prefab.gem, prefab.gold) = (Item("Gem"), Item("Gold"));
         prefab.shapes = new[] { new TweenEnemy.Shape { name = "Line", positions = new[] { new Vector2(-1f, 0f) } },
             new TweenEnemy.Shape { name = "V", positions = new[] { new Vector2(0f, -1f) }, transformTime = 0.5f, chosenIndex = 0 } };
-        var shape = Spawn(prefab, new Vector2(0f, 3f), Sound("shapeIndexComplete", "Complete"), Sound("shapeIndexStart", "Hold"), Sound("shapeIndexEnd", "Go"), Sound("onChoosingMe", "Chosen"));
+        var shape = Spawn(prefab, new Vector2(0f, 3f), Sound("shapeIndexComplete", "Complete"), Sound("shapeIndexStart", "Hold", 1f), Sound("shapeIndexEnd", "Go", 1f), Sound("onChoosingMe", "Chosen"));
         Assert.Equal((20000L, CrashingType.PlayerDie, 100), (shape.startHP, shape.powerEnemyEditor.crashingType, Damage(shape)));
         Host.Run(1.1f);                                                         // 1 s to the first shape, held 1 s
-        Assert.Equal((new Vector3(-1f, 3f), "Complete Hold"), (shape.transform.position, Played()));
+        Assert.Equal((new Vector3(-1f, 3f), "Complete"), (shape.transform.position, Played()));   // each hook fires at its shape's index only
         Host.Run(1.5f);
-        Assert.Equal((new Vector3(0f, 2f), "Complete Hold Go Complete Hold Chosen"), (shape.transform.position, Played()));
+        Assert.Equal((new Vector3(0f, 2f), "Complete Hold Chosen"), (shape.transform.position, Played()));
         Shoot(shape, 20000);
         Assert.Equal((EnemyState.Stop, 3, 4, 1), (shape.State, Spawned("ItemPool", shape.gem).Count, Spawned("ItemPool", shape.gold).Count, GameStatistic.Instance.enemyAircraftKilledNumber));
     }
