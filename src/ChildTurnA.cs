@@ -47,8 +47,10 @@ public class ChildTurnA : TurnManager
 
     protected override bool BeforeSetFieldAndAction(BaseEnemy enemy)
     {
-        // enemy.Index selects the offset, so it must be lower than position.Count.
-        enemy.transform.position = transform.position + (Vector3)position[enemy.Index];
+        // enemy.Index selects the offset, so it must be lower than position.Count. The offset turns
+        // by the parent turn's z angle, as the gizmo previews it.
+        Vector2 offset = parentTurnA != null ? Fu.RotateVector2(position[enemy.Index], parentTurnA.transform.localEulerAngles.z) : position[enemy.Index];
+        enemy.transform.position = transform.position + (Vector3)offset;
         // Turn Parent to Child
         enemy.transform.SetParent(rootParent);
 

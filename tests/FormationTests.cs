@@ -307,6 +307,19 @@ public class FormationTests : GameTest
     }
 
     [Fact]
+    public void AChildTurnTurnsItsOffsetsWithItsParentTurn()
+    {
+        PlayScene();
+        var parent = Formation(0f, (Round.AllEnemyDead, 0, Row(0.6f)));
+        var child = parent.listRound[0].lstChildTurn[0];
+        child.parentTurnA = parent;
+        parent.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+        Host.Run(0.3f);
+        Assert.True((child.transform.position + new Vector3(0f, 0.6f) - Children(parent, 0).Single().transform.position).magnitude < 1e-4f);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
     public void ALaterRoundsConditionCountsOnlyFromItsOwnActivation()
     {
         PlayScene();
