@@ -49,13 +49,13 @@ public class LockOnTarget : MonoBehaviour
             if (m_angle >= m_angle_max.x && m_angle < m_angle_max.y)
             {
                 if (m_ubhShotCtrl != null)
-                    m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * m_angle), speed * Time.fixedDeltaTime);
+                    m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * m_angle), speed * Time.deltaTime);
                 last_m_angle = m_angle;
             }                
             else
             {
                 if (m_ubhShotCtrl != null)
-                m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * last_m_angle), speed * Time.fixedDeltaTime);
+                m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * last_m_angle), speed * Time.deltaTime);
             }            
         }
     }

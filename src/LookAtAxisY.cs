@@ -26,6 +26,12 @@ public class LookAtAxisY : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        if (SgkSingleton<UIStatePlayInGame>.Instance != null)
+            SgkSingleton<UIStatePlayInGame>.Instance.playerDie -= FindTargetToTag;
+    }
+
 	void Update () 
 	{
 		if(m_targetTransform != null && isFindTarget) 

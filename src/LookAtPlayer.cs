@@ -23,6 +23,12 @@ public class LookAtPlayer : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        if (SgkSingleton<UIStatePlayInGame>.Instance != null)
+            SgkSingleton<UIStatePlayInGame>.Instance.playerDie -= FindTarget;
+    }
+
 	void Start()
 	{
 		thisTrans = transform;
