@@ -504,8 +504,8 @@ public class EnemyBehavior : BaseEnemy
     [EnemyAction(displayName = "Enemy Behavior/Switcher Scroll Wave")]
     public void ToggleScrollWave(WaveManager scrollWave, bool isActive)
     {
-        scrollWave.gameObject.SetActive(true);
-        scrollWave.enabled = true;
+        scrollWave.gameObject.SetActive(isActive);
+        scrollWave.enabled = isActive;
     }
 
     [EnemyAction(displayName = "Enemy Behavior/Switcher Scroll Wave with Ratio Speed")]
@@ -523,8 +523,8 @@ public class EnemyBehavior : BaseEnemy
             scrollWave.speedRatio = x;
         }).SetEase(easeType).OnComplete(() => SetupEventNewGroup(eventFire));
 
-        scrollWave.gameObject.SetActive(true);
-        scrollWave.enabled = true;
+        scrollWave.gameObject.SetActive(isActive);
+        scrollWave.enabled = isActive;
     }
 
     [EnemyAction(displayName = "Enemy Behavior/Change Speed Scroll Background")]
@@ -895,20 +895,25 @@ public class EnemyBehavior : BaseEnemy
         {
             foreach (DamageEnemyEditor dmgInfo in powerEnemyEditor.damageEnemyEditors)
             {
+                // A row without a controller, or a shot without its shot object, is logged and
+                // skipped, so the other rows still get their damage.
+                if (dmgInfo.ubhShotCtrl == null)
+                {
+                    Debug.Log("dmgInfo.ubhShotCtrl == null");
+                    continue;
+                }
                 int lenght2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
                 for (int j = 0; j < lenght2; j++)
                 {
-                    if (dmgInfo.ubhShotCtrl == null)
-                    {
-                        Debug.Log("dmgInfo.ubhShotCtrl == null");
-                    }
                     if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
                     {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j] == null");
+                        continue;
                     }
                     if (dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null)
                     {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null");
+                        continue;
                     }
                     // Every shot in one controller gets the same damage, taken from the row chosen
                     // by indexSelectDmg.

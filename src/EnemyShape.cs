@@ -36,21 +36,24 @@ public class EnemyShape : TweenEnemy
 
     public override void OnHoldPositionEnd(int shapeIndex, string shapeName)
     {
-        // Every listener is invoked, whatever shapeIndex and shapeName are.
+        // Only the listeners set to this shape's index are invoked.
         foreach (var item in shapeIndexEnd)
-            item.Invoke();
+            if (item.param == shapeIndex)
+                item.Invoke();
     }
 
     public override void OnHoldPositionStart(int shapeIndex, string shapeName)
     {
         foreach (var item in shapeIndexStart)
-            item.Invoke();
+            if (item.param == shapeIndex)
+                item.Invoke();
     }
 
     public override void OnTransformShapeComplete(int shapeIndex, string shapeName)
     {
         foreach (var item in shapeIndexComplete)
-            item.Invoke();
+            if (item.param == shapeIndex)
+                item.Invoke();
     }
 
     public override void OnChoosingMe()
@@ -136,17 +139,25 @@ public class EnemyShape : TweenEnemy
             for (int i = 0; i < length; i++)
             {
                 EnemyBehavior.DamageEnemyEditor dmgInfo = powerEnemyEditor.damageEnemyEditors[i];
+                if (dmgInfo.ubhShotCtrl == null)
+                {
+                    Debug.Log("dmgInfo.ubhShotCtrl == null");
+                    continue;
+                }
                 var length2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
                 for (int j = 0; j < length2; j++)
                 {
-                    if (dmgInfo.ubhShotCtrl == null)
-                        Debug.Log("dmgInfo.ubhShotCtrl == null");
-                    
                     if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
+                    {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j] == null");
+                        continue;
+                    }
                     
                     if (dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null)
+                    {
                         Debug.Log("dmgInfo.ubhShotCtrl.m_shotList[j].m_shotObj == null");
+                        continue;
+                    }
                     
                     // Every shot of every damage editor gets the same enemy damage, truncated to
                     // int.

@@ -36,6 +36,8 @@ public class LockOnTarget : MonoBehaviour
     {
         // Clear
         m_targetTransform = null;
+        if (UIStatePlayInGame.Instance != null)
+            UIStatePlayInGame.Instance.playerDie -= FindTarget;
     }
     void Update()
     {
@@ -47,13 +49,13 @@ public class LockOnTarget : MonoBehaviour
             if (m_angle >= m_angle_max.x && m_angle < m_angle_max.y)
             {
                 if (m_ubhShotCtrl != null)
-                    m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * m_angle), speed * Time.fixedDeltaTime);
+                    m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * m_angle), speed * Time.deltaTime);
                 last_m_angle = m_angle;
             }                
             else
             {
                 if (m_ubhShotCtrl != null)
-                m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * last_m_angle), speed * Time.fixedDeltaTime);
+                m_ubhShotCtrl.rotation = Quaternion.Lerp(m_ubhShotCtrl.rotation, Quaternion.Euler(Vector3.forward * last_m_angle), speed * Time.deltaTime);
             }            
         }
     }
@@ -75,7 +77,7 @@ public class LockOnTarget : MonoBehaviour
                 last_m_angle = m_angle;
             }
         }
-        else
+        else if (m_targetTransform != null)
         {
             if (!m_targetTransform.gameObject.activeInHierarchy)
             {

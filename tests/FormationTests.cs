@@ -263,6 +263,7 @@ public class FormationTests : GameTest
     public void SpawnByPositionExWarnsAtTheTopThenPutsEachEnemyUnderItsWarning()
     {
         PlayScene();
+        PoolManager.Pools["ItemPool"].transform.position = new Vector3(0f, 2f);   // the warnings' parent stands off the origin
         var warning = Item("Warning");
         warning.AddComponent<ParticleSystem>();   // its duration: 5 s
         Host.Set(warning.AddComponent<WarningRocket>(), "PosSpawnEnemy", new Vector3(0f, -1.5f, 0f));
@@ -302,6 +303,19 @@ public class FormationTests : GameTest
         Shoot(Children(parent, 2)[0]);   // round 3 ends by all dead; no child left: the parent's turn
         Assert.Equal(new[] { "custom 3", "parent active" }, MasterAudio.playedSounds.Skip(6));
         Assert.Equal(new[] { enemy }, level.AliveEnemy);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void AChildTurnTurnsItsOffsetsWithItsParentTurn()
+    {
+        PlayScene();
+        var parent = Formation(0f, (Round.AllEnemyDead, 0, Row(0.6f)));
+        var child = parent.listRound[0].lstChildTurn[0];
+        child.parentTurnA = parent;
+        parent.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+        Host.Run(0.3f);
+        Assert.True((child.transform.position + new Vector3(0f, 0.6f) - Children(parent, 0).Single().transform.position).magnitude < 1e-4f);
         Assert.Empty(Host.exceptions);
     }
 
