@@ -16,6 +16,8 @@ public class EnemyMultipleLaser : EnemyBehavior
         }
         set
         {
+            // This write's damage, e.g. 100 to 70 gives 30, goes on to the emitters below.
+            long damage = _currentHP - value;
             _currentHP = value;
             // Once DEAD, the value is only stored, so Die and the kill count cannot run twice.
             if (State != SkyGameKit.Enemy_State.DEAD)
@@ -27,9 +29,7 @@ public class EnemyMultipleLaser : EnemyBehavior
                 }
                 else
                 {
-                    // Damage is the total lost since startHP, e.g. startHP 100 and CurrentHP 70
-                    // give 30, applied only to emitters active in the hierarchy.
-                    long damage = startHP - CurrentHP;
+                    // The damage is applied only to emitters active in the hierarchy.
                     for (int i = 0; i < lenghtChildLasers; i++)
                     {
                         if (childLasers[i].gameObject.activeInHierarchy)

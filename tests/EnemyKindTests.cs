@@ -202,6 +202,9 @@ public partial class EnemyKindTests : GameTest, IDisposable
         Frames(2);
         Assert.Equal((new Vector3(-1f, 2f), "111000"), (nodes[0].transform.position, Active(nodes.SelectMany(x => x.lineRenders.Select(l => l.gameObject)).ToArray())));
         Assert.Equal((new Vector3(2f, 0f), new Vector2(1f, 1f)), (nodes[0].lineRenders[0].GetPosition(1), nodes[0].edgeColliders[1].points[1]));
+        Shoot(net, 10);
+        Shoot(net, 10);                                                         // each hit on the net reaches each node once
+        Assert.All(nodes, x => Assert.Equal(80L, x.GetComponentInChildren<EnemyLaserHitDame>().CurrentHP));
         Shoot(nodes[1], 100);
         Frames(2);
         Assert.Equal(("01", new Vector3(1f, 2f)), (Active(nodes[1].gameObject, nodes[0].lineRenders[1].gameObject), Spawned("ExplosionPool", wreck).Single().position));
