@@ -174,8 +174,12 @@ public class EnemyBossEventA : EnemyParent
             });
         }
 
+        // Taken off first, so a part restarted or reused from the pool answers a player death once.
         if (CombatEventController.Instance != null)
+        {
+            CombatEventController.Instance.playerDieCombatEvent -= MoveBoss;
             CombatEventController.Instance.playerDieCombatEvent += MoveBoss;
+        }
     }
 
     private void OpenAnimationBossSpawnEnemy()

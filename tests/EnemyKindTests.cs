@@ -139,6 +139,22 @@ public partial class EnemyKindTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void EventMainBossListensOnceForThePlayerDeathInEachLife()
+    {
+        PlayScene();
+        var prefab = Prefab<EnemyBossEventA>();
+        (prefab.deadObject, prefab.isChildBoss, prefab.groupBulletHells) = (Child(prefab, "Wreck").transform, false, new GameObject[0]);
+        var boss = Spawn(prefab, new Vector2(0f, 3f));
+        boss.Die();
+        FreeWave.StartTurn(boss.MotherTurn);                                    // the same boss from the pool, a new life
+        Frames(3);
+        Assert.Equal((EnemyState.Started, 1), (boss.State, CombatEventController.Instance.playerDieCombatEvent.GetInvocationList().Count(x => x.Target == boss)));
+        CombatEventController.Instance.playerDieCombatEvent();
+        Host.Run(4.1f);
+        Assert.Equal(43f, boss.transform.position.y);                           // up 40
+    }
+
+    [Fact]
     public void ShindenBarFollowsHitsThenAtTheEscapeRatioItSpinsStopsFiringFliesOffAndDies()
     {
         PlayScene();
