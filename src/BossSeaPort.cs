@@ -1,7 +1,7 @@
 /*
  * Moves the sea-port boss back and forth along X or Y using per-frame UniRx streams. Each stream
  * runs until HP reaches zero or the object goes inactive, and AddTo ends it along with the
- * component. Both movers, and SeaPortGun3CheckTrigger, flip the shared public directV flag.
+ * component. Both movers set, and SeaPortGun3CheckTrigger flips, the shared public directV flag.
  * ActiveWarning shows a warning object for 2.3 s.
  */
 using UnityEngine;
@@ -22,11 +22,11 @@ public class BossSeaPort : EnemyParent
            .TakeWhile(x => CurrentHP > 0 && gameObject.activeInHierarchy == true)
            .Subscribe(x =>
            {
-               // The direction flips only after the position passes a bound, so the boss
-               // overshoots by up to one frame's step, e.g. speed 3 at 60 fps gives 0.05 units.
+               // Past a bound the boss heads back toward the other one, so it overshoots by up to
+               // one frame's step, e.g. speed 3 at 60 fps gives 0.05 units.
                if (transform.position.x > pointRight.x || transform.position.x < pointLeft.x)
                {
-                   directV = !directV;
+                   directV = transform.position.x < pointLeft.x;
                }
                transform.position = transform.position + (directV ? 1 : -1) * Vector3.right * speed * Time.deltaTime;
            }).AddTo(this);
@@ -41,7 +41,7 @@ public class BossSeaPort : EnemyParent
            {
                if (transform.position.y > pointTop.y || transform.position.y < pointDown.y)
                {
-                   directV = !directV;
+                   directV = transform.position.y < pointDown.y;
                }
                transform.position = transform.position + (directV ? 1 : -1) * Vector3.up * speed * Time.deltaTime;
            }).AddTo(this);

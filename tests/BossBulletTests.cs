@@ -241,6 +241,8 @@ public class BossBulletTests : GameTest
         Assert.True(port.warning.activeSelf);
         var xs = Enumerable.Range(0, 150).Select(_ => { Frames(1); return port.transform.position.x; }).ToList();
         Assert.InRange(xs.Max(), 1f, 1.051f); Assert.InRange(xs.Min(), -1.051f, -1f); Assert.False(port.warning.activeSelf);
+        var outside = Spawn(Prefab<BossSeaPort>(), new Vector2(3f, 1f)); outside.MoveBackForth(new Vector2(1f, 0f), new Vector2(-1f, 0f), 3f);
+        Host.Run(1f); Assert.InRange(outside.transform.position.x, -1.051f, 1.051f);                 // from past the right bound, back in
 
         var boss = Spawn(Prefab<BossSeaPort>(), new Vector2(0f, 3f)); var gun3 = Thing("Enemy", boss.transform.position);
         gun3.transform.SetParent(boss.transform); gun3.AddComponent<SeaPortGun3CheckTrigger>().bossSeaPort = boss;
