@@ -1,7 +1,7 @@
 /*
  * Sweeps the object back and forth along its local up axis. It reverses whenever its x position
- * reaches the camera's left or right edge, shifted by the offsets. The starting direction depends
- * on which side of x 0 it is enabled on.
+ * reaches the camera's left or right edge, shifted by the offsets, while heading out past it. The
+ * starting direction depends on which side of x 0 it is enabled on.
  */
 using SkyGameKit;
 using UnityEngine;
@@ -34,7 +34,9 @@ public class LaserNoel : MonoBehaviour
 
     private void Update()
     {
-        if (transform.position.x >= topRight.x || transform.position.x <= bottomLeft.x)
+        // Turning only while heading out, so from beyond an edge it keeps coming back in.
+        float stepX = transform.up.x * (directV ? 1 : -1);
+        if ((transform.position.x >= topRight.x && stepX > 0f) || (transform.position.x <= bottomLeft.x && stepX < 0f))
         {
             directV = !directV;
         }

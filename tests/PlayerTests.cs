@@ -380,6 +380,11 @@ public class PlayerTests : GameTest
         Assert.True(noel.Device.activeSelf);
         Host.Run(0.2f);
         Assert.False(noel.Device.activeSelf);
+
+        laser.transform.position = new Vector3(4f, 0f);                        // enabled beyond the right edge, heading out
+        noel.Device.SetActive(true);
+        Host.Run(1f);
+        Assert.Equal(2f, (float)Math.Round(laser.transform.position.x, 1));
     }
 
     [Fact]
