@@ -1,8 +1,8 @@
 /*
  * Controls the TAKA boss. It switches Spine animations, teleports the boss after RemoveTween, and
- * blinks its laser using two independent coroutines. WaitShoot turns the laser on every timeOn
- * seconds, and WaitStopShoot turns it off every timeOn + timeOff seconds; with both set to 1 s,
- * that is on every 1 s and off every 2 s. OnDisable clears both loop flags and OnEnable sets them
+ * blinks its laser using two coroutines of the same period, timeOn + timeOff. WaitShoot turns the
+ * laser on as each period starts and WaitStopShoot turns it off timeOn s in; with both at 1 s,
+ * that is on for 1 s, then off for 1 s. OnDisable clears both loop flags and OnEnable sets them
  * again. ActiveBaseDie(false) makes Die do nothing, while MoveDie flies the boss up and then dies
  * anyway.
  */
@@ -48,11 +48,12 @@ public class BossTAKA : EnemyParent
         while (checkshoot == true)
         {
             GunLaser.SetActive(true);
-            yield return new WaitForSeconds(timeOn);
+            yield return new WaitForSeconds(timeOn + timeOff);
         }
     }
     IEnumerator WaitStopShoot()
     {
+        yield return new WaitForSeconds(timeOn);
         while (checkstopshoot == true)
         {
             GunLaser.SetActive(false);

@@ -274,7 +274,7 @@ public class BossBulletTests : GameTest
         taka.FlashPointMove(new Vector3(1f, 2f)); taka.SetActiveAnim(new Vector3(0f, 0.5f));
         Assert.Equal(new Vector3(1f, 2.5f), taka.skeletonAnimation.transform.position); taka.ShootLaser(); float start = Time.time;
         var off = Enumerable.Range(0, 250).Select(_ => { float t = Time.time - start; bool on = taka.GunLaser.activeSelf; Frames(1); return on ? -1f : t; }).Where(t => t >= 0f).ToList();
-        Assert.InRange(off.Count(t => t < 1f), 60, 61); Assert.Equal(new[] { 2f, 4f }, off.Where(t => t > 1f).Select(t => (float)Math.Round(t, 1)));
+        Assert.Equal(new[] { 120f, 1f, 2f, 3f, 4f }, new[] { off.Count, off.First(), off.Last(t => t < 2.5f), off.First(t => t > 2.5f), off.Last() }.Select(t => (float)Math.Round(t, 1)));
 
         var homing = Obj(null, "Homing").AddComponent<ShootBulletHomingBossTAKA>(); (homing.ubhShotCtrl, homing.bosTAKA) = (Gun(homing, 10f), taka);
         var rockets = Obj(Obj(null, "FreeWave").AddComponent<FreeWave>(), "Rocket").AddComponent<SpawnByPosition>();
