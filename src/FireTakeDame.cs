@@ -11,6 +11,7 @@ public class FireTakeDame : BulletCore
     public BoxCollider2D box;
     public float collisionTriggerInterval = 0.25f;
     public EnemyBehavior enemyBehavior;
+    private Coroutine hitTrigger;
 
     protected override void Awake()
     {
@@ -18,11 +19,11 @@ public class FireTakeDame : BulletCore
     }
     protected override void OnEnable()
     {
-        StartCoroutine(HitTrigger());
+        hitTrigger = StartCoroutine(HitTrigger());
     }
     protected override void OnDisable()
     {
-        StopCoroutine(HitTrigger());
+        StopCoroutine(hitTrigger);
     }
     IEnumerator HitTrigger()
     {

@@ -449,7 +449,9 @@ public class BossBulletTests : GameTest
         (moc.enemyBehavior, fire.enemyBehavior, fire.box) = (tank, tank, fire.gameObject.AddComponent<BoxCollider2D>());
         moc.gameObject.SetActive(true); fire.gameObject.SetActive(true);
         Assert.Equal(new[] { 5, 5 }, new BulletCore[] { moc, fire }.Select(x => x.power)); Host.Run(0.26f); Assert.False(fire.box.enabled);
-        Host.Run(0.3f); Assert.True(fire.box.enabled); Assert.Empty(Host.exceptions);
+        Host.Run(0.3f); Assert.True(fire.box.enabled); Host.Run(0.12f);
+        fire.enabled = false; fire.enabled = true;                              // one loop again, from the new start
+        Host.Run(0.2f); Assert.True(fire.box.enabled); Host.Run(0.25f); Assert.False(fire.box.enabled); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
