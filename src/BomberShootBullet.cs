@@ -14,12 +14,17 @@ public class BomberShootBullet : EnemyEx {
         }
         set
         {
+            bool wasAlive = _currentHP > 0;
             _currentHP = value;
 
             if (State != EnemyState.Idle)
             {
                 if (CurrentHP <= 0)
                 {
+                    // Only the hit that takes HP to zero fires and schedules the death, not later
+                    // hits within the 0.01 s.
+                    if (!wasAlive)
+                        return;
                     if (BarHp != null)
                         BarHp.SetActive(false);
                     // shoot bullets before dying

@@ -14,6 +14,7 @@ public class BossBattleShip : EnemyParent
     [EnemyEventCustom(displayName = "Sự kiện dùng để Drop Boat")]
     public EnemyEvent EventDropBoat;
     public bool isDropBoat = false;
+    private Coroutine dropBoat;
 
     private string IDLE = "Idle";
     private string DROP = "Drop";
@@ -71,7 +72,10 @@ public class BossBattleShip : EnemyParent
     public void DropBoat(float timeDelay)
     {
         isDropBoat = true;
-        StartCoroutine(Wait(timeDelay));
+        // A new call replaces the running loop, so only one drop loop runs.
+        if (dropBoat != null)
+            StopCoroutine(dropBoat);
+        dropBoat = StartCoroutine(Wait(timeDelay));
     }
 
     [EnemyAction]

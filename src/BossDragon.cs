@@ -27,8 +27,7 @@ public class BossDragon : EnemyParent
     
     private string shoot = "open idle";
     /// <summary>
-    /// One flag serves both moc loops, and this class never sets it back to true after StopMoc
-    /// clears it.
+    /// One flag serves both moc loops; StopMoc clears it and each PlayMoc sets it again.
     /// </summary>
     private bool check = true;
 
@@ -67,11 +66,13 @@ public class BossDragon : EnemyParent
     [EnemyAction]
     public void PlayMocLeft(float timeLoop)
     {
+        check = true;
         StartCoroutine(WaitMoc(animMocDragonMocLeft, timeLoop));
     }
     [EnemyAction]
     public void PlayMocRight(float timeLoop)
     {
+        check = true;
         StartCoroutine(WaitMoc(animMocDragonMocRight,timeLoop));
     }
     IEnumerator WaitMoc(Animator animMoc, float timeLoop)
