@@ -241,6 +241,8 @@ public class BossBulletTests : GameTest
         Assert.True(port.warning.activeSelf);
         var xs = Enumerable.Range(0, 150).Select(_ => { Frames(1); return port.transform.position.x; }).ToList();
         Assert.InRange(xs.Max(), 1f, 1.051f); Assert.InRange(xs.Min(), -1.051f, -1f); Assert.False(port.warning.activeSelf);
+        var outside = Spawn(Prefab<BossSeaPort>(), new Vector2(3f, 1f)); outside.MoveBackForth(new Vector2(1f, 0f), new Vector2(-1f, 0f), 3f);
+        Host.Run(1f); Assert.InRange(outside.transform.position.x, -1.051f, 1.051f);                 // from past the right bound, back in
 
         var boss = Spawn(Prefab<BossSeaPort>(), new Vector2(0f, 3f)); var gun3 = Thing("Enemy", boss.transform.position);
         gun3.transform.SetParent(boss.transform); gun3.AddComponent<SeaPortGun3CheckTrigger>().bossSeaPort = boss;
@@ -272,7 +274,7 @@ public class BossBulletTests : GameTest
         taka.FlashPointMove(new Vector3(1f, 2f)); taka.SetActiveAnim(new Vector3(0f, 0.5f));
         Assert.Equal(new Vector3(1f, 2.5f), taka.skeletonAnimation.transform.position); taka.ShootLaser(); float start = Time.time;
         var off = Enumerable.Range(0, 250).Select(_ => { float t = Time.time - start; bool on = taka.GunLaser.activeSelf; Frames(1); return on ? -1f : t; }).Where(t => t >= 0f).ToList();
-        Assert.InRange(off.Count(t => t < 1f), 60, 61); Assert.Equal(new[] { 2f, 4f }, off.Where(t => t > 1f).Select(t => (float)Math.Round(t, 1)));
+        Assert.Equal(new[] { 120f, 1f, 2f, 3f, 4f }, new[] { off.Count, off.First(), off.Last(t => t < 2.5f), off.First(t => t > 2.5f), off.Last() }.Select(t => (float)Math.Round(t, 1)));
 
         var homing = Obj(null, "Homing").AddComponent<ShootBulletHomingBossTAKA>(); (homing.ubhShotCtrl, homing.bosTAKA) = (Gun(homing, 10f), taka);
         var rockets = Obj(Obj(null, "FreeWave").AddComponent<FreeWave>(), "Rocket").AddComponent<SpawnByPosition>();
@@ -451,7 +453,9 @@ public class BossBulletTests : GameTest
         (moc.enemyBehavior, fire.enemyBehavior, fire.box) = (tank, tank, fire.gameObject.AddComponent<BoxCollider2D>());
         moc.gameObject.SetActive(true); fire.gameObject.SetActive(true);
         Assert.Equal(new[] { 5, 5 }, new BulletCore[] { moc, fire }.Select(x => x.power)); Host.Run(0.26f); Assert.False(fire.box.enabled);
-        Host.Run(0.3f); Assert.True(fire.box.enabled); Assert.Empty(Host.exceptions);
+        Host.Run(0.3f); Assert.True(fire.box.enabled); Host.Run(0.12f);
+        fire.enabled = false; fire.enabled = true;                              // one loop again, from the new start
+        Host.Run(0.2f); Assert.True(fire.box.enabled); Host.Run(0.25f); Assert.False(fire.box.enabled); Assert.Empty(Host.exceptions);
     }
 
     [Fact]
