@@ -731,7 +731,7 @@ public class EnemyBehavior : BaseEnemy
         if (!isFiredEventAfterSecondVisible)
         {
             // The first frame inside the camera starts a separate delay for each unit, using that
-            // unit's param in seconds. This happens only once until RemoveTween.
+            // unit's param in seconds. This happens once a life; Die clears the flag.
             if (SgkCamera.Inside(transform.position))
             {
                 isFiredEventAfterSecondVisible = true;
