@@ -10,7 +10,7 @@ using Xunit;
 using static EnemyBehavior;
 
 /// <summary>
-/// Enemy actions (issue 9, jobs 7-11): an enemy spawned by a level turn that hands it the
+/// Enemy actions: an enemy spawned by a level turn that hands it the
 /// designer's units, or whose [EnemyAction] methods are called as those units call them.
 /// </summary>
 public class EnemyActionTests : GameTest, System.IDisposable

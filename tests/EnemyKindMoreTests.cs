@@ -1,5 +1,4 @@
-// Jobs 10-15 of issue 10, in the style and with the helpers of tests/EnemyKindTests.cs; left out of that file by
-// its 300-line limit.
+// More enemy kinds, in the style and with the helpers of tests/EnemyKindTests.cs.
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;

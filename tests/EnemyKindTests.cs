@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 using Unit = SkyGameKit.EnemySettings.ActionUnit;
 
 /// <summary>
-/// The enemy kinds (issue 10): each kind's prefab built in code as the scene holds it, spawned by a free-wave
+/// The enemy kinds: each kind's prefab built in code as the scene holds it, spawned by a free-wave
 /// turn that hands it the designer's units, hit by player bullets and run through frames. A frame that threw fails.
 /// </summary>
 public partial class EnemyKindTests : GameTest, IDisposable

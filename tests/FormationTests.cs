@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Round = ParentTurnA.ConditionNextRound;
 
-/// <summary>Boss-like enemies, battleship parts and formation spawners (issue 9, jobs 12-14): a level
+/// <summary>Boss-like enemies, battleship parts and formation spawners: a level
 /// scene built in code, whose turns spawn the enemies and hand them the designer's units.</summary>
 public class FormationTests : GameTest
 {

@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Scroll waves, layouts by difficulty, the boss door, the dead zone, random wander and score popups
-/// (issue 9, jobs 15-19), in a level scene built in code: camera (x ±2.8, y ±5), pools, play state.
+/// in a level scene built in code: camera (x ±2.8, y ±5), pools, play state.
 /// </summary>
 public class WaveHazardTests : GameTest
 {
