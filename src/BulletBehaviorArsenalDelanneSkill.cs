@@ -19,15 +19,15 @@ public class BulletBehaviorArsenalDelanneSkill : BulletBehavior
             }
             if (col.CompareTag("Enemy"))
             {
-                EnemyHitDame tag = col.GetComponent<EnemyHitDame>();
-                if (tag != null)
+                EnemyHitDame hit = col.GetComponent<EnemyHitDame>();
+                if (hit != null)
                 {
-                    enemyBehavior = tag.enemyBehavior;
+                    enemyBehavior = hit.enemyBehavior;
                     if (enemyBehavior.id.Equals("Rocket") == true)
                     {
                         // Damage equals the rocket's remaining HP, e.g. a rocket at 40 HP is hit
                         // for 40.
-                        tag.OnHit(enemyBehavior.CurrentHP);
+                        hit.OnHit(enemyBehavior.CurrentHP);
                     }
                 }
             }

@@ -12,13 +12,13 @@ public class BulletBehaviorCurtissSkill : BulletBehavior
     {
         if (col.CompareTag("Enemy"))
         {
-            EnemyHitDame tag = col.GetComponent<EnemyHitDame>();
-            if (tag != null)
+            EnemyHitDame hit = col.GetComponent<EnemyHitDame>();
+            if (hit != null)
             {
-                enemyBehavior = tag.enemyBehavior;
+                enemyBehavior = hit.enemyBehavior;
                 if (enemyBehavior.id.Equals("Rocket") == true)
                 {
-                    tag.OnHit(enemyBehavior.CurrentHP);
+                    hit.OnHit(enemyBehavior.CurrentHP);
                 }
             }
         }
