@@ -20,15 +20,15 @@ public class BouncingShotController : MonoBehaviour {
     /// inspector values.
     /// </summary>
     private void Awake() {
-        string sceneIndex = SceneManager.GetActiveScene().name;
-        if (sceneIndex.Contains("Level")) {
+        string sceneName = SceneManager.GetActiveScene().name;
+        if (sceneName.Contains("Level")) {
             duration = DeviceUpgradeInfoWrapper.GetUpgradeInfo(deviceKind, GetLevel()).duration;
             power = DeviceUpgradeInfoWrapper.GetUpgradeInfo(deviceKind, GetLevel()).damage;
             bonusDameRatio = PilotRankSheet.Get(UserInfoDataWrapper.GetUserInfo().pilotRank).bonusDamageRatio;
             // The bonus is truncated: power 100 with ratio 0.25 gives 125, while a ratio of 0.005
             // adds nothing.
             power += (int)(power * bonusDameRatio);
-        } else if (sceneIndex.Contains("CombatBossEventA")) {
+        } else if (sceneName.Contains("CombatBossEventA")) {
             duration = CombatEventDeviceInfoSheet.Get(0).duration;
             power = CombatEventDeviceInfoSheet.Get(0).damage;
         }
@@ -84,10 +84,10 @@ public class BouncingShotController : MonoBehaviour {
     /// </summary>
     public int GetLevel() {
         int level = 0;
-        var sceneIndex = SceneManager.GetActiveScene().name;
-        if (sceneIndex.Contains("Level")) {
+        var sceneName = SceneManager.GetActiveScene().name;
+        if (sceneName.Contains("Level")) {
             level = Singleton<DeviceHandler>.Instance.GetDeviceInfo(deviceKind).GetLevel();
-        } else if (sceneIndex.Contains("TryEquipment")) {
+        } else if (sceneName.Contains("TryEquipment")) {
             level = Singleton<DeviceHandler>.Instance.GetDeviceInfo(deviceKind).GetLevelTry();
         }
 
