@@ -15,15 +15,15 @@ public class CircleExtendBullet : UbhBaseShot
         float wayDegree = 360.0f / m_bulletNum;
         for (int i = 0; i < m_bulletNum; ++i)
         {
-            UbhBullet ubhBullet = GetBullet(this.transform.position, false);
-            if (ubhBullet == null)
+            UbhBullet bullet = GetBullet(this.transform.position, false);
+            if (bullet == null)
             {
                 // Without a free bullet the ring ends early, leaving a partial circle.
                 break;
             }
 
             float angle = wayDegree * i;
-            ShotBullet(ubhBullet, m_bulletSpeed, angle);
+            ShotBullet(bullet, m_bulletSpeed, angle);
         }
         this.ubhBullet.SetActive(false);
     }
