@@ -76,15 +76,15 @@ public class DeviceB52 : DeviceStats
 
     IEnumerator Wait()
     {
-        float s = duration;
+        float timeLeft = duration;
 
-        // Because the test is s >= 0, the first hit lands at once and one more follows: duration 1
-        // with an interval of 1 hits at 0 s and at 1 s.
-        while (s >= 0.0f)
+        // Because the test is timeLeft >= 0, the first hit lands at once and one more follows:
+        // duration 1 with an interval of 1 hits at 0 s and at 1 s.
+        while (timeLeft >= 0.0f)
         {
             MinusHP();
             yield return new WaitForSeconds(timeDelayMinusHp);
-            s -= timeDelayMinusHp;
+            timeLeft -= timeDelayMinusHp;
         }
     }
 
