@@ -46,8 +46,8 @@ public class DeviceDeadSaw : DeviceStats {
     void HandleDevice()
     {
         // Every press creates a new saw, and saws already spawned are not touched here.
-        var temp = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(deadSaw, transform.position, Quaternion.identity);
-        temp.GetComponent<DeadSawControl>().power = power;
-        temp.GetComponent<DeadSawControl>().timer = duration;
+        var saw = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(deadSaw, transform.position, Quaternion.identity);
+        saw.GetComponent<DeadSawControl>().power = power;
+        saw.GetComponent<DeadSawControl>().timer = duration;
     }
 }
