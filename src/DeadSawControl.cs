@@ -9,14 +9,14 @@ using UnityEngine;
 /// </summary>
 public class DeadSawControl : MonoBehaviour {
     public long power;
-    Tween kill;
+    Tween dropTween;
     public CircleCollider2D box;
     public Transform m_targetTransform;
     public string m_targetTagName = "Enemy";
     EnemyBehavior enemyBehavior;
 
     public float speed = 1f;
-    float t;
+    float timeOutside;
 
     public float timer = 6f;
     Vector3 direction;
@@ -25,8 +25,8 @@ public class DeadSawControl : MonoBehaviour {
     private void OnEnable() {
         box.enabled = true;
         isTimeOut = false;
-        kill.ForceInit();
-        t = 0;
+        dropTween.ForceInit();
+        timeOutside = 0;
         // After timer seconds (6 by default) the collider turns off and steering stops.
         this.Delay(timer, () => {
             box.enabled = false;
@@ -34,9 +34,9 @@ public class DeadSawControl : MonoBehaviour {
         });
 
         transform.DOScale(1f, 0.5f);
-        kill = transform.DOMoveY(-1.5f, 0.5f).SetRelative(true).OnComplete(() => {
-            if (kill != null) {
-                kill.Kill();
+        dropTween = transform.DOMoveY(-1.5f, 0.5f).SetRelative(true).OnComplete(() => {
+            if (dropTween != null) {
+                dropTween.Kill();
             }
             speed = 10;
             FindDirectionTarget();
@@ -74,10 +74,10 @@ public class DeadSawControl : MonoBehaviour {
             // Outside the view (plus 2 extra units below) the saw halts. After more than 1 s spent
             // outside, it retargets at speed 10.
             if (transform.position.x > topRight.x || transform.position.x < bottomLeft.x || transform.position.y < (bottomLeft.y - 2f) || transform.position.y > topRight.y) {
-                t += Time.deltaTime;
+                timeOutside += Time.deltaTime;
                 speed = 0;
-                if (t > 1f) {
-                    t = 0f;
+                if (timeOutside > 1f) {
+                    timeOutside = 0f;
                     speed = 10;
                     FindDirectionTarget();
                 } else {
