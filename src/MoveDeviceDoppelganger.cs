@@ -2,7 +2,7 @@
  * Entry flight for the copy aircraft. On enable it picks a random path and snaps to (0, -11), then
  * rises 4.5 units in 0.5 s at scale 1.5. It rises 1 more unit while scaling back to 1, then spawns
  * the chosen path from the PathPool at its position and gives it to the spline mover. The running
- * move is held in kill and the running scale in scale, and OnDisable kills both.
+ * move is held in moveTween and the running scale in scale, and OnDisable kills both.
  */
 using DG.Tweening;
 using SWS;
@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class MoveDeviceDoppelganger : MonoBehaviour
 {
-    private Tween kill;
+    private Tween moveTween;
     private Tween scale;
 
     public splineMove _splineMove;
@@ -18,29 +18,29 @@ public class MoveDeviceDoppelganger : MonoBehaviour
     public PathManager[] path;
     protected Transform newPathTransform;
 
-    int numberRandom;
+    int pathIndex;
 
     private void OnEnable()
     {
         // A new path is picked on every enable, so the path array must not be empty.
-        numberRandom = Random.Range(0, path.Length);
+        pathIndex = Random.Range(0, path.Length);
 
-        kill.ForceInit();
+        moveTween.ForceInit();
         transform.SetPosition(0, -11);
 
         // SetRelative makes both moves offsets: y goes from -11 to -6.5 and then to -5.5.
-        kill = transform.DOMoveY(4.5f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
+        moveTween = transform.DOMoveY(4.5f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
         {
             scale = transform.DOScale(1.5f, 0f);
         })
         .OnComplete(() =>
         {
-            kill = transform.DOMoveY(1f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
+            moveTween = transform.DOMoveY(1f, 0.5f).SetRelative().SetEase(Ease.Linear).OnStart(() =>
             {
                 scale = transform.DOScale(1f, 0.5f);
             }).OnComplete(() =>
             {
-                newPathTransform = PathologicalGames.PoolManager.Pools["PathPool"].Spawn(path[numberRandom].transform, transform.position, path[numberRandom].transform.rotation);
+                newPathTransform = PathologicalGames.PoolManager.Pools["PathPool"].Spawn(path[pathIndex].transform, transform.position, path[pathIndex].transform.rotation);
 
                 BezierPathManager bezier = newPathTransform.GetComponent<BezierPathManager>();
                 // A Bezier path is recalculated at its spawn position before it is assigned, and a
@@ -52,8 +52,8 @@ public class MoveDeviceDoppelganger : MonoBehaviour
                 }
                 else
                 {
-                    PathManager path = newPathTransform.GetComponent<PathManager>();
-                    this._splineMove.SetPath(path);
+                    PathManager pathManager = newPathTransform.GetComponent<PathManager>();
+                    this._splineMove.SetPath(pathManager);
                 }
             });
         });
@@ -61,9 +61,9 @@ public class MoveDeviceDoppelganger : MonoBehaviour
 
     public void KillTween()
     {
-        if (kill != null)
+        if (moveTween != null)
         {
-            kill.Kill();
+            moveTween.Kill();
         }
         if (scale != null)
         {
