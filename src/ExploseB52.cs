@@ -21,16 +21,16 @@ public class ExploseB52 : MonoBehaviour
     /// </summary>
     WaitForSeconds wait = new WaitForSeconds(0.1f);
 
-    bool check = true;
+    bool isFlying = true;
 
     private void OnEnable()
     {
-        // Reset on each enable because pooled instances return with check false.
-        check = true;
+        // Reset on each enable because pooled instances return with isFlying false.
+        isFlying = true;
 
         transform.DOMoveY(12.5f, timeMove).SetEase(Ease.Linear).OnComplete(() =>
         {
-            check = false;
+            isFlying = false;
             Despawn();
         });
 
@@ -47,7 +47,7 @@ public class ExploseB52 : MonoBehaviour
 
     IEnumerator Wait()
     {
-        while (check)
+        while (isFlying)
         {
             yield return wait;
             Fu.SpawnExplosion(explose[Random.Range(0, explose.Length)], pos[Random.Range(0, pos.Length)].position, Quaternion.identity);
