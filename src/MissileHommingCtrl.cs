@@ -28,7 +28,7 @@ public class MissileHommingCtrl : MonoBehaviour
     /// False during search and homing and true once durationFind has elapsed. With no target, it
     /// chooses between turning and accelerating.
     /// </summary>
-    bool check;
+    bool lockExpired;
 
     public Transform m_target;
     Transform thisTrans;
@@ -87,7 +87,7 @@ public class MissileHommingCtrl : MonoBehaviour
     {
         if (m_target == null)
         {
-            if (!check)
+            if (!lockExpired)
             {
                 // The aim is straight down the screen. Only the z and w parts of the look rotation
                 // are kept, and Slerp closes a fraction speedRotation * Time.deltaTime of the gap
@@ -135,7 +135,7 @@ public class MissileHommingCtrl : MonoBehaviour
     {
         CurrentVelocity = initialVelocity;
         m_target = null;
-        check = false;
+        lockExpired = false;
         yield return new WaitForSeconds(delayFinTarget);
         
 
@@ -164,7 +164,7 @@ public class MissileHommingCtrl : MonoBehaviour
         // Disabling the missile stops this coroutine, and the next enable starts a fresh search.
         yield return new WaitForSeconds(durationFind);
         m_target = null;
-        check = true;
+        lockExpired = true;
     }
 
     #endregion

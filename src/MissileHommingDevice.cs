@@ -11,7 +11,7 @@ public class MissileHommingDevice : MonoBehaviour
     public float initialVelocity;
     public float acceleration;
     public float speedRotation;
-    private bool check;
+    private bool lockExpired;
 
     private float _currentVelocity;
     public float CurrentVelocity
@@ -57,9 +57,9 @@ public class MissileHommingDevice : MonoBehaviour
     {
         if (m_target == null)
         {
-            // check becomes true only after the search window ends. From then on, with no target,
-            // the missile stops turning and just gains speed.
-            if (!check)
+            // lockExpired becomes true only after the search window ends. From then on, with no
+            // target, the missile stops turning and just gains speed.
+            if (!lockExpired)
             {
                 // With no target yet, it turns toward its own -up axis. Zeroing x and y leaves
                 // only the z and w parts, so the turn stays in the 2D plane.
@@ -94,7 +94,7 @@ public class MissileHommingDevice : MonoBehaviour
         // State is reset on every enable, so a respawned missile starts a fresh search.
         CurrentVelocity = initialVelocity;
         m_target = null;
-        check = false;
+        lockExpired = false;
         // The search waits delayFindTarget seconds (1.1 by default), so the missile first flies on
         // its own heading.
         yield return new WaitForSeconds(delayFindTarget);
@@ -123,7 +123,7 @@ public class MissileHommingDevice : MonoBehaviour
         // enable.
         yield return new WaitForSeconds(durationFind);
         m_target = null;
-        check = true;
+        lockExpired = true;
     }
 
     public void FindTarget()
