@@ -58,28 +58,28 @@ public class GunSkillBeecraft : MonoBehaviour
     {
         // In order, the spawn x positions are 3, -3, 1.5 and -3, half a second apart, so the last
         // laser appears 1.5 seconds after the first.
-        Transform g1 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
+        Transform laser1 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
             new Vector2(3, valueY), Quaternion.Euler(0,0, 90));
-        g1.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
-        listLaserControl.Add(g1);
+        laser1.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
+        listLaserControl.Add(laser1);
         yield return new WaitForSeconds(0.5f);
 
-        Transform g2 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
+        Transform laser2 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
             new Vector2(-3, valueY), Quaternion.Euler(0,0, 90));
-        g2.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
-        listLaserControl.Add(g2);
+        laser2.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
+        listLaserControl.Add(laser2);
         yield return new WaitForSeconds(0.5f);
 
-        Transform g3 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
+        Transform laser3 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
            new Vector2(1.5f, valueY), Quaternion.Euler(0, 0, 90));
-        g3.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
-        listLaserControl.Add(g3);
+        laser3.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
+        listLaserControl.Add(laser3);
         yield return new WaitForSeconds(0.5f);
 
-        Transform g4 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
+        Transform laser4 = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(Laser,
            new Vector2(-3, valueY), Quaternion.Euler(0, 0, 90));
-        g4.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
-        listLaserControl.Add(g4);
+        laser4.GetComponent<LaserControlOnOff>().takeDameEnemy = power;
+        listLaserControl.Add(laser4);
 
     }
     #endregion
