@@ -20,11 +20,11 @@ public class GunSkillF86 : MonoBehaviour
 
     private void OnEnable()
     {
-        Transform lighting = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(shield,
+        Transform spawnedShield = PathologicalGames.PoolManager.Pools["ItemPool"].Spawn(shield,
             transform.position, Quaternion.identity);
         // The object takes the current skill damage and is parented so it travels with the dashes.
-        lighting.GetComponent<BulletSkillF86TakeDame>().power = playerStats.GetHittingSkillDamage();
-        lighting.SetParent(parent);
+        spawnedShield.GetComponent<BulletSkillF86TakeDame>().power = playerStats.GetHittingSkillDamage();
+        spawnedShield.SetParent(parent);
         playerHealth.GetComponent<CircleCollider2D>().enabled = false;
         // The total timeline is 1.5 + 0.8 + 0.7 + 1 + 1.5 + 0.8 + 1.5 = 7.8 seconds from enable
         // until the collider is restored.
@@ -50,9 +50,9 @@ public class GunSkillF86 : MonoBehaviour
                                 this.Delay(1.5f, () =>
                                 {
                                     playerHealth.GetComponent<CircleCollider2D>().enabled = true;
-                                    if (PathologicalGames.PoolManager.Pools["ItemPool"].IsSpawned(lighting))
+                                    if (PathologicalGames.PoolManager.Pools["ItemPool"].IsSpawned(spawnedShield))
                                     {
-                                        PathologicalGames.PoolManager.Pools["ItemPool"].Despawn(lighting);
+                                        PathologicalGames.PoolManager.Pools["ItemPool"].Despawn(spawnedShield);
                                     }
                                 });
                             });
