@@ -39,11 +39,11 @@ public class LaserBulletSu34Control : MonoBehaviour
         }
     }
     #endregion
-    void Onhit(LaserHitInfo obj)
+    void Onhit(LaserHitInfo hitInfo)
     {
-        if (obj.collider.gameObject.CompareTag("Enemy") && !waitingForTriggerTime)
+        if (hitInfo.collider.gameObject.CompareTag("Enemy") && !waitingForTriggerTime)
         {
-            StartCoroutine(HitTrigger(collisionTriggerInterval, obj));
+            StartCoroutine(HitTrigger(collisionTriggerInterval, hitInfo));
         }
     }
     private IEnumerator HitTrigger(float triggerInterval, LaserHitInfo hit)

@@ -36,11 +36,11 @@ public class LaserControlOnOff : MonoBehaviour
         laser.onHit += Onhit;
     }
 
-    public void Onhit(LaserHitInfo obj)
+    public void Onhit(LaserHitInfo hitInfo)
     {
-        if (obj.collider.gameObject.CompareTag("Enemy") && !waitingForTriggerTime)
+        if (hitInfo.collider.gameObject.CompareTag("Enemy") && !waitingForTriggerTime)
         {
-            StartCoroutine(HitTrigger(collisionTriggerInterval, obj));
+            StartCoroutine(HitTrigger(collisionTriggerInterval, hitInfo));
         }
     }
 

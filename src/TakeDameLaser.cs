@@ -28,13 +28,13 @@ public class TakeDameLaser : MonoBehaviour
             reflectiveLasers[j].onHit += Onhit;
 	}
 
-	public void Onhit (LaserHitInfo obj)
+	public void Onhit (LaserHitInfo hitInfo)
 	{
 		// While waitingForTriggerTime is set, hits are ignored. That allows at most one enemy hit
 		// per collisionTriggerInterval (0.1 s), shared by all lasers.
-		if (obj.collider.gameObject.CompareTag ("Enemy") && waitingForTriggerTime == false)
+		if (hitInfo.collider.gameObject.CompareTag ("Enemy") && waitingForTriggerTime == false)
 		{
-			StartCoroutine(HitTrigger(collisionTriggerInterval, obj));
+			StartCoroutine(HitTrigger(collisionTriggerInterval, hitInfo));
 		}
 	}
 
