@@ -57,10 +57,9 @@ public class LingtningControl : MonoBehaviour
         // rather than passing it on.
         for (int i = 0; i < trackerLights.Length; i++)
         {
-            var index = i;
-            if (LevelManager.Instance.AliveEnemy.Count > 0 && index < LevelManager.Instance.AliveEnemy.Count)
+            if (LevelManager.Instance.AliveEnemy.Count > 0 && i < LevelManager.Instance.AliveEnemy.Count)
             {
-                var enemyBehavior = LevelManager.Instance.AliveEnemy[index] as EnemyBehavior;
+                var enemyBehavior = LevelManager.Instance.AliveEnemy[i] as EnemyBehavior;
                 // Shot skips enemies outside their start state, those whose id is Rocket or
                 // Trap_Bomb, and anything not tagged Enemy.
                 if (enemyBehavior.stateEnemy == EnemyBehavior.StateEnemy.Running
@@ -69,8 +68,8 @@ public class LingtningControl : MonoBehaviour
                     var view = Camera.main.WorldToViewportPoint(enemyBehavior.transform.position);
                     if (view.x > -0.04f && view.x < 1.04f && view.y > -0.04f && view.y < 1.04f && view.z > 0)
                     {
-                        trackerLights[index].EndTarget = enemyBehavior.transform;
-                        trackerLights[index].LightningScript.Trigger(duration);
+                        trackerLights[i].EndTarget = enemyBehavior.transform;
+                        trackerLights[i].LightningScript.Trigger(duration);
                         // HP is reduced directly, not through a hit box.
                         enemyBehavior.CurrentHP -= takeDameEnemy;
                     }
@@ -85,10 +84,9 @@ public class LingtningControl : MonoBehaviour
         Debug.LogError("Shot2");
         for (int i = 0; i < trackerLights.Length; i++)
         {
-            var index = i;
-            if (LevelManager.Instance.AliveEnemy.Count > 0 && index < LevelManager.Instance.AliveEnemy.Count)
+            if (LevelManager.Instance.AliveEnemy.Count > 0 && i < LevelManager.Instance.AliveEnemy.Count)
             {
-                var enemyBehavior = LevelManager.Instance.AliveEnemy[index] as EnemyBehavior;
+                var enemyBehavior = LevelManager.Instance.AliveEnemy[i] as EnemyBehavior;
                 // Shot2 filters Rocket by object name rather than id and has no tag or Trap_Bomb
                 // check.
                 if (enemyBehavior.stateEnemy == EnemyBehavior.StateEnemy.Running
@@ -97,8 +95,8 @@ public class LingtningControl : MonoBehaviour
                     var view = Camera.main.WorldToViewportPoint(enemyBehavior.transform.position);
                     if (view.x > -0.04f && view.x < 1.04f && view.y > -0.04f && view.y < 1.04f && view.z > 0)
                     {
-                        trackerLights[index].EndTarget = enemyBehavior.transform;
-                        trackerLights[index].LightningScript.Trigger(duration);
+                        trackerLights[i].EndTarget = enemyBehavior.transform;
+                        trackerLights[i].LightningScript.Trigger(duration);
                         // An enemy whose id is Rocket but whose object name lacks "Rocket" passes
                         // the filter and loses all its HP here.
                         if (enemyBehavior.id.Equals("Rocket"))
