@@ -74,36 +74,36 @@ public class PlayerShotManager : SerializedMonoBehaviour
         rankAirCraft = GetComponent<PlayerStats>().GetRank();
 
         // Boost values are divided by 100 to get a fraction, so a value of 20 becomes 0.2.
-        float ammo = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).value / 100.0f;
-        float gun = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).value / 100.0f;
+        float ammoBoostRatio = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).value / 100.0f;
+        float gunBoostRatio = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).value / 100.0f;
 
-        bool valueAmmo = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).CheckUse();
-        bool valueGun = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).CheckUse();
+        bool useAmmoBoost = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).CheckUse();
+        bool useGunBoost = Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).CheckUse();
         // Subscribes to the skill event so each skill use swaps to the last gun slot for
         // timeRemainSkills seconds.
         UIStatePlayInGame.Instance.useSkill += RemainSkill;
 
         foreach (var ubhShotCtrl in ubhShotCtrls)
         {
-            int indexRank1 = ubhShotCtrl.m_shotList.Count;
+            int shotCount = ubhShotCtrl.m_shotList.Count;
 
-            if (valueAmmo && ubhShotCtrl == ubhShotCtrls[0])
+            if (useAmmoBoost && ubhShotCtrl == ubhShotCtrls[0])
             {
                 Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).ResetState();
                 // Raises rank 1 damage by the ammo fraction, truncating the added part: 50 with a
                 // fraction of 0.2 becomes 50 + 10 = 60.
-                hitDamage[0] = hitDamage[0] + (int)(hitDamage[0] * ammo);
+                hitDamage[0] = hitDamage[0] + (int)(hitDamage[0] * ammoBoostRatio);
             }
 
-            for (int i = 0; i < indexRank1; i++)
+            for (int i = 0; i < shotCount; i++)
             {
                 ubhShotCtrl.m_shotList[i].m_shotObj.m_bullet_damage = hitDamage[0];
-                if (valueGun)
+                if (useGunBoost)
                 {
                     Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).ResetState();
                     // Scales the delay after each shot by 1 plus the gun fraction, so a 0.5 s
                     // delay with 0.2 becomes 0.6 s.
-                    ubhShotCtrl.m_shotList[i].m_afterDelay = ubhShotCtrl.m_shotList[i].m_afterDelay + ubhShotCtrl.m_shotList[i].m_afterDelay * gun;
+                    ubhShotCtrl.m_shotList[i].m_afterDelay = ubhShotCtrl.m_shotList[i].m_afterDelay + ubhShotCtrl.m_shotList[i].m_afterDelay * gunBoostRatio;
                 }
             }
             dameRank3 = hitDamage[0];     
@@ -113,8 +113,8 @@ public class PlayerShotManager : SerializedMonoBehaviour
         // shot delays are left unchanged.
         foreach (var ubhShotCtrl in ubhShotCtrlsPowerUp)
         {
-            int index = ubhShotCtrl.m_shotList.Count;
-            for (int i = 0; i < index; i++)
+            int shotCount = ubhShotCtrl.m_shotList.Count;
+            for (int i = 0; i < shotCount; i++)
             {
                 ubhShotCtrl.m_shotList[i].m_shotObj.m_bullet_damage = hitDamage[0];
             }
@@ -123,8 +123,8 @@ public class PlayerShotManager : SerializedMonoBehaviour
         // Skill guns take skillDamage as PlayerStats gave it; neither boost is applied to them.
         foreach (var ubhShotCtrl in ubhShotCtrlsSkill)
         {
-            int index = ubhShotCtrl.m_shotList.Count;
-            for (int i = 0; i < index; i++)
+            int shotCount = ubhShotCtrl.m_shotList.Count;
+            for (int i = 0; i < shotCount; i++)
             {
                 ubhShotCtrl.m_shotList[i].m_shotObj.m_bullet_damage = skillDamage;
             }
@@ -138,21 +138,21 @@ public class PlayerShotManager : SerializedMonoBehaviour
         {
 
 
-            if (valueAmmo)
+            if (useAmmoBoost)
             {
                 Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).ResetState();
-                hitDamage[1] = hitDamage[1] + (int)(hitDamage[1] * ammo);
+                hitDamage[1] = hitDamage[1] + (int)(hitDamage[1] * ammoBoostRatio);
             }
             foreach (var ubhShotCtrl in ubhShotCtrls_2)
             {
-                int indexRank2 = ubhShotCtrl.m_shotList.Count;
-                for (int i = 0; i < indexRank2; i++)
+                int shotCount = ubhShotCtrl.m_shotList.Count;
+                for (int i = 0; i < shotCount; i++)
                 {
                     ubhShotCtrl.m_shotList[i].m_shotObj.m_bullet_damage = hitDamage[1];
-                    if (valueGun)
+                    if (useGunBoost)
                     {
                         Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).ResetState();
-                        ubhShotCtrl.m_shotList[i].m_afterDelay = ubhShotCtrl.m_shotList[i].m_afterDelay + ubhShotCtrl.m_shotList[i].m_afterDelay * gun;
+                        ubhShotCtrl.m_shotList[i].m_afterDelay = ubhShotCtrl.m_shotList[i].m_afterDelay + ubhShotCtrl.m_shotList[i].m_afterDelay * gunBoostRatio;
                     }
                 }
             }
@@ -162,21 +162,21 @@ public class PlayerShotManager : SerializedMonoBehaviour
 
         if (hitDamage.Length >= 3)
         {
-            if (valueAmmo)
+            if (useAmmoBoost)
             {
                 Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedAmmo).ResetState();
-                hitDamage[2] = hitDamage[2] + (int)(hitDamage[2] * ammo);
+                hitDamage[2] = hitDamage[2] + (int)(hitDamage[2] * ammoBoostRatio);
             }
             foreach (var ubhShotCtrl in ubhShotCtrls_3)
             {
-                int indexRank3 = ubhShotCtrl.m_shotList.Count;
-                for (int i = 0; i < indexRank3; i++)
+                int shotCount = ubhShotCtrl.m_shotList.Count;
+                for (int i = 0; i < shotCount; i++)
                 {
                     ubhShotCtrl.m_shotList[i].m_shotObj.m_bullet_damage = hitDamage[2];
-                    if (valueGun)
+                    if (useGunBoost)
                     {
                         Singleton<BoostHandler>.Instance.GetBoost(BoosterKind.RefinedGun).ResetState();
-                        ubhShotCtrl.m_shotList[i].m_afterDelay = ubhShotCtrl.m_shotList[i].m_afterDelay + ubhShotCtrl.m_shotList[i].m_afterDelay * gun;
+                        ubhShotCtrl.m_shotList[i].m_afterDelay = ubhShotCtrl.m_shotList[i].m_afterDelay + ubhShotCtrl.m_shotList[i].m_afterDelay * gunBoostRatio;
                     }
                 }
             }
@@ -200,11 +200,11 @@ public class PlayerShotManager : SerializedMonoBehaviour
     #region Old Code
     public void ShotControl()
     {
-        int index = GunPlayer.Length;
+        int gunCount = GunPlayer.Length;
 
         if (GunPlayer.Length > 0)
         {
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < gunCount; i++)
             {
                 GunPlayer[i].SetActive(true);
             }
@@ -214,10 +214,10 @@ public class PlayerShotManager : SerializedMonoBehaviour
 
     public void StopShotControl()
     {
-        int index = GunPlayer.Length;
+        int gunCount = GunPlayer.Length;
         if (GunPlayer.Length > 0)
         {
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < gunCount; i++)
             {
                 GunPlayer[i].SetActive(false);
             }
@@ -246,10 +246,10 @@ public class PlayerShotManager : SerializedMonoBehaviour
     {
         // Activates every rank 2 shot controller and the optional gunRank2 object; a null gunRank2
         // is skipped.
-        int index = ubhShotCtrls_2.Length;
-        if (index > 0)
+        int shotCtrlCount = ubhShotCtrls_2.Length;
+        if (shotCtrlCount > 0)
         {
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < shotCtrlCount; i++)
             {
                 ubhShotCtrls_2[i].gameObject.SetActive(true);
             }
@@ -262,10 +262,10 @@ public class PlayerShotManager : SerializedMonoBehaviour
 
     public void GetGunRank3()
     {
-        int index = ubhShotCtrls_3.Length;
-        if (index > 0)
+        int shotCtrlCount = ubhShotCtrls_3.Length;
+        if (shotCtrlCount > 0)
         {
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < shotCtrlCount; i++)
             {
                 ubhShotCtrls_3[i].gameObject.SetActive(true);
             }
