@@ -26,8 +26,8 @@ public class SkillApache : MonoBehaviour {
             yield return new WaitForSeconds(0.2f);
             // The int overload of Random.Range excludes the max, so x is a whole number from -3 to
             // 3.
-            var m_instance = PoolManager.Pools["ItemPool"].Spawn(bullet, new Vector3(Random.Range(-3,4), bottomLeft.y, 0), Quaternion.identity);
-            m_instance.GetComponent<BulletCore>().power = power;
+            var spawnedBullet = PoolManager.Pools["ItemPool"].Spawn(bullet, new Vector3(Random.Range(-3,4), bottomLeft.y, 0), Quaternion.identity);
+            spawnedBullet.GetComponent<BulletCore>().power = power;
         }
     }
 }
