@@ -107,7 +107,7 @@ public class DiviceDoppelganger : DeviceStats
         }
         else
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < GameDataInfo.NUMBER_OF_SLOT; i++)
             {
                 if (GetAircraftIndexInSlot(i) >= 0)
                 {

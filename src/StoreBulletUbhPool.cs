@@ -30,7 +30,7 @@ public class StoreBulletUbhPool : Singleton<StoreBulletUbhPool>
     /// <summary>
     /// Number of slots read from SlotHandler, numbered 0 to 3.
     /// </summary>
-    private int countSlot = 4;
+    private int countSlot = GameDataInfo.NUMBER_OF_SLOT;
     #endregion
 
     #region Debug Method Inpsector
