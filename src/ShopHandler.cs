@@ -350,8 +350,8 @@ public class ShopHandler : Singleton<ShopHandler>
         {
             // A float Random.Range includes both ends, so the roll is in [0, 0.99]. A ratio of 0
             // never drops, a ratio above 0.99 always drops, and 0.5 drops about half the time.
-            float tmp = Random.Range(0f, 0.99f);
-            if (tmp < listComboInShop[index].lstItem[j].ratio)
+            float roll = Random.Range(0f, 0.99f);
+            if (roll < listComboInShop[index].lstItem[j].ratio)
             {
                 // The int Random.Range excludes its upper bound, so +1 lets max be rolled. min 2
                 // and max 5 gives 2 to 5.
@@ -377,8 +377,8 @@ public class ShopHandler : Singleton<ShopHandler>
                     case GameUnit.ModuleAircraft:
                         // The rolled amount is split across numberOfKind different targets. If
                         // numberOfKind is 0, the copy length is 0 and this entry adds no rewards.
-                        int[] moduleAmountProtagonists = new int[listComboInShop[index].lstItem[j].numberOfKind];
-                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountProtagonists,
+                        int[] moduleAmountAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
+                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountAircrafts,
                             listComboInShop[index].lstItem[j].numberOfKind);
                         List<int> randomModuleAircraftIndex = new List<int>();
                         int l = Singleton<AircraftHandler>.Instance.GetAircraftIndexThatUsingInGame().Length;
@@ -387,11 +387,11 @@ public class ShopHandler : Singleton<ShopHandler>
                         // random aircraft. numberOfKind must not be larger than the number of
                         // aircraft in use, or the indexing throws.
                         aircraftIndex.Shuffle();
-                        for (int i = 0; i < moduleAmountProtagonists.Length; i++)
+                        for (int i = 0; i < moduleAmountAircrafts.Length; i++)
                         {
-                            int m = aircraftIndex[i];
-                            randomModuleAircraftIndex.Add(m);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountProtagonists[i], m);
+                            int pickedIndex = aircraftIndex[i];
+                            randomModuleAircraftIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountAircrafts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -405,9 +405,9 @@ public class ShopHandler : Singleton<ShopHandler>
                         wingmanIndex.Shuffle();
                         for (int i = 0; i < moduleAmountWingmans.Length; i++)
                         {
-                            int index1 = wingmanIndex[i];
-                            randomWingmanIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountWingmans[i], index1);
+                            int pickedIndex = wingmanIndex[i];
+                            randomWingmanIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountWingmans[i], pickedIndex);
                             toReturnList.Add(item);
                         }
 
@@ -422,9 +422,9 @@ public class ShopHandler : Singleton<ShopHandler>
                         deviceIndex.Shuffle();
                         for (int i = 0; i < moduleAmountDevices.Length; i++)
                         {
-                            int index1 = deviceIndex[i];
-                            randomDeviceIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountDevices[i], index1);
+                            int pickedIndex = deviceIndex[i];
+                            randomDeviceIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountDevices[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -446,15 +446,15 @@ public class ShopHandler : Singleton<ShopHandler>
                         boostIndex.Shuffle();
                         for (int i = 0; i < boostAmounts.Length; i++)
                         {
-                            int index1 = boostIndex[i];
-                            randomBoostIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, boostAmounts[i], index1);
+                            int pickedIndex = boostIndex[i];
+                            randomBoostIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, boostAmounts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
                     case GameUnit.CraftAircraft:
-                        int[] moduleAmountAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
-                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountAircrafts,
+                        int[] moduleAmountCraftAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
+                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftAircrafts,
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int aircraftCount = Singleton<AircraftHandler>.Instance.GetAircraftIndexThatCraft().Length;
                         List<int> randomAircraftIndex = new List<int>();
@@ -464,11 +464,11 @@ public class ShopHandler : Singleton<ShopHandler>
                             coreAircraftList.Add((int)Singleton<AircraftHandler>.Instance.GetAircraftIndexThatCraft()[i]);
                         }
                         coreAircraftList.Shuffle();
-                        for (int i = 0; i < moduleAmountAircrafts.Length; i++)
+                        for (int i = 0; i < moduleAmountCraftAircrafts.Length; i++)
                         {
-                            int index1 = coreAircraftList[i];
-                            randomAircraftIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountAircrafts[i], index1);
+                            int pickedIndex = coreAircraftList[i];
+                            randomAircraftIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftAircrafts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -478,17 +478,17 @@ public class ShopHandler : Singleton<ShopHandler>
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int wingmanCount = Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame().Length;
                         List<int> randomWingmanCraftIndex = new List<int>();
-                        List<int> corewingmanList = new List<int>();
+                        List<int> coreWingmanList = new List<int>();
                         for (int i = 0; i < wingmanCount; i++)
                         {
-                            corewingmanList.Add((int)Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame()[i]);
+                            coreWingmanList.Add((int)Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame()[i]);
                         }
-                        corewingmanList.Shuffle();
+                        coreWingmanList.Shuffle();
                         for (int i = 0; i < moduleAmountCraftWingmans.Length; i++)
                         {
-                            int index1 = corewingmanList[i];
-                            randomWingmanCraftIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftWingmans[i], index1);
+                            int pickedIndex = coreWingmanList[i];
+                            randomWingmanCraftIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftWingmans[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -498,17 +498,17 @@ public class ShopHandler : Singleton<ShopHandler>
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int devicekCount = Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame().Length;
                         List<int> randomDeviceCraftIndex = new List<int>();
-                        List<int> coredeviceList = new List<int>();
+                        List<int> coreDeviceList = new List<int>();
                         for (int i = 0; i < devicekCount; i++)
                         {
-                            coredeviceList.Add((int)Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame()[i]);
+                            coreDeviceList.Add((int)Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame()[i]);
                         }
-                        coredeviceList.Shuffle();
+                        coreDeviceList.Shuffle();
                         for (int i = 0; i < moduleAmountCraftDevices.Length; i++)
                         {
-                            int index1 = coredeviceList[i];
-                            randomDeviceCraftIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftDevices[i], index1);
+                            int pickedIndex = coreDeviceList[i];
+                            randomDeviceCraftIndex.Add(pickedIndex);
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftDevices[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -567,20 +567,20 @@ public class ShopHandler : Singleton<ShopHandler>
         {
             numberOfModule = 1;
         }
-        int[] args = new int[numberOfModule];
+        int[] parts = new int[numberOfModule];
         // Every part except the last gets amount / numberOfModule, and the last takes the rest.
         // Amount 10 in 3 parts gives [3, 3, 4]. Amount 2 in 3 parts gives [0, 0, 2].
-        int numberOfRandom = amount / numberOfModule;
+        int amountPerPart = amount / numberOfModule;
 
         int totalNumbers = 0;
         for (int i = 0; i < numberOfModule - 1; i++)
         {
-            args[i] = numberOfRandom;
-            totalNumbers += numberOfRandom;
+            parts[i] = amountPerPart;
+            totalNumbers += amountPerPart;
         }
 
-        args[numberOfModule - 1] = amount - totalNumbers;
-        return args;
+        parts[numberOfModule - 1] = amount - totalNumbers;
+        return parts;
     }
 
     public void WhenBuyComboSuccess(int index)
