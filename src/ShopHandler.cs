@@ -380,8 +380,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountAircrafts,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        List<int> randomModuleAircraftIndex = new List<int>();
-                        int l = Singleton<AircraftHandler>.Instance.GetAircraftIndexThatUsingInGame().Length;
                         List<int> aircraftIndex = new List<int>(Singleton<AircraftHandler>.Instance.GetAircraftIndexThatUsingInGame());
                         // Shuffling and then taking the first numberOfKind entries picks distinct
                         // random aircraft. numberOfKind must not be larger than the number of
@@ -390,7 +388,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         for (int i = 0; i < moduleAmountAircrafts.Length; i++)
                         {
                             int pickedIndex = aircraftIndex[i];
-                            randomModuleAircraftIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountAircrafts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
@@ -399,14 +396,11 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountWingmans = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountWingmans,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        List<int> randomWingmanIndex = new List<int>();
-                        l = Singleton<WingmanHandler>.Instance.GetWingmanIndexThatUsingInGame().Length;
                         List<int> wingmanIndex = new List<int>(Singleton<WingmanHandler>.Instance.GetWingmanIndexThatUsingInGame());
                         wingmanIndex.Shuffle();
                         for (int i = 0; i < moduleAmountWingmans.Length; i++)
                         {
                             int pickedIndex = wingmanIndex[i];
-                            randomWingmanIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountWingmans[i], pickedIndex);
                             toReturnList.Add(item);
                         }
@@ -416,14 +410,11 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountDevices = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountDevices,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        int deviceCount = Singleton<DeviceHandler>.Instance.GetDeviceIndexThatUsingInGame().Length;
-                        List<int> randomDeviceIndex = new List<int>();
                         List<int> deviceIndex = new List<int>(Singleton<DeviceHandler>.Instance.GetDeviceIndexThatUsingInGame());
                         deviceIndex.Shuffle();
                         for (int i = 0; i < moduleAmountDevices.Length; i++)
                         {
                             int pickedIndex = deviceIndex[i];
-                            randomDeviceIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountDevices[i], pickedIndex);
                             toReturnList.Add(item);
                         }
@@ -432,7 +423,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] boostAmounts = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), boostAmounts,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        List<int> randomBoostIndex = new List<int>();
                         // Boost indices are positions 0 to count - 1 of the BoosterKind names.
                         // numberOfKind must not be larger than that count.
                         int boostCount = Enum.GetNames(typeof(BoosterKind)).Length;
@@ -447,7 +437,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         for (int i = 0; i < boostAmounts.Length; i++)
                         {
                             int pickedIndex = boostIndex[i];
-                            randomBoostIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, boostAmounts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
@@ -457,7 +446,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftAircrafts,
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int aircraftCount = Singleton<AircraftHandler>.Instance.GetAircraftIndexThatCraft().Length;
-                        List<int> randomAircraftIndex = new List<int>();
                         List<int> coreAircraftList = new List<int>();
                         for (int i = 0; i < aircraftCount; i++)
                         {
@@ -467,7 +455,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         for (int i = 0; i < moduleAmountCraftAircrafts.Length; i++)
                         {
                             int pickedIndex = coreAircraftList[i];
-                            randomAircraftIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftAircrafts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
@@ -477,7 +464,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftWingmans,
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int wingmanCount = Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame().Length;
-                        List<int> randomWingmanCraftIndex = new List<int>();
                         List<int> coreWingmanList = new List<int>();
                         for (int i = 0; i < wingmanCount; i++)
                         {
@@ -487,7 +473,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         for (int i = 0; i < moduleAmountCraftWingmans.Length; i++)
                         {
                             int pickedIndex = coreWingmanList[i];
-                            randomWingmanCraftIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftWingmans[i], pickedIndex);
                             toReturnList.Add(item);
                         }
@@ -496,10 +481,9 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountCraftDevices = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftDevices,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        int devicekCount = Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame().Length;
-                        List<int> randomDeviceCraftIndex = new List<int>();
+                        int deviceCount = Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame().Length;
                         List<int> coreDeviceList = new List<int>();
-                        for (int i = 0; i < devicekCount; i++)
+                        for (int i = 0; i < deviceCount; i++)
                         {
                             coreDeviceList.Add((int)Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame()[i]);
                         }
@@ -507,7 +491,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         for (int i = 0; i < moduleAmountCraftDevices.Length; i++)
                         {
                             int pickedIndex = coreDeviceList[i];
-                            randomDeviceCraftIndex.Add(pickedIndex);
                             ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftDevices[i], pickedIndex);
                             toReturnList.Add(item);
                         }
