@@ -61,7 +61,7 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
     public bool CheckCanCount()
     {
         var owner = Singleton<GameUnitWrapper>.Instance;
-        if (owner.Energy < 100)
+        if (owner.Energy < GameDataInfo.MAX_ENERGY_NATURAL_INCREASE)
         {
             return true;
         }
@@ -114,7 +114,7 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
     private void CheckRefill()
     {
         var owner = Singleton<GameUnitWrapper>.Instance;
-        var maxEnergy = 100;
+        var maxEnergy = GameDataInfo.MAX_ENERGY_NATURAL_INCREASE;
         if (owner.Energy >= maxEnergy)
         {
             ResetTime();
@@ -129,7 +129,7 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
             int minutes = (int)difference / 60;
             int seconds = (int)difference - minutes * 60;
 
-            var getEnergy = (int)minutes / rewardIntervalMinutes;
+            var getEnergy = minutes / rewardIntervalMinutes;
             var theRest = minutes - rewardIntervalMinutes * getEnergy;
             // Would exceed 100, so energy is only topped up to 100.
             if (owner.Energy + getEnergy > maxEnergy)
