@@ -152,8 +152,8 @@ public class GemAdsController : MonoBehaviour
         return LastTimeWatchVideo.AddHours(max_hours_to_watch_next_ads);
     }
 
-    List<GemAdsReward> lstReward_1 = new List<GemAdsReward>();
-    List<GemAdsReward> lstReward_2 = new List<GemAdsReward>();
+    List<GemAdsReward> lstRewardOtherRows = new List<GemAdsReward>();
+    List<GemAdsReward> lstRewardRowZero = new List<GemAdsReward>();
     List<GemAdsReward> lstReward = new List<GemAdsReward>();
     /// <summary>
     /// Built once, then cached. Rows from the last index down to 1 each add numberOfSlot copies,
@@ -171,22 +171,22 @@ public class GemAdsController : MonoBehaviour
                 for (int j = 0; j < number; j++)
                 {
                     var reward = new GemAdsReward(GemAdsDataSheet.Get(i).gem, GemAdsDataSheet.Get(i).ratio);
-                    lstReward_1.Add(reward);
+                    lstRewardOtherRows.Add(reward);
                 }    
             }
-            var numberX = GemAdsDataSheet.Get(0).numberOfSlot;
-            for (int j = 0; j < numberX; j++)
+            var numberRowZero = GemAdsDataSheet.Get(0).numberOfSlot;
+            for (int j = 0; j < numberRowZero; j++)
             {
                 var reward = new GemAdsReward(GemAdsDataSheet.Get(0).gem, GemAdsDataSheet.Get(0).ratio);
-                lstReward_2.Add(reward);
+                lstRewardRowZero.Add(reward);
             }
-            var numberReward = lstReward_1.Count;
+            var numberReward = lstRewardOtherRows.Count;
             for (int i = 0; i < numberReward; i++)
             {
-                lstReward.Add(lstReward_1[i]);
-                if (i < lstReward_2.Count)
+                lstReward.Add(lstRewardOtherRows[i]);
+                if (i < lstRewardRowZero.Count)
                 {
-                    lstReward.Add(lstReward_2[i]);
+                    lstReward.Add(lstRewardRowZero[i]);
                 }    
             }
         }    
