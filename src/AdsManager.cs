@@ -25,7 +25,7 @@ public class AdsManager : MoreMountains.Tools.Singleton<AdsManager>
         VideoClosedEvent = new UnityEvent();
     }
 
-    void InterstitialAdCompletedHandler(EasyMobile.InterstitialAdNetwork arg1, EasyMobile.AdPlacement arg2)
+    void InterstitialAdCompletedHandler(EasyMobile.InterstitialAdNetwork network, EasyMobile.AdPlacement placement)
     {
         Debug.Log("Interstitial Completed");
         AdsAppsFlyerCloseEventTracking(appsflyer_fullscreen_ads_track_key);
@@ -34,14 +34,14 @@ public class AdsManager : MoreMountains.Tools.Singleton<AdsManager>
     {
         Debug.Log("Ads Removed");
     }
-    void RewardedAdSkippedHandler(EasyMobile.RewardedAdNetwork arg1, EasyMobile.AdPlacement arg2)
+    void RewardedAdSkippedHandler(EasyMobile.RewardedAdNetwork network, EasyMobile.AdPlacement placement)
     {
         // A skipped rewarded ad is still reported as watched, but only completion invokes the
         // reward callback.
         AdsAppsFlyerCloseEventTracking(appsflyer_video_ads_track_key);
         VideoClosedEvent.Invoke();
     }
-    void RewardedAdCompletedHandler(EasyMobile.RewardedAdNetwork arg1, EasyMobile.AdPlacement arg2)
+    void RewardedAdCompletedHandler(EasyMobile.RewardedAdNetwork network, EasyMobile.AdPlacement placement)
     {
         AdsAppsFlyerCloseEventTracking(appsflyer_video_ads_track_key);
         VideoCompletedEvent.Invoke();
@@ -90,9 +90,9 @@ public class AdsManager : MoreMountains.Tools.Singleton<AdsManager>
 
     void AdsAppsFlyerCloseEventTracking(string ad_type)
     {
-        System.Collections.Generic.Dictionary<string, string> test = new System.Collections.Generic.Dictionary<string, string>();
-        test.Add("af_type", ad_type);
-        AppsFlyer.trackRichEvent("af_ad_watched", test);
+        System.Collections.Generic.Dictionary<string, string> eventValues = new System.Collections.Generic.Dictionary<string, string>();
+        eventValues.Add("af_type", ad_type);
+        AppsFlyer.trackRichEvent("af_ad_watched", eventValues);
     }
 
     public bool IsVideoAdsAvailable()

@@ -25,7 +25,7 @@ public class IronSourceManager : MoreMountains.Tools.Singleton<IronSourceManager
     /// <summary>
     /// Starts as a no-op delegate, so Invoke needs no null check when nothing has subscribed.
     /// </summary>
-    public  System.Action<bool> OnVideoAvailableChanged = new System.Action<bool>(delegate (bool a) { });
+    public  System.Action<bool> OnVideoAvailableChanged = new System.Action<bool>(delegate (bool available) { });
 
    UnityAction RewardedCompletecallback;
     UnityAction RewardedClosedListenner;
@@ -80,7 +80,7 @@ public class IronSourceManager : MoreMountains.Tools.Singleton<IronSourceManager
         }
     }
 
-    void OnRewardedCompleted(IronSourcePlacement obj)
+    void OnRewardedCompleted(IronSourcePlacement placement)
     {        
         isFinishVideo = true;
     }
@@ -148,9 +148,9 @@ public class IronSourceManager : MoreMountains.Tools.Singleton<IronSourceManager
 
     void AdsAppsFlyerCloseEventTracking(string ad_type)
     {
-        Dictionary<string, string> test = new Dictionary<string, string>();
-        test.Add("af_type", ad_type);
-        AppsFlyer.trackRichEvent("af_ad_watched", test);
+        Dictionary<string, string> eventValues = new Dictionary<string, string>();
+        eventValues.Add("af_type", ad_type);
+        AppsFlyer.trackRichEvent("af_ad_watched", eventValues);
     }
 
     void OnApplicationPause(bool pause)
