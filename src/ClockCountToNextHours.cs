@@ -62,7 +62,7 @@ public class ClockCountToNextHours : ClockSystem
             OnCompleteCountDownTime();
         }    
     }
-    private void OnStartNewDay(DateTime obj)
+    private void OnStartNewDay(DateTime nextDay)
     {
         Init();
     }

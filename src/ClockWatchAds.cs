@@ -70,7 +70,6 @@ public class ClockWatchAds : MonoBehaviour
             // With no saved time, the reward is available immediately.
             return DateTime1945.Now;
         }
-        var nextRewardTime = SaveLoadHandler.Load<DateTime>(keyNextRewardTime);
-        return nextRewardTime;
+        return SaveLoadHandler.Load<DateTime>(keyNextRewardTime);
     }
 }
