@@ -333,21 +333,13 @@ public class UIMenuManager : Singleton<UIMenuManager>
 
     public static void RestoreUI(RectTransform inputRect, RectTransform rootParent, string nameObject, Vector2 inputAnchorPos, Vector2 inputSizeDelta, Vector3 inputScale)
     {
-        var tempAnchorPos = Vector3.zero;
-        var tempSizeDelta = Vector2.zero;
-        var tempScale = Vector3.one;
-
-        tempAnchorPos = inputAnchorPos;
-        tempSizeDelta = inputSizeDelta;
-        tempScale = inputScale;
-
         // SetParent keeps the world position by default, which changes the local anchor, size and
         // scale. That is why the prefab's values are written back afterwards. The prefab name is
         // also reused, so the clone does not carry "(Clone)".
         inputRect.transform.SetParent(rootParent);
-        inputRect.anchoredPosition = tempAnchorPos;
-        inputRect.sizeDelta = tempSizeDelta;
-        inputRect.localScale = tempScale;
+        inputRect.anchoredPosition = inputAnchorPos;
+        inputRect.sizeDelta = inputSizeDelta;
+        inputRect.localScale = inputScale;
         inputRect.name = nameObject;
     }
 
@@ -397,12 +389,12 @@ public class UIMenuManager : Singleton<UIMenuManager>
     {
         scrollSnap
             .ObserveEveryValueChanged(x => x.actualIndex)
-            .Subscribe(a =>
+            .Subscribe(index =>
             {
-                if (tempIndexAnim != a)
+                if (tempIndexAnim != index)
                 {
-                    tempIndexAnim = a;
-                    if (Fu.TH(a, 0, 1, 4))
+                    tempIndexAnim = index;
+                    if (Fu.TH(index, 0, 1, 4))
                     {
                         PlayAnimBorderLightAircraf(stateAnimLightOpen);
                     }
