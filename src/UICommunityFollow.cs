@@ -47,17 +47,17 @@ public class UICommunityFollow : Popup
     /// </summary>
     private void Start() 
     {
-        string s1 = "{0} <sprite=2>";
+        string goldRewardFormat = "{0} <sprite=2>";
         // The first five entries are gold rewards shown with sprite 2; the rest are gems, shown
         // with sprite 3.
         for (int i = 0; i < 5; i++)
         {
-            txtRewards[i].SetText(s1, rewards[i]);
+            txtRewards[i].SetText(goldRewardFormat, rewards[i]);
         }
-        string s2 = "{0} <sprite=3>";
+        string gemRewardFormat = "{0} <sprite=3>";
         for (int i = 5; i < rewards.Length; i++)
         {
-            txtRewards[i].SetText(s2, rewards[i]);
+            txtRewards[i].SetText(gemRewardFormat, rewards[i]);
         }
 
         btnLikeFanpage.onClick.AddListener(() =>
@@ -190,18 +190,18 @@ public class UICommunityFollow : Popup
             FBUser fbUser = JsonFx.Json.JsonReader.Deserialize<FBUser>(result.RawResult);
             // Counts the entries in the friends list returned by the query; with none, the share
             // prompt is shown instead of the count.
-            int fbFriedHaveGameCount = fbUser.friends.data.Count;
-            if (fbFriedHaveGameCount > 0)
+            int fbFriendHaveGameCount = fbUser.friends.data.Count;
+            if (fbFriendHaveGameCount > 0)
             {
                 // The %{user_name} and %{number} placeholders are replaced in the translated text,
                 // e.g. a count of 3 fills %{number} with "3".
-                string TXT_FMT = LocalizationManager.GetTranslation("community_info_friend_count").Replace("%{user_name}", fbUser.name).Replace("%{number}", fbFriedHaveGameCount.ToString());
-                txtNotify.SetText(TXT_FMT);
+                string notifyText = LocalizationManager.GetTranslation("community_info_friend_count").Replace("%{user_name}", fbUser.name).Replace("%{number}", fbFriendHaveGameCount.ToString());
+                txtNotify.SetText(notifyText);
             }
             else
             {
-                string TXT_FMT = LocalizationManager.GetTranslation("community_info_friend_share").Replace("%{user_name}", fbUser.name);
-                txtNotify.SetText(TXT_FMT);
+                string notifyText = LocalizationManager.GetTranslation("community_info_friend_share").Replace("%{user_name}", fbUser.name);
+                txtNotify.SetText(notifyText);
             }
             // The picture is downloaded only while no download has finished for this popup
             // instance.
@@ -257,8 +257,8 @@ public class UICommunityFollow : Popup
             });
         }
 
-        string TXT_NOTIFY = LocalizationManager.GetTranslation("community_info_status_notLoginFB");
-        txtNotify.SetText(TXT_NOTIFY);
+        string notifyText = LocalizationManager.GetTranslation("community_info_status_notLoginFB");
+        txtNotify.SetText(notifyText);
         avatar.gameObject.SetActive(false);
     }
 
