@@ -106,8 +106,8 @@ public class UIOfferManager : Singleton<UIOfferManager> {
     /// shares that parent.
     /// </summary>
     void DeactiveItemPurchaseComplete() {
-        var lenghtBox = boxItemPurchaseCompletes.Length;
-        for (var i = 0; i < lenghtBox; i++) {
+        var lengthBox = boxItemPurchaseCompletes.Length;
+        for (var i = 0; i < lengthBox; i++) {
             boxItemPurchaseCompletes[i].imgIcon.transform.parent.gameObject.SetActive(false);
         }
     }
@@ -126,13 +126,13 @@ public class UIOfferManager : Singleton<UIOfferManager> {
 
         // Sets the original and sale price texts. Both children must exist in the popup, or
         // GetComponent is called on a missing transform.
-        var transform1 = popupOfferStarterPack.transform;
-            (transform1.FindInChildren("txtPriceOriginal")
+        var popupTransform = popupOfferStarterPack.transform;
+            (popupTransform.FindInChildren("txtPriceOriginal")
             .GetComponent<TextMeshProUGUI>()).SetText(inputTextPriceOriginal);
-        (transform1.FindInChildren("txtPriceSale")
+        (popupTransform.FindInChildren("txtPriceSale")
             .GetComponent<TextMeshProUGUI>()).SetText(inputTextPriceSale);
 
-        var btnBuy = transform1.FindInChildren("btnBuyOffer").GetComponent<Button>();
+        var btnBuy = popupTransform.FindInChildren("btnBuyOffer").GetComponent<Button>();
         // Clears old listeners first, so opening the popup again never stacks purchase handlers on
         // the button.
         btnBuy.onClick.RemoveAllListeners();
@@ -444,16 +444,16 @@ public class UIOfferManager : Singleton<UIOfferManager> {
     /// listener.
     /// </summary>
     public void ShowPopupOfferPremium(string inputTextPriceOriginal, string inputTextPriceSale, bool isSelled,
-        Action refeshStateUIStarterPack) {
+        Action refeshStateUIPremium) {
         ZUIManager.Instance.OpenPopup(popupOfferPremium);
 
-        var transform1 = popupOfferPremium.transform;
-            (transform1.FindInChildren("txtPriceOriginal")
+        var popupTransform = popupOfferPremium.transform;
+            (popupTransform.FindInChildren("txtPriceOriginal")
             .GetComponent<TextMeshProUGUI>()).SetText(inputTextPriceOriginal);
-        (transform1.FindInChildren("txtPriceSale")
+        (popupTransform.FindInChildren("txtPriceSale")
             .GetComponent<TextMeshProUGUI>()).SetText(inputTextPriceSale);
 
-        var btnBuy = transform1.FindInChildren("btnBuyOffer").GetComponent<Button>();
+        var btnBuy = popupTransform.FindInChildren("btnBuyOffer").GetComponent<Button>();
         btnBuy.onClick.RemoveAllListeners();
         if (isSelled) {
             btnBuy.interactable = false;
@@ -465,7 +465,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
                     // ClosePopup is delayed, so the premium notify panel opened below is requested
                     // before this popup actually closes.
                     ClosePopup(popupOfferPremium);
-                    refeshStateUIStarterPack();
+                    refeshStateUIPremium();
                     AnimationSpawnItemUI.Instance.PoolItem(
                         AnimationSpawnItemUI.TypeItem.ItemGem,
                         btnBuy.transform.position);
@@ -494,17 +494,17 @@ public class UIOfferManager : Singleton<UIOfferManager> {
     /// popup with every chest type queued.
     /// </summary>
     public void ShowPopupOfferSupplyPack(string inputTextPriceOriginal, string inputTextPriceSale, bool isSelled,
-        Action refeshStateUIStarterPack) {
+        Action refeshStateUISupplyPack) {
         ZUIManager.Instance.OpenPopup(popupOfferSupplyPack);
 
-        var transform1 = popupOfferSupplyPack.transform;
-            (transform1.FindInChildren("txtPriceOriginal")
+        var popupTransform = popupOfferSupplyPack.transform;
+            (popupTransform.FindInChildren("txtPriceOriginal")
             .GetComponent<TextMeshProUGUI>()).SetText(inputTextPriceOriginal);
-        (transform1.FindInChildren("txtPriceSale")
+        (popupTransform.FindInChildren("txtPriceSale")
             .GetComponent<TextMeshProUGUI>()).SetText(inputTextPriceSale);
 
-        var groupIconContainer = transform1.FindInChildren("GroupIconContainer");
-        var groupIconAdTech = transform1.FindInChildren("GroupIconAdTech");
+        var groupIconContainer = popupTransform.FindInChildren("GroupIconContainer");
+        var groupIconAdTech = popupTransform.FindInChildren("GroupIconAdTech");
 
         // The Spine box is taken by sibling index 3. The purchase step moves it to the end of the
         // sibling list, and the close listener puts it back at 3, so the index must stay valid in
@@ -512,7 +512,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
         var boxSpine = popupOfferSupplyPack.transform.GetChild(3).GetComponent<SkeletonGraphic>();
         var supplyPackInfo = SupplyOfferMechanim.GetSupplyOffer();
 
-        (transform1.FindInChildren("txtTitlePack").GetComponent<TextMeshProUGUI>())
+        (popupTransform.FindInChildren("txtTitlePack").GetComponent<TextMeshProUGUI>())
             .SetText(LocalizationManager.GetTranslation("shop_container_supply_title") + " " + supplyPackInfo.listChest.Count);
 
         // Rich text for TextMesh Pro: the gem amount is coloured and each amount is followed by a
@@ -539,18 +539,18 @@ public class UIOfferManager : Singleton<UIOfferManager> {
         // Counts are stored in listChest's iteration order. The close listener relies on that same
         // order when it queues containers.
         var cacheCountChestCanOpen = new int[supplyPackInfo.listChest.Count];
-        foreach (var currentJson in supplyPackInfo.listChest) {
+        foreach (var chest in supplyPackInfo.listChest) {
             var child = groupIconContainer.GetChild(countChestCanOpen);
             var iconChest = child.GetChild(0).GetComponent<Image>();
             // The container sprite is chosen by the chest key cast to int, set to native size and
             // then scaled ×4.
             iconChest.sprite =
                 PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[
-                    (int) currentJson.Key];
+                    (int) chest.Key];
             iconChest.SetNativeSize();
             iconChest.rectTransform.sizeDelta *= 4;
-            child.GetChild(1).GetComponent<TextMeshProUGUI>().SetText("x{0}", currentJson.Value);
-            cacheCountChestCanOpen[countChestCanOpen] = currentJson.Value;
+            child.GetChild(1).GetComponent<TextMeshProUGUI>().SetText("x{0}", chest.Value);
+            cacheCountChestCanOpen[countChestCanOpen] = chest.Value;
             countChestCanOpen++;
         }
 
@@ -564,9 +564,9 @@ public class UIOfferManager : Singleton<UIOfferManager> {
         var countAdvanceTech = 0;
         // Only the count texts of the advance-tech slots are updated. Their icons and visibility
         // are left as they are in the prefab, and each entry needs a matching child.
-        foreach (var currentJson in supplyPackInfo.listAdvanceTech) {
+        foreach (var advanceTech in supplyPackInfo.listAdvanceTech) {
             groupIconAdTech.GetChild(countAdvanceTech).GetChild(1).GetComponent<TextMeshProUGUI>()
-                .SetText("x{0}", currentJson.Value);
+                .SetText("x{0}", advanceTech.Value);
             countAdvanceTech++;
         }
 
@@ -575,7 +575,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
         // sibling so it draws over the popup, and idle3, idle4 and idle are queued in turn on
         // Spine track 0.
         var actionPurchaseCompleteSupplyPack = new Action(() => {
-            refeshStateUIStarterPack();
+            refeshStateUISupplyPack();
             SupplyOfferMechanim.BoughtSupplyPack();
             DOTween.Play("BG-OverlaySupplyPack");
 
@@ -607,26 +607,26 @@ public class UIOfferManager : Singleton<UIOfferManager> {
                 boxItemPurchaseCompletes[1].txtAmount.SetText("{0}", supplyPackInfo.gold);
 
                 var indexBox = 2;
-                foreach (var currentJson in supplyPackInfo.listChest) {
+                foreach (var chest in supplyPackInfo.listChest) {
                     boxItemPurchaseCompletes[indexBox].imgIcon.transform.parent.gameObject.SetActive(true);
                     boxItemPurchaseCompletes[indexBox].imgIcon.sprite =
                         PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[
-                            (int) currentJson.Key];
+                            (int) chest.Key];
                     boxItemPurchaseCompletes[indexBox].imgIcon.SetNativeSize();
                     boxItemPurchaseCompletes[indexBox].imgIcon.rectTransform.sizeDelta *= 4;
-                    boxItemPurchaseCompletes[indexBox].txtAmount.SetText("{0}", currentJson.Value);
+                    boxItemPurchaseCompletes[indexBox].txtAmount.SetText("{0}", chest.Value);
                     indexBox++;
                 }
 
-                foreach (var currentJson in supplyPackInfo.listAdvanceTech) {
+                foreach (var advanceTech in supplyPackInfo.listAdvanceTech) {
                     boxItemPurchaseCompletes[indexBox].imgIcon.transform.parent.gameObject.SetActive(true);
                     boxItemPurchaseCompletes[indexBox].imgIcon.sprite =
                         PersistentHumbleSingleton<ResourceChapter>.Instance.iconBoostKinds[
-                            (int) currentJson.Key];
+                            (int) advanceTech.Key];
                     // Advance-tech icons keep their native size and are not scaled like the other
                     // icons.
                     boxItemPurchaseCompletes[indexBox].imgIcon.SetNativeSize();
-                    boxItemPurchaseCompletes[indexBox].txtAmount.SetText("{0}", currentJson.Value);
+                    boxItemPurchaseCompletes[indexBox].txtAmount.SetText("{0}", advanceTech.Value);
                     indexBox++;
                 }
 
@@ -654,12 +654,12 @@ public class UIOfferManager : Singleton<UIOfferManager> {
             }, false);
         });
 
-        var btnBuyOffer = transform1.FindInChildren("btnBuyOffer").GetComponent<Button>();
+        var btnBuyOffer = popupTransform.FindInChildren("btnBuyOffer").GetComponent<Button>();
         btnBuyOffer.onClick.RemoveAllListeners();
         if (isSelled) {
             btnBuyOffer.interactable = false;
             // A sold pack also hides its countdown background.
-            transform1.FindInChildren("bgCountDownPack").gameObject.SetActive(false);
+            popupTransform.FindInChildren("bgCountDownPack").gameObject.SetActive(false);
         }
         else {
             btnBuyOffer.interactable = true;
@@ -882,7 +882,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
     /// reward list, then the container step as the supply pack.
     /// </summary>
     public void ShowPopupAirmanSupplyPack(string inputTextPriceOriginal, string inputTextPriceSale, bool isSelled,
-        Action refeshStateUIStarterPack) {
+        Action refeshStateUIAirmanSupplyPack) {
         ZUIManager.Instance.OpenPopup(popupAirmanSupplyPack);
 
         var pilotDynamicRank = ShopHandler.Instance.ShopRankOffer.currentRankSellInShop;
@@ -897,20 +897,20 @@ public class UIOfferManager : Singleton<UIOfferManager> {
 
         // GetKindOfChest gives the container kinds, and GetNumberOfChest gives their counts in a
         // parallel array with the same index i.
-        var supplyPackInfo = UserRankOfferWrapper.GetKindOfChest(pilotDynamicRank);
+        var chestKinds = UserRankOfferWrapper.GetKindOfChest(pilotDynamicRank);
 
         for (var i = 0; i < groupIconContainer.childCount; i++) {
-            groupIconContainer.GetChild(i).gameObject.SetActive((i < supplyPackInfo.Length));
+            groupIconContainer.GetChild(i).gameObject.SetActive((i < chestKinds.Length));
         }
 
         var countChestCanOpen = 0;
         // countChestCanOpen advances with i, so each slot and cache entry lines up with chest i.
-        var cacheCountChestCanOpen = new int[supplyPackInfo.Length];
-        for (var i = 0; i < supplyPackInfo.Length; i++) {
+        var cacheCountChestCanOpen = new int[chestKinds.Length];
+        for (var i = 0; i < chestKinds.Length; i++) {
             var child = groupIconContainer.GetChild(countChestCanOpen);
             var iconChest = child.GetChild(0).GetComponent<Image>();
             iconChest.sprite =
-                PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[(int) supplyPackInfo[i]];
+                PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[(int) chestKinds[i]];
             iconChest.SetNativeSize();
             iconChest.rectTransform.sizeDelta *= 4;
             child.GetChild(1).GetComponent<TextMeshProUGUI>()
@@ -919,7 +919,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
             countChestCanOpen++;
         }
 
-        if (supplyPackInfo.Length > 2) {
+        if (chestKinds.Length > 2) {
             // Same reorder as the supply pack: with three or more kinds, the last icon slot moves
             // to position 1.
             groupIconContainer.GetChild(groupIconContainer.childCount - 1).SetSiblingIndex(1);
@@ -936,7 +936,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
 
         var actionPurchaseCompleteSupplyPack = new Action(() =>
         {
-            refeshStateUIStarterPack();
+            refeshStateUIAirmanSupplyPack();
             // BuyOffer is called with no arguments and no callback. The gems were already taken
             // before this step runs.
             ShopHandler.Instance.BuyOffer();
@@ -954,11 +954,11 @@ public class UIOfferManager : Singleton<UIOfferManager> {
 
                 // Reward slots start at 0, one per chest kind, each scaled ×4. There are no gem or
                 // gold slots, unlike the supply pack.
-                for (var i = 0; i < supplyPackInfo.Length; i++) {
+                for (var i = 0; i < chestKinds.Length; i++) {
                     boxItemPurchaseCompletes[i].imgIcon.transform.parent.gameObject.SetActive(true);
                     boxItemPurchaseCompletes[i].imgIcon.sprite =
                         PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[
-                            (int) supplyPackInfo[i]];
+                            (int) chestKinds[i]];
                     boxItemPurchaseCompletes[i].imgIcon.SetNativeSize();
                     boxItemPurchaseCompletes[i].imgIcon.rectTransform.sizeDelta *= 4;
                     boxItemPurchaseCompletes[i].txtAmount.SetText("{0}",
@@ -978,10 +978,10 @@ public class UIOfferManager : Singleton<UIOfferManager> {
                     // Here, as in the supply pack, the container kind, cast to int, is passed with
                     // each count. The first kind goes to ForceOpenShop and the rest to
                     // AddStoreNextIndexContainer.
-                    popupReceiveRewardContainer.ForceOpenShop((int) supplyPackInfo[0], cacheCountChestCanOpen[0]);
-                    for (var i = 1; i < supplyPackInfo.Length; i++) {
+                    popupReceiveRewardContainer.ForceOpenShop((int) chestKinds[0], cacheCountChestCanOpen[0]);
+                    for (var i = 1; i < chestKinds.Length; i++) {
                         popupReceiveRewardContainer.AddStoreNextIndexContainer(
-                            (int) supplyPackInfo[i], cacheCountChestCanOpen[i]);
+                            (int) chestKinds[i], cacheCountChestCanOpen[i]);
                     }
                 });
             }, false);
@@ -1083,7 +1083,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
         // Completion step. Slots 0 to 2 take equipment icons from the FiveStarOffer kind as it is
         // when the purchase completes. Gem, gold and container count come from offerKind, which
         // was captured when the popup opened.
-        var actionPurchaseCompleteSupplyPack = new Action(() =>
+        var actionPurchaseCompleteFiveStarPack = new Action(() =>
         {
             refeshStateUIFiveStarPack();
             ShopHandler.Instance.BoughtFiveStarOffer();
@@ -1158,7 +1158,7 @@ public class UIOfferManager : Singleton<UIOfferManager> {
             btnBuyOffer.onClick.AddListener(() => {
                 // BuyOffer receives the offerKind captured at show time, and the completion step
                 // runs only in its callback.
-                ShopHandler.Instance.BuyOffer(offerKind, x => { actionPurchaseCompleteSupplyPack(); });
+                ShopHandler.Instance.BuyOffer(offerKind, x => { actionPurchaseCompleteFiveStarPack(); });
             });
         }
     }
