@@ -34,8 +34,8 @@ public class UICommunityFollow : Popup
     const string TXT_LOGIN_CLAIM = "Claim";
     const string TXT_SHARE = "Share";
     const string TXT_DONE = "Done";
-    const string FormatStringClaimFriendDB = "{0}ClaimFriendFB";
-    public const string QUERY_DB = "/me?fields=id,name,picture,friends";
+    const string FormatStringClaimFriendFB = "{0}ClaimFriendFB";
+    public const string QUERY_FB = "/me?fields=id,name,picture,friends";
 
     string url = string.Empty;
     bool isNotLoginFacebook = false;
@@ -185,7 +185,7 @@ public class UICommunityFollow : Popup
         }
         GetStateTextBtnClaimFriendFB();
 
-        FB.API(QUERY_DB, Facebook.Unity.HttpMethod.GET, result =>
+        FB.API(QUERY_FB, Facebook.Unity.HttpMethod.GET, result =>
         {
             FBUser fbUser = JsonFx.Json.JsonReader.Deserialize<FBUser>(result.RawResult);
             // Counts the entries in the friends list returned by the query; with none, the share
@@ -277,7 +277,7 @@ public class UICommunityFollow : Popup
     /// </summary>
     void OnClickClaimFriend(int indexBtnClaim)
     {
-        string strKeyIndexClaim = string.Format(FormatStringClaimFriendDB, indexBtnClaim);
+        string strKeyIndexClaim = string.Format(FormatStringClaimFriendFB, indexBtnClaim);
         int isClaimed = PlayerPrefs.GetInt(strKeyIndexClaim, 0);
         int countFriend = SocialManager.Instance.FBGetNumberOfFriends();
         switch (indexBtnClaim)
@@ -348,7 +348,7 @@ public class UICommunityFollow : Popup
         // Four milestone buttons; txtClaimFriends needs at least four entries.
         for (i = 0; i < 4; i++)
         {
-            string strKeyIndexClaim = string.Format(FormatStringClaimFriendDB, i);
+            string strKeyIndexClaim = string.Format(FormatStringClaimFriendFB, i);
             int isClaimed = PlayerPrefs.GetInt(strKeyIndexClaim, 0);
 
             if (!FB.IsLoggedIn)
