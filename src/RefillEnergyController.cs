@@ -129,10 +129,10 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
             int minutes = (int)difference / 60;
             int seconds = (int)difference - minutes * 60;
 
-            var getEnergy = minutes / rewardIntervalMinutes;
-            var theRest = minutes - rewardIntervalMinutes * getEnergy;
+            var energyToAdd = minutes / rewardIntervalMinutes;
+            var theRest = minutes - rewardIntervalMinutes * energyToAdd;
             // Would exceed 100, so energy is only topped up to 100.
-            if (owner.Energy + getEnergy > maxEnergy)
+            if (owner.Energy + energyToAdd > maxEnergy)
             {
                 if (owner.Energy < maxEnergy)
                 {
@@ -143,7 +143,7 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
             }
             else
             {
-                owner.AddEnergy(getEnergy);
+                owner.AddEnergy(energyToAdd);
             }  
             // Landing exactly on an interval boundary starts a fresh full interval.
             if (theRest == 0 && seconds == 0)
@@ -152,8 +152,8 @@ public class RefillEnergyController : Singleton<RefillEnergyController>
             }
             else
             {
-                var targetStamp = (rewardIntervalMinutes * 60 - (theRest * 60 + seconds));
-                targetTime = DateTime1945.Now.AddSeconds(targetStamp);
+                var secondsToNextRefill = (rewardIntervalMinutes * 60 - (theRest * 60 + seconds));
+                targetTime = DateTime1945.Now.AddSeconds(secondsToNextRefill);
                 StartCountDown();
             }
         }
