@@ -29,7 +29,7 @@ public class ShopHandler : Singleton<ShopHandler>
 
     EquipmentOfferImpl fiveStarOffer;
 
-    public Action<int> OnBuyComboCompleted = (a) => { };
+    public Action<int> OnBuyComboCompleted = (index) => { };
 
     public Action OnResetShopModule = () => { };
 
