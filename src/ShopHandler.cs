@@ -29,7 +29,7 @@ public class ShopHandler : Singleton<ShopHandler>
 
     EquipmentOfferImpl fiveStarOffer;
 
-    public Action<int> OnBuyComboCompleted = (a) => { };
+    public Action<int> OnBuyComboCompleted = (index) => { };
 
     public Action OnResetShopModule = () => { };
 
@@ -350,8 +350,8 @@ public class ShopHandler : Singleton<ShopHandler>
         {
             // A float Random.Range includes both ends, so the roll is in [0, 0.99]. A ratio of 0
             // never drops, a ratio above 0.99 always drops, and 0.5 drops about half the time.
-            float tmp = Random.Range(0f, 0.99f);
-            if (tmp < listComboInShop[index].lstItem[j].ratio)
+            float roll = Random.Range(0f, 0.99f);
+            if (roll < listComboInShop[index].lstItem[j].ratio)
             {
                 // The int Random.Range excludes its upper bound, so +1 lets max be rolled. min 2
                 // and max 5 gives 2 to 5.
@@ -377,21 +377,18 @@ public class ShopHandler : Singleton<ShopHandler>
                     case GameUnit.ModuleAircraft:
                         // The rolled amount is split across numberOfKind different targets. If
                         // numberOfKind is 0, the copy length is 0 and this entry adds no rewards.
-                        int[] moduleAmountProtagonists = new int[listComboInShop[index].lstItem[j].numberOfKind];
-                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountProtagonists,
+                        int[] moduleAmountAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
+                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountAircrafts,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        List<int> randomModuleAircraftIndex = new List<int>();
-                        int l = Singleton<AircraftHandler>.Instance.GetAircraftIndexThatUsingInGame().Length;
                         List<int> aircraftIndex = new List<int>(Singleton<AircraftHandler>.Instance.GetAircraftIndexThatUsingInGame());
                         // Shuffling and then taking the first numberOfKind entries picks distinct
                         // random aircraft. numberOfKind must not be larger than the number of
                         // aircraft in use, or the indexing throws.
                         aircraftIndex.Shuffle();
-                        for (int i = 0; i < moduleAmountProtagonists.Length; i++)
+                        for (int i = 0; i < moduleAmountAircrafts.Length; i++)
                         {
-                            int m = aircraftIndex[i];
-                            randomModuleAircraftIndex.Add(m);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountProtagonists[i], m);
+                            int pickedIndex = aircraftIndex[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountAircrafts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -399,15 +396,12 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountWingmans = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountWingmans,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        List<int> randomWingmanIndex = new List<int>();
-                        l = Singleton<WingmanHandler>.Instance.GetWingmanIndexThatUsingInGame().Length;
                         List<int> wingmanIndex = new List<int>(Singleton<WingmanHandler>.Instance.GetWingmanIndexThatUsingInGame());
                         wingmanIndex.Shuffle();
                         for (int i = 0; i < moduleAmountWingmans.Length; i++)
                         {
-                            int index1 = wingmanIndex[i];
-                            randomWingmanIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountWingmans[i], index1);
+                            int pickedIndex = wingmanIndex[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountWingmans[i], pickedIndex);
                             toReturnList.Add(item);
                         }
 
@@ -416,15 +410,12 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountDevices = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountDevices,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        int deviceCount = Singleton<DeviceHandler>.Instance.GetDeviceIndexThatUsingInGame().Length;
-                        List<int> randomDeviceIndex = new List<int>();
                         List<int> deviceIndex = new List<int>(Singleton<DeviceHandler>.Instance.GetDeviceIndexThatUsingInGame());
                         deviceIndex.Shuffle();
                         for (int i = 0; i < moduleAmountDevices.Length; i++)
                         {
-                            int index1 = deviceIndex[i];
-                            randomDeviceIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountDevices[i], index1);
+                            int pickedIndex = deviceIndex[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountDevices[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -432,7 +423,6 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] boostAmounts = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), boostAmounts,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        List<int> randomBoostIndex = new List<int>();
                         // Boost indices are positions 0 to count - 1 of the BoosterKind names.
                         // numberOfKind must not be larger than that count.
                         int boostCount = Enum.GetNames(typeof(BoosterKind)).Length;
@@ -446,29 +436,26 @@ public class ShopHandler : Singleton<ShopHandler>
                         boostIndex.Shuffle();
                         for (int i = 0; i < boostAmounts.Length; i++)
                         {
-                            int index1 = boostIndex[i];
-                            randomBoostIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, boostAmounts[i], index1);
+                            int pickedIndex = boostIndex[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, boostAmounts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
                     case GameUnit.CraftAircraft:
-                        int[] moduleAmountAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
-                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountAircrafts,
+                        int[] moduleAmountCraftAircrafts = new int[listComboInShop[index].lstItem[j].numberOfKind];
+                        Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftAircrafts,
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int aircraftCount = Singleton<AircraftHandler>.Instance.GetAircraftIndexThatCraft().Length;
-                        List<int> randomAircraftIndex = new List<int>();
                         List<int> coreAircraftList = new List<int>();
                         for (int i = 0; i < aircraftCount; i++)
                         {
                             coreAircraftList.Add((int)Singleton<AircraftHandler>.Instance.GetAircraftIndexThatCraft()[i]);
                         }
                         coreAircraftList.Shuffle();
-                        for (int i = 0; i < moduleAmountAircrafts.Length; i++)
+                        for (int i = 0; i < moduleAmountCraftAircrafts.Length; i++)
                         {
-                            int index1 = coreAircraftList[i];
-                            randomAircraftIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountAircrafts[i], index1);
+                            int pickedIndex = coreAircraftList[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftAircrafts[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -477,18 +464,16 @@ public class ShopHandler : Singleton<ShopHandler>
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftWingmans,
                             listComboInShop[index].lstItem[j].numberOfKind);
                         int wingmanCount = Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame().Length;
-                        List<int> randomWingmanCraftIndex = new List<int>();
-                        List<int> corewingmanList = new List<int>();
+                        List<int> coreWingmanList = new List<int>();
                         for (int i = 0; i < wingmanCount; i++)
                         {
-                            corewingmanList.Add((int)Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame()[i]);
+                            coreWingmanList.Add((int)Singleton<WingmanHandler>.Instance.GetCraftWingmanThatUsingInGame()[i]);
                         }
-                        corewingmanList.Shuffle();
+                        coreWingmanList.Shuffle();
                         for (int i = 0; i < moduleAmountCraftWingmans.Length; i++)
                         {
-                            int index1 = corewingmanList[i];
-                            randomWingmanCraftIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftWingmans[i], index1);
+                            int pickedIndex = coreWingmanList[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftWingmans[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -496,19 +481,17 @@ public class ShopHandler : Singleton<ShopHandler>
                         int[] moduleAmountCraftDevices = new int[listComboInShop[index].lstItem[j].numberOfKind];
                         Array.Copy(GetNumberOfAllModule(amount, listComboInShop[index].lstItem[j].numberOfKind), moduleAmountCraftDevices,
                             listComboInShop[index].lstItem[j].numberOfKind);
-                        int devicekCount = Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame().Length;
-                        List<int> randomDeviceCraftIndex = new List<int>();
-                        List<int> coredeviceList = new List<int>();
-                        for (int i = 0; i < devicekCount; i++)
+                        int deviceCount = Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame().Length;
+                        List<int> coreDeviceList = new List<int>();
+                        for (int i = 0; i < deviceCount; i++)
                         {
-                            coredeviceList.Add((int)Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame()[i]);
+                            coreDeviceList.Add((int)Singleton<DeviceHandler>.Instance.GetCraftDeviceThatUsingInGame()[i]);
                         }
-                        coredeviceList.Shuffle();
+                        coreDeviceList.Shuffle();
                         for (int i = 0; i < moduleAmountCraftDevices.Length; i++)
                         {
-                            int index1 = coredeviceList[i];
-                            randomDeviceCraftIndex.Add(index1);
-                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftDevices[i], index1);
+                            int pickedIndex = coreDeviceList[i];
+                            ItemRewardData item = new ItemRewardData(listComboInShop[index].lstItem[j].kind, moduleAmountCraftDevices[i], pickedIndex);
                             toReturnList.Add(item);
                         }
                         break;
@@ -567,20 +550,20 @@ public class ShopHandler : Singleton<ShopHandler>
         {
             numberOfModule = 1;
         }
-        int[] args = new int[numberOfModule];
+        int[] parts = new int[numberOfModule];
         // Every part except the last gets amount / numberOfModule, and the last takes the rest.
         // Amount 10 in 3 parts gives [3, 3, 4]. Amount 2 in 3 parts gives [0, 0, 2].
-        int numberOfRandom = amount / numberOfModule;
+        int amountPerPart = amount / numberOfModule;
 
         int totalNumbers = 0;
         for (int i = 0; i < numberOfModule - 1; i++)
         {
-            args[i] = numberOfRandom;
-            totalNumbers += numberOfRandom;
+            parts[i] = amountPerPart;
+            totalNumbers += amountPerPart;
         }
 
-        args[numberOfModule - 1] = amount - totalNumbers;
-        return args;
+        parts[numberOfModule - 1] = amount - totalNumbers;
+        return parts;
     }
 
     public void WhenBuyComboSuccess(int index)
