@@ -6,27 +6,21 @@ using BayatGames.SaveGamePro.Encryption;
 /// </summary>
 public class SaveLoadHandler
 {
-    public static void Save<T>(string key, T obj)
+    public static void Save<T>(string key, T value)
     {
-        SaveGame.Save<T>(key, obj);
+        SaveGame.Save<T>(key, value);
     }
 
     public static T Load<T>(string key)
     {
-        T result = default;
         // Callers check Exist before loading, so the result for a missing key is left to the
         // library.
-        result = SaveGame.Load<T>(key);
-
-        return result;
+        return SaveGame.Load<T>(key);
     }
 
     public static bool Exist(string key)
     {
-        bool flag = false;
-        flag = SaveGame.Exists(key);
-
-        return flag;
+        return SaveGame.Exists(key);
     }
 
     public static void DeleteKey(string key)
