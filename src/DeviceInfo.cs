@@ -63,7 +63,7 @@ public class DeviceInfo : EquipmentInfo
     /// </summary>
     public int GetLevel()
     {
-        return (this.rank - 1) * 4 + this.subRank;
+        return (this.rank - 1) * GameDataInfo.MAX_DEVICE_SUBRANK_PER_RANK + this.subRank;
     }
     /// <summary>
     /// Treats the upgrade sheet's entry count as the number of levels counted from 0. With 40
@@ -87,14 +87,14 @@ public class DeviceInfo : EquipmentInfo
     }
     public int GetLevelTry()
     {
-        return (GetRankTry() - 1) * 4 + this.subRank;
+        return (GetRankTry() - 1) * GameDataInfo.MAX_DEVICE_SUBRANK_PER_RANK + this.subRank;
     }
     public override void Upgrade()
     {
         // subRank runs 0-3. Reaching 4 rolls over to the next rank at 0, so rank 1 subRank 3
         // becomes rank 2 subRank 0.
         this.subRank++;
-        if (this.subRank >= 4)
+        if (this.subRank >= GameDataInfo.MAX_DEVICE_SUBRANK_PER_RANK)
         {
             this.rank++;
             this.subRank = 0;
@@ -156,9 +156,9 @@ public class EquipmentInfoNew
         this.Save();
     }
 
-    public virtual void SetRank(int r)
+    public virtual void SetRank(int rank)
     {
-        this.rank = r;
+        this.rank = rank;
     }
 
     public virtual int GetRank()
@@ -166,9 +166,9 @@ public class EquipmentInfoNew
         return this.rank;
     }
 
-    public virtual void SetSubrank(int sb)
+    public virtual void SetSubrank(int subRank)
     {
-        this.subRank = sb;
+        this.subRank = subRank;
     }
 
     public virtual int GetSubrank()
@@ -252,12 +252,11 @@ public class EquipmentInfoNew
     }
 
     /// <summary>
-    /// Fixed rank used for try-out levels. It has the same value as
-    /// GameDataInfo.RANK_OF_EQUIPMENT_TO_TRY but does not read it.
+    /// Fixed rank used for try-out levels.
     /// </summary>
     public int GetRankTry()
     {
-        return 5;
+        return GameDataInfo.RANK_OF_EQUIPMENT_TO_TRY;
     }
 
     public virtual void Save()
@@ -492,14 +491,12 @@ public class DeviceInfoNew : EquipmentInfoNew
     }
     public int GetLevelTry()
     {
-        // The literal 4 here and in Upgrade equals MAX_DEVICE_SUBRANK_PER_RANK, which GetLevel
-        // uses. Change all three together.
-        return (GetRankTry() - 1) * 4 + this.subRank;
+        return (GetRankTry() - 1) * GameDataInfo.MAX_DEVICE_SUBRANK_PER_RANK + this.subRank;
     }
     public override void Upgrade()
     {
         this.subRank++;
-        if (this.subRank >= 4)
+        if (this.subRank >= GameDataInfo.MAX_DEVICE_SUBRANK_PER_RANK)
         {
             this.rank++;
             this.subRank = 0;

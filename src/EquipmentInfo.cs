@@ -45,11 +45,11 @@ public class EquipmentInfo
     }
 
     /// <summary>
-    /// Fixed rank used for try-out levels, the same value as GameDataInfo.RANK_OF_EQUIPMENT_TO_TRY.
+    /// Fixed rank used for try-out levels.
     /// </summary>
     public int GetRankTry()
     {
-        return 5;
+        return GameDataInfo.RANK_OF_EQUIPMENT_TO_TRY;
     }
 
     public virtual void Save()

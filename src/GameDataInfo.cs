@@ -220,9 +220,6 @@ public class GameDataInfo
     public const int MAX_WINGMAN_RANK = 5;
     public const int MAX_WINGMAN_SUBRANK_PER_RANK = 6;
     public const int MAX_DEVICE_RANK = 10;
-    /// <summary>
-    /// The device classes also hard-code 4 in Upgrade and in the try level.
-    /// </summary>
     public const int MAX_DEVICE_SUBRANK_PER_RANK = 4;
 
     //NUMBER OF SLOT
