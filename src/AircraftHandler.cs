@@ -136,23 +136,23 @@ public class AircraftHandler : Singleton<AircraftHandler>
             // branch is taken.
             for (int i = 0; i < count; i++)
             {
-                AircraftInfo temp;
+                AircraftInfo oldInfo;
                 if (SaveLoadHandler.Exist(((AircraftKind) i).ToString()))
                 {
-                    temp = SaveLoadHandler.Load<AircraftInfo>(((AircraftKind) i).ToString());
+                    oldInfo = SaveLoadHandler.Load<AircraftInfo>(((AircraftKind) i).ToString());
                 }
                 else
                 {
-                    temp = new AircraftInfo(i);
-                    temp.Save();
+                    oldInfo = new AircraftInfo(i);
+                    oldInfo.Save();
                 }
 
                 var aircraft = new AircraftInfoNew(i);
-                aircraft.SetRank(temp.GetRank());
-                aircraft.SetSubrank(temp.GetSubrank());
-                aircraft.SetModule(temp.moduleNumber);
-                aircraft.SetState(temp.state);
-                aircraft.SetCraft(temp.craftNumber);
+                aircraft.SetRank(oldInfo.GetRank());
+                aircraft.SetSubrank(oldInfo.GetSubrank());
+                aircraft.SetModule(oldInfo.moduleNumber);
+                aircraft.SetState(oldInfo.state);
+                aircraft.SetCraft(oldInfo.craftNumber);
                 aircraft.Save();
 
                 aircraftsInfoNew[i] = aircraft;
@@ -300,8 +300,8 @@ public class AircraftHandler : Singleton<AircraftHandler>
     public List<AircraftInfoNew> GetListAfterSort()
     {
         var listAfterSort = new List<AircraftInfoNew>(aircraftsInfoNew);
-        var listTemp = new List<AircraftInfoNew>();
-        var listTemp_2 = new List<int>();
+        var listOrdered = new List<AircraftInfoNew>();
+        var slottedIndexes = new List<int>();
         //sort list to make aircraft in game is on the top of list
         listAfterSort = listAfterSort.OrderBy((x) =>
         {
@@ -329,18 +329,18 @@ public class AircraftHandler : Singleton<AircraftHandler>
             return x.GetRank();
         }).ToList();
         // Looks at slots 0 to 3 only.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDataInfo.NUMBER_OF_SLOT; i++)
         {
             if (SlotHandler.Instance.GetSlot(i).aircraftHolding != null)
             {
                 var index = (int) SlotHandler.Instance.GetSlot(i).aircraftHolding;
-                if (!listTemp_2.Contains(index))
+                if (!slottedIndexes.Contains(index))
                 {
-                    listTemp.Add(aircraftsInfoNew[index]);
+                    listOrdered.Add(aircraftsInfoNew[index]);
                     // A slotted aircraft outside the in-game list is still placed first; Remove
                     // just finds nothing.
                     listAfterSort.Remove(aircraftsInfoNew[index]);
-                    listTemp_2.Add(index);
+                    slottedIndexes.Add(index);
                 }
                 else
                 {
@@ -351,39 +351,39 @@ public class AircraftHandler : Singleton<AircraftHandler>
             }
         }
 
-        var countBought = listAfterSort.Count;
+        var countSorted = listAfterSort.Count;
         var listBought = new List<AircraftInfoNew>();
-        for (int i = 0; i < countBought; i++)
+        for (int i = 0; i < countSorted; i++)
         {
             if (listAfterSort[i].state == EquipmentState.Bought)
                 listBought.Add(listAfterSort[i]);
         }
 
         listBought.Sort((x,y)=> x.GetLevel()-y.GetLevel());
-        listTemp.AddRange(listBought);
-        var listAfter = listAfterSort.Except(listBought).ToList();
+        listOrdered.AddRange(listBought);
+        var listNotBought = listAfterSort.Except(listBought).ToList();
         var listUnlocks = new List<AircraftInfoNew>();
-        var countUnlock = listAfter.Count;
-        for (int i = 0; i < countUnlock; i++)
+        var countNotBought = listNotBought.Count;
+        for (int i = 0; i < countNotBought; i++)
         {
-            if (listAfter[i].state == EquipmentState.Unlocked)
-                listUnlocks.Add(listAfter[i]);
+            if (listNotBought[i].state == EquipmentState.Unlocked)
+                listUnlocks.Add(listNotBought[i]);
         }
 
-        listTemp.AddRange(listUnlocks);
-        var list = listAfter.Except(listUnlocks).ToList();
-        listTemp.AddRange(list);
-        return listTemp;
+        listOrdered.AddRange(listUnlocks);
+        var listLocked = listNotBought.Except(listUnlocks).ToList();
+        listOrdered.AddRange(listLocked);
+        return listOrdered;
     }
 
     public int GetIndexOfAircraftOnListAfterSort(int id)
     {
         // Returns 0 when the id is absent, the same as the first position.
         var index = 0;
-        var listTemp = GetListAfterSort();
-        for (int i = 0, len = listTemp.Count; i < len; i++)
+        var sortedList = GetListAfterSort();
+        for (int i = 0, len = sortedList.Count; i < len; i++)
         {
-            if ((int)listTemp[i].id == id)
+            if ((int)sortedList[i].id == id)
             {
                 index = i;
                 break;

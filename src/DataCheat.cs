@@ -50,7 +50,7 @@ public class DataCheat : PersistentSingleton<DataCheat>
     public void OpenAllSlot()
     {
         // Unlocks slot indices 0 to 3, so GetSlot must accept all four.
-        for (var i = 0; i < 4; i++)
+        for (var i = 0; i < GameDataInfo.NUMBER_OF_SLOT; i++)
         {
             SlotHandler.Instance.GetSlot(i).UnlockSlot();
         }

@@ -37,14 +37,14 @@ public class DeviceHandler : Singleton<DeviceHandler>
         listDeviceInfoServer = new List<EquipmentInfoServer>();
         for (var i = 0; i < GetDeviceIndexThatUsingInGame().Length; i++)
         {
-            var eI = new EquipmentInfoServer();
-            eI.id = (int) GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).id;
-            eI.rank = GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).GetRank();
-            eI.subRank = GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).GetSubrank();
-            eI.moduleNumber = (int) GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).moduleNumber;
-            eI.craftNumber = (int) GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).craftNumber;
-            eI.state = GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).state.ToString();
-            listDeviceInfoServer.Add(eI);
+            var infoServer = new EquipmentInfoServer();
+            infoServer.id = (int) GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).id;
+            infoServer.rank = GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).GetRank();
+            infoServer.subRank = GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).GetSubrank();
+            infoServer.moduleNumber = (int) GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).moduleNumber;
+            infoServer.craftNumber = (int) GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).craftNumber;
+            infoServer.state = GetDeviceInfo((DeviceKind) GetDeviceIndexThatUsingInGame()[i]).state.ToString();
+            listDeviceInfoServer.Add(infoServer);
         }
     }
 
@@ -291,7 +291,7 @@ public class DeviceHandler : Singleton<DeviceHandler>
     public List<DeviceInfoNew> GetListAfterSort()
     {
         var list = new List<DeviceInfoNew>(devicesInfoNew);
-        var dList = new List<DeviceInfoNew>();
+        var listOrdered = new List<DeviceInfoNew>();
         list = list.OrderBy(x => { return Fu.TH((int) x.id, 0, 2, 5, 7, 8, 9) ? 0 : 1; }).ToList();
         // OrderBy is stable, so kinds outside the table all share the last key and keep their
         // previous relative order.
@@ -308,36 +308,36 @@ public class DeviceHandler : Singleton<DeviceHandler>
         // This sort is stable, so equal ranks keep table order.
         list = list.OrderBy(x => { return x.GetRank(); }).ToList();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDataInfo.NUMBER_OF_SLOT; i++)
         {
             // A slotted device is still added even if it was trimmed out above; in that case
             // Remove simply returns false.
             if (SlotHandler.Instance.GetSlot(i).deviceHolding != null)
             {
                 var id = (int)SlotHandler.Instance.GetSlot(i).deviceHolding.Value;
-                dList.Add(devicesInfoNew[id]);
+                listOrdered.Add(devicesInfoNew[id]);
                 list.Remove(devicesInfoNew[id]);
             }
         }
         var n = list.Count;
-        var tempList1 = new List<DeviceInfoNew>();
+        var listBought = new List<DeviceInfoNew>();
 
         for (var i = 0; i < n; i++)
             if (list[i].state == EquipmentState.Bought)
-                tempList1.Add(list[i]);
-        tempList1.Sort((x, y) => { return x.GetLevel() - y.GetLevel(); });
-        dList.AddRange(tempList1);
-        var mList = list.Except(tempList1).ToList();
-        var tempList2 = new List<DeviceInfoNew>();
-        for (var i = 0; i < mList.Count; i++) 
-            if (mList[i].state == EquipmentState.Unlocked)
-                tempList2.Add(mList[i]);
-        dList.AddRange(tempList2);
+                listBought.Add(list[i]);
+        listBought.Sort((x, y) => { return x.GetLevel() - y.GetLevel(); });
+        listOrdered.AddRange(listBought);
+        var listNotBought = list.Except(listBought).ToList();
+        var listUnlocked = new List<DeviceInfoNew>();
+        for (var i = 0; i < listNotBought.Count; i++) 
+            if (listNotBought[i].state == EquipmentState.Unlocked)
+                listUnlocked.Add(listNotBought[i]);
+        listOrdered.AddRange(listUnlocked);
 
-        var lList = mList.Except(tempList2).ToList();
-        dList.AddRange(lList);
+        var listLocked = listNotBought.Except(listUnlocked).ToList();
+        listOrdered.AddRange(listLocked);
 
-        return dList;
+        return listOrdered;
     }
 
     /// <summary>

@@ -28,14 +28,14 @@ public class WingmanHandler : Singleton<WingmanHandler>
         listWingmanInfoServer = new List<EquipmentInfoServer>();
         for (var i = 0; i < GetWingmanIndexThatUsingInGame().Length; i++)
         {
-            var eI = new EquipmentInfoServer();
-            eI.id = (int) GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).id;
-            eI.rank = GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).GetRank();
-            eI.subRank = GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).GetSubrank();
-            eI.moduleNumber = (int) GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).moduleNumber;
-            eI.craftNumber = (int) GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).craftNumber;
-            eI.state = GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).state.ToString();
-            listWingmanInfoServer.Add(eI);
+            var infoServer = new EquipmentInfoServer();
+            infoServer.id = (int) GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).id;
+            infoServer.rank = GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).GetRank();
+            infoServer.subRank = GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).GetSubrank();
+            infoServer.moduleNumber = (int) GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).moduleNumber;
+            infoServer.craftNumber = (int) GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).craftNumber;
+            infoServer.state = GetWingmanInfo((WingmanKind) GetWingmanIndexThatUsingInGame()[i]).state.ToString();
+            listWingmanInfoServer.Add(infoServer);
         }
     }
 
@@ -299,7 +299,7 @@ public class WingmanHandler : Singleton<WingmanHandler>
     public List<WingmanInfoNew> GetListAfterSort()
     {
         var list = new List<WingmanInfoNew>(wingmansNew);
-        var dList = new List<WingmanInfoNew>();
+        var listOrdered = new List<WingmanInfoNew>();
         list = list.OrderBy(x => { return Fu.TH((int) x.id, 0, 1, 4, 8, 12) ? 0 : 1; }).ToList();
         // OrderBy is stable, so kinds outside the table share the last key and keep their previous
         // relative order.
@@ -315,36 +315,36 @@ public class WingmanHandler : Singleton<WingmanHandler>
         list.RemoveRange(betaWingmanIndex.Length, list.Count - betaWingmanIndex.Length);
         list = list.OrderBy(x => { return x.GetRank(); }).ToList();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDataInfo.NUMBER_OF_SLOT; i++)
         {
             // A slotted wingman is still added even if it was trimmed out above; in that case
             // Remove simply returns false.
             if (SlotHandler.Instance.GetSlot(i).wingmanHolding != null)
             {
                 var id = (int)SlotHandler.Instance.GetSlot(i).wingmanHolding.Value;
-                dList.Add(wingmansNew[id]);
+                listOrdered.Add(wingmansNew[id]);
                 list.Remove(wingmansNew[id]);
             }
         }
         var n = list.Count;
-        var tempList1 = new List<WingmanInfoNew>();
+        var listBought = new List<WingmanInfoNew>();
 
         for (var i = 0; i < n; i++)
             if (list[i].state == EquipmentState.Bought)
-                tempList1.Add(list[i]);
-        tempList1.Sort((x, y) => { return x.GetLevel() - y.GetLevel(); });
-        dList.AddRange(tempList1);
-        var mList = list.Except(tempList1).ToList();
-        var tempList2 = new List<WingmanInfoNew>();
-        for (var i = 0; i < mList.Count; i++)
-            if (mList[i].state == EquipmentState.Unlocked)
-                tempList2.Add(mList[i]);
-        dList.AddRange(tempList2);
+                listBought.Add(list[i]);
+        listBought.Sort((x, y) => { return x.GetLevel() - y.GetLevel(); });
+        listOrdered.AddRange(listBought);
+        var listNotBought = list.Except(listBought).ToList();
+        var listUnlocked = new List<WingmanInfoNew>();
+        for (var i = 0; i < listNotBought.Count; i++)
+            if (listNotBought[i].state == EquipmentState.Unlocked)
+                listUnlocked.Add(listNotBought[i]);
+        listOrdered.AddRange(listUnlocked);
 
-        var lList = mList.Except(tempList2).ToList();
-        dList.AddRange(lList);
+        var listLocked = listNotBought.Except(listUnlocked).ToList();
+        listOrdered.AddRange(listLocked);
 
-        return dList;
+        return listOrdered;
     }
 
     /// <summary>
