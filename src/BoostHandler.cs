@@ -55,8 +55,8 @@ public class BoostHandler : Singleton<BoostHandler>
         // BoosterKind values must run 0..count-1, since i is the index passed to GetBoostInfo.
         for (int i = 0; i < Enum.GetNames(typeof(BoosterKind)).Length; i++)
         {
-            var temp = BoostWrapper.GetBoostInfo(i);
-            listBoost.Add(temp);
+            var boostInfo = BoostWrapper.GetBoostInfo(i);
+            listBoost.Add(boostInfo);
         }
         SetDataForServer();
     }

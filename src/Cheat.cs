@@ -95,9 +95,9 @@ public class Cheat : MonoBehaviour
     /// </summary>
     private bool     ShouldActivate()
     {
-        foreach (float f in _clickTimes)
+        foreach (float clickTime in _clickTimes)
         {
-            if (f < Time.timeSinceLevelLoad - WaitTime)
+            if (clickTime < Time.timeSinceLevelLoad - WaitTime)
             {
                 return false;
             }

@@ -24,8 +24,8 @@ public class Mission
         foreach (var item in conditionList)
         {
             object value;
-            bool res = valueMap.TryGetValue(item.name, out value);
-            if(!res)
+            bool found = valueMap.TryGetValue(item.name, out value);
+            if(!found)
             {
                 Debug.Log("[Mission] Value Does not exist for condition:" + item.name);
                 return false;

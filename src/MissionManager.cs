@@ -30,7 +30,7 @@ public class MissionManager : MonoBehaviour
     public Mission GetMission(string missionName)
     {
         Mission mission;
-        bool res = missionLookup.TryGetValue(missionName, out mission);
+        missionLookup.TryGetValue(missionName, out mission);
         return mission;
     }
 
@@ -40,8 +40,8 @@ public class MissionManager : MonoBehaviour
     public bool canUnlock(string missionName, Dictionary < ConditionKind, object> valueMap)
     {
         Mission mission;
-        bool res = missionLookup.TryGetValue(missionName, out mission);
-        if (!res)
+        bool found = missionLookup.TryGetValue(missionName, out mission);
+        if (!found)
         {
             return false;
         }

@@ -36,33 +36,33 @@ public class RewardConverter
         // including zero.
         if (moduleAircraft != null)
         {
-            foreach (KeyValuePair<AircraftKind, int> item2 in moduleAircraft)
+            foreach (KeyValuePair<AircraftKind, int> entry in moduleAircraft)
             {
-                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.ModuleAircraft, item2);
+                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.ModuleAircraft, entry);
                 list.Add(item);
             }
         }
         if (moduleWingman != null)
         {
-            foreach (KeyValuePair<WingmanKind, int> item3 in moduleWingman)
+            foreach (KeyValuePair<WingmanKind, int> entry in moduleWingman)
             {
-                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.ModuleWingman, item3);
+                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.ModuleWingman, entry);
                 list.Add(item);
             }
         }
         if (moduleDevice != null)
         {
-            foreach (KeyValuePair<DeviceKind, int> item4 in moduleDevice)
+            foreach (KeyValuePair<DeviceKind, int> entry in moduleDevice)
             {
-                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.ModuleDevice, item4);
+                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.ModuleDevice, entry);
                 list.Add(item);
             }
         }
         if (boost != null)
         {
-            foreach (KeyValuePair<BoosterKind, int> item5 in boost)
+            foreach (KeyValuePair<BoosterKind, int> entry in boost)
             {
-                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.Boost, item5);
+                System.Tuple<GameUnit, object> item = new System.Tuple<GameUnit, object>(GameUnit.Boost, entry);
                 list.Add(item);
             }
         }

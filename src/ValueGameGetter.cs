@@ -77,17 +77,17 @@ public class ValueGameGetter
                     // The loop bound comes from WingmanKind's own name count. Its values must also
                     // run from 0 with no gaps.
                     numWingman = System.Enum.GetNames(typeof(WingmanKind)).Length;
-                    List<WingmanKind> ownWingmantList = new List<WingmanKind>();
+                    List<WingmanKind> ownWingmanList = new List<WingmanKind>();
                     for (int i = 0; i < numWingman; i++)
                     {
                         WingmanKind kind = (WingmanKind)i;
                         WingmanInfoNew info = Singleton<WingmanHandler>.Instance.GetWingmanInfo(kind);
                         if (info.state == EquipmentState.Bought)
                         {
-                            ownWingmantList.Add(kind);
+                            ownWingmanList.Add(kind);
                         }
                     }
-                    valueMap.Add(condition.name, ownWingmantList);
+                    valueMap.Add(condition.name, ownWingmanList);
                     break;
                 case ConditionKind.WingmanNumberOwn:
                     // Counts the same Bought wingmen that WingmanKindOwn lists.
