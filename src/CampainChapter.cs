@@ -124,8 +124,7 @@ public class CampainChapter
         }
         // Each 10 stars earns a box. For example, 27 stars with 1 opened gives 1 box. The result
         // goes negative if more boxes were opened than stars allow.
-        int numberOfBoxCanOpen = GetStarChapter() / 10 - numberOfBoxOpened;
-        return numberOfBoxCanOpen;
+        return GetStarChapter() / 10 - numberOfBoxOpened;
     }
 
     public int GetStarToOpenNextContainer()

@@ -67,7 +67,6 @@ public class CampainLevel
     /// <returns></returns>
     public string GetNameOfLevel()
     {
-        string nameOfLevel = string.Format("Level {0} - Chapter {1}", numberInChapter + 1, chapterNumber + 1);
-        return nameOfLevel;
+        return string.Format("Level {0} - Chapter {1}", numberInChapter + 1, chapterNumber + 1);
     }
 }

@@ -163,10 +163,9 @@ public class GameStatistic : PersistentSingleton<GameStatistic>
         kindOfModuleToTry = kindOfModuleInInt;
         
         
-        string scenename =  string.Empty;
         // The integer Random.Range excludes the max, so any of the three names can be picked.
         int randomindex = UnityEngine.Random.Range(0, SceneNameTry.Length);
-        scenename = SceneNameTry[randomindex];
+        string scenename = SceneNameTry[randomindex];
         Singleton<CampainLevelManager>.Instance.SetChapter(1);
         return scenename;
     }

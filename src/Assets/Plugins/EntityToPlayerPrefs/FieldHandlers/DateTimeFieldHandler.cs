@@ -27,9 +27,7 @@ namespace Assets.Plugins.EntityToPlayerPrefs.FieldHandlers {
 
             // Empty text gives default(DateTime); any other text must parse as a long, or
             // long.Parse throws.
-            DateTime dateTimeValue = string.IsNullOrEmpty(dtLongStr) ? default(DateTime) : DateTime.FromBinary(long.Parse(dtLongStr));
-
-            return dateTimeValue;
+            return string.IsNullOrEmpty(dtLongStr) ? default(DateTime) : DateTime.FromBinary(long.Parse(dtLongStr));
         }
 
         public override void SetValue(
