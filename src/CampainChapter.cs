@@ -106,7 +106,7 @@ public class CampainChapter
 
     public bool IsClaimContainerSupply()
     {
-        return numberOfBoxOpened >= 3;
+        return numberOfBoxOpened >= GameDataInfo.MAX_CONTAINER_EACH_CHAPTER;
     }
 
     public void ClaimContainerSupply()
@@ -124,13 +124,13 @@ public class CampainChapter
         }
         // Each 10 stars earns a box. For example, 27 stars with 1 opened gives 1 box. The result
         // goes negative if more boxes were opened than stars allow.
-        return GetStarChapter() / 10 - numberOfBoxOpened;
+        return GetStarChapter() / GameDataInfo.MAX_STAR_OPEN_CONTAINER_SUPPLY - numberOfBoxOpened;
     }
 
     public int GetStarToOpenNextContainer()
     {
         // For example, 27 stars with 2 opened gives 7.
-        return GetStarChapter() - (10 * numberOfBoxOpened);
+        return GetStarChapter() - (GameDataInfo.MAX_STAR_OPEN_CONTAINER_SUPPLY * numberOfBoxOpened);
     }
 
     public int GetStarChapter()

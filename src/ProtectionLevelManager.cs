@@ -44,7 +44,7 @@ public class ProtectionLevelManager : Singleton<ProtectionLevelManager>
     public int GetDatumPoint()
     {
         int[] rationHpRemain = GetProtectionLevelInfo().rationHpRemain;
-        int percent = remainHp * 100 / GetStartHp();
+        int percent = remainHp * GameDataInfo.PERCENT_ONE_HUNDRED / GetStartHp();
         int index = -1;
         for (int i = 0; i < rationHpRemain.Length; i++)
         {
