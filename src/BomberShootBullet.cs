@@ -41,7 +41,7 @@ public class BomberShootBullet : EnemyEx {
                 {
                     // The bar's x scale is the share of HP left, e.g. 300 of 600 gives 0.5.
                     if (ProgessHp != null)
-                        ProgessHp.transform.localScale = new Vector3((float)CurrentHP / (float)startHP, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
+                        ProgessHp.transform.localScale = new Vector3((float)CurrentHP / startHP, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
 
                     if (BarHp != null)
                         BarHp.SetActive(true);

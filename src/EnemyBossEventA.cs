@@ -70,7 +70,7 @@ public class EnemyBossEventA : EnemyParent
 
                     // The bar's x scale is the HP ratio, e.g. 250 of 1000 gives 0.25.
                     if (ProgessHp != null)
-                        ProgessHp.transform.localScale = new Vector3((float)CurrentHP / (float)startHP, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
+                        ProgessHp.transform.localScale = new Vector3((float)CurrentHP / startHP, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
                     if (BarHp != null)
                         BarHp.SetActive(true);
                 }

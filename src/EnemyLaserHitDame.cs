@@ -53,7 +53,7 @@ public class EnemyLaserHitDame : EnemyHitDame
             if (ProgessHp != null)
             {
                 // Bar width is the remaining HP fraction; 30 of 120 HP scales x to 0.25.
-                ProgessHp.transform.localScale = new Vector3((float)CurrentHP / (float)startHp, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
+                ProgessHp.transform.localScale = new Vector3((float)CurrentHP / startHp, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
             }
             if (BarHp != null)
             {

@@ -66,7 +66,7 @@ public class HeliSpectre : EnemyMamaPlane
                 else
                 {
                     // Bar scale is the remaining fraction, so 300 of 1200 HP gives 0.25 on x.
-                    float num = (float)CurrentHP / (float)startHP;
+                    float num = (float)CurrentHP / startHP;
                     EventCheckHPEnemy(num);
                     if (ProgessHp != null)
                     {
