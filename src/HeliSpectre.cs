@@ -42,8 +42,8 @@ public class HeliSpectre : EnemyMamaPlane
         set
         {
             _currentHP = value;
-            // While State is 0 nothing reacts, though the value is still stored.
-            if (State != 0)
+            // While State is None nothing reacts, though the value is still stored.
+            if (State != EnemyState.None)
             {
                 if (CurrentHP <= 0)
                 {
@@ -66,11 +66,11 @@ public class HeliSpectre : EnemyMamaPlane
                 else
                 {
                     // Bar scale is the remaining fraction, so 300 of 1200 HP gives 0.25 on x.
-                    float num = (float)CurrentHP / startHP;
-                    EventCheckHPEnemy(num);
+                    float hpRatio = (float)CurrentHP / startHP;
+                    EventCheckHPEnemy(hpRatio);
                     if (ProgessHp != null)
                     {
-                        ProgessHp.transform.localScale = new Vector3(num, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
+                        ProgessHp.transform.localScale = new Vector3(hpRatio, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
                     }
 
                     if (BarHp != null)
