@@ -134,8 +134,8 @@ public class EnemyBossEventA : EnemyParent
                         Debug.Log("dmgInfo.ubhShotCtrl == null");
                         continue;
                     }
-                    int total2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
-                    for (int j = 0; j < total2; j++)
+                    int totalShot = dmgInfo.ubhShotCtrl.m_shotList.Count;
+                    for (int j = 0; j < totalShot; j++)
                     {
                         if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
                         {
@@ -223,16 +223,16 @@ public class EnemyBossEventA : EnemyParent
         base.Die(type);
     }
 
-    private void ActiveBurningObjectToParent(int input)
+    private void ActiveBurningObjectToParent(int layerParent)
     {
         deadObject.gameObject.SetActive(true);
-        if (input <= 1)
+        if (layerParent <= 1)
         {
             deadObject.SetParent(this.transform.parent);
         }
         else
         {
-            for (int i = 0; i < input; i++)
+            for (int i = 0; i < layerParent; i++)
             {
                 deadObject.SetParent(this.transform.parent);
             }
@@ -299,10 +299,10 @@ public class EnemyBossEventA : EnemyParent
     {
         // Picks the first stage whose threshold is below the ratio, e.g. 0.5 gives stage 1. At 0
         // HP no stage matches and the groups stay as they are.
-        float pecenCurrentHP = (float)CurrentHP / startHP;
+        float hpRatio = (float)CurrentHP / startHP;
         for (int i = 0; i < 3; i++)
         {
-            if (pecenCurrentHP > cacheRationHPChangeBulletHell[i])
+            if (hpRatio > cacheRationHPChangeBulletHell[i])
             {
                 ActiveBulletHellShinden(i);
                 indexBulletHell = i;
@@ -319,8 +319,8 @@ public class EnemyBossEventA : EnemyParent
     {
         if (indexBulletHell != 2)
         {
-            float pecenCurrentHP = (float)CurrentHP / startHP;
-            if (pecenCurrentHP <= cacheRationHPChangeBulletHell[indexBulletHell])
+            float hpRatio = (float)CurrentHP / startHP;
+            if (hpRatio <= cacheRationHPChangeBulletHell[indexBulletHell])
             {
                 indexBulletHell++;
                 ActiveBulletHellShinden(indexBulletHell);
