@@ -36,8 +36,8 @@ public class OduControl : BurnTank
         deltaTime = Time.deltaTime;
 
         // The object falls at DecorationManager's speed plus 1.5 units per second.
-        Vector3 pos = -Vector3.up * (DecorationManager.Instance.speed + 1.5f) * deltaTime;
-        transform.position += pos;
+        Vector3 moveVector = -Vector3.up * (DecorationManager.Instance.speed + 1.5f) * deltaTime;
+        transform.position += moveVector;
 
         if (transform.position.x > topRightCamera.x + offsetDeactive ||
             transform.position.y > topRightCamera.y + offsetDeactive ||

@@ -19,7 +19,7 @@ public class OpenDoorBossEvent: MonoBehaviour
     {
         LevelManager.Instance.OnNextSequenceWave -= PlayAnimation;
     }
-    private void PlayAnimation(SequenceWave sequen)
+    private void PlayAnimation(SequenceWave sequenceWave)
     {
         skeletonAnimation.AnimationName = open;
         this.Delay(1f, () => {

@@ -19,10 +19,10 @@ public class SeaPortGun3CheckTrigger : EnemyHitDame
 
         if (col.CompareTag("Enemy"))
         {
-            EnemyHitDame tag = col.GetComponent<EnemyHitDame>();
-            if (tag != null)
+            EnemyHitDame hitDame = col.GetComponent<EnemyHitDame>();
+            if (hitDame != null)
             {
-                enemy = tag.enemyBehavior;
+                enemy = hitDame.enemyBehavior;
                 if (enemy.id == ID_BossSeaPort_Gun2_Left || enemy.id == ID_BossSeaPort_Gun2_Right)
                 {
                     bossSeaPort.directV = !bossSeaPort.directV;
