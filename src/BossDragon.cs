@@ -2,7 +2,7 @@
  * Drives a dragon boss from level-script actions. It delays Spine animation switches, plays gun
  * and moc animator states, re-aims its LockOnTarget turrets, and spawns explosions parented to
  * itself. The moc loops replay an animator state every timeLoop seconds and clear every turret's
- * target on each pass, until StopMoc clears the shared check flag. DieBoss only raises the static
+ * target on each pass, until StopMoc clears the shared mocLooping flag. DieBoss only raises the static
  * dieBoss flag, which BossDragonChild.Despawn reads and resets. DieCustom1 and DieCustom2
  * broadcast through BossDragonChild's static delegates, so every enabled child switches path at
  * once.
@@ -29,7 +29,7 @@ public class BossDragon : EnemyParent
     /// <summary>
     /// One flag serves both moc loops; StopMoc clears it and each PlayMoc sets it again.
     /// </summary>
-    private bool check = true;
+    private bool mocLooping = true;
 
     [EnemyAction]
     public void PlaySkeletonAnimationDragon(float timeDelay ,string NameAnimation)
@@ -66,19 +66,19 @@ public class BossDragon : EnemyParent
     [EnemyAction]
     public void PlayMocLeft(float timeLoop)
     {
-        check = true;
+        mocLooping = true;
         StartCoroutine(WaitMoc(animMocDragonMocLeft, timeLoop));
     }
     [EnemyAction]
     public void PlayMocRight(float timeLoop)
     {
-        check = true;
+        mocLooping = true;
         StartCoroutine(WaitMoc(animMocDragonMocRight,timeLoop));
     }
     IEnumerator WaitMoc(Animator animMoc, float timeLoop)
     {
         // Checked before each pass, so the loop also ends quietly when the dragon is deactivated.
-        while (gameObject.activeInHierarchy && check == true)
+        while (gameObject.activeInHierarchy && mocLooping == true)
         {
             animMoc.Play(shoot);
 
@@ -98,7 +98,7 @@ public class BossDragon : EnemyParent
     [EnemyAction]
     public void StopMoc()
     {
-        check = false;
+        mocLooping = false;
     }
     [EnemyAction]
     public void SpawnExplose(float delay , GameObject explose)

@@ -11,14 +11,14 @@ public class EnemyLaserX : EnemyEx
     public GameObject[] GunCong;
     int numberGunCong;
     int numberGunX;
-    bool check = true;
+    bool shootLooping = true;
 
     void OnEnable()
     {
         numberGunCong = GunCong.Length;
         numberGunX = GunX.Length;
         // Re-armed on every enable because OnDisable clears it, which ends the loop in Wait.
-        check = true;
+        shootLooping = true;
         // The hit box stays off and untagged until LaserXGrowUp switches it on.
         boxEnemy.tag = "Default";
         boxEnemy.SetActive(false);
@@ -26,7 +26,7 @@ public class EnemyLaserX : EnemyEx
 
     void OnDisable()
     {
-        check = false;
+        shootLooping = false;
     }
 	[EnemyAction]
     public void ShootLaserX()
@@ -47,7 +47,7 @@ public class EnemyLaserX : EnemyEx
 	}
     IEnumerator Wait()
     {
-        while(check)
+        while(shootLooping)
         {
         // One cycle fires for 3.5 + 1 + 3.5 = 8 s, so a 9.5 s wait leaves 1.5 s with all guns off.
         yield return new WaitForSeconds(9.5f);
