@@ -18,18 +18,18 @@ public class BossTAKA : EnemyParent
     public GameObject GunLaser;
     public float timeOn = 1f;
     public float timeOff = 1f;
-    private bool checkshoot = true;
-    private bool checkstopshoot = true;
+    private bool shootLooping = true;
+    private bool stopShootLooping = true;
     private bool activeBaseDie = true;
     private void OnEnable()
     {
-        checkshoot = true;
-        checkstopshoot = true;
+        shootLooping = true;
+        stopShootLooping = true;
     }
     private void OnDisable()
     {
-        checkshoot = false;
-        checkstopshoot = false;
+        shootLooping = false;
+        stopShootLooping = false;
 
     }
     [EnemyAction]
@@ -45,7 +45,7 @@ public class BossTAKA : EnemyParent
     }
     IEnumerator WaitShoot()
     {
-        while (checkshoot == true)
+        while (shootLooping == true)
         {
             GunLaser.SetActive(true);
             yield return new WaitForSeconds(timeOn + timeOff);
@@ -54,7 +54,7 @@ public class BossTAKA : EnemyParent
     IEnumerator WaitStopShoot()
     {
         yield return new WaitForSeconds(timeOn);
-        while (checkstopshoot == true)
+        while (stopShootLooping == true)
         {
             GunLaser.SetActive(false);
             yield return new WaitForSeconds(timeOff + timeOn);
