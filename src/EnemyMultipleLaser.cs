@@ -34,11 +34,11 @@ public class EnemyMultipleLaser : EnemyBehavior
                     {
                         if (childLasers[i].gameObject.activeInHierarchy)
                         {
-                            EnemyLaserHitDame enemyHp = childLasers[i].GetComponentInChildren<EnemyLaserHitDame>();
+                            EnemyLaserHitDame laserHitDame = childLasers[i].GetComponentInChildren<EnemyLaserHitDame>();
                             if (damage > 0)
                             {
-                                enemyHp.CurrentHP -= damage;
-                                enemyHp.ActiveProgessBarHp();
+                                laserHitDame.CurrentHP -= damage;
+                                laserHitDame.ActiveProgessBarHp();
                             }
                         }
                     }
