@@ -17,8 +17,6 @@ public class CombatEventController : Singleton<CombatEventController>
     [SerializeField] private GameObject notEnoughGem;
     private bool isContinuePlay;
 
-    private static System.Action dgr;
-
     public System.Action playerDieCombatEvent = () => { };
 
     // Start is called before the first frame update
@@ -125,8 +123,7 @@ public class CombatEventController : Singleton<CombatEventController>
         // The gem spend is logged and the continue granted only when MinusGem returns true.
         if (GameUnitWrapper.Instance.MinusGem(CombatEventManager.number_of_gem_use_to_buy_energy))
         {
-            string tem = "gem";
-            LogResourceManager.LogResource("sink", "play_combat_event", "play_combatingame", tem, CombatEventManager.number_of_gem_use_to_buy_energy);
+            LogResourceManager.LogResource("sink", "play_combat_event", "play_combatingame", "gem", CombatEventManager.number_of_gem_use_to_buy_energy);
             isContinuePlay = true;
             ExitPopUpGem();
         }
