@@ -263,29 +263,23 @@ public class CombatEventManager : Singleton<CombatEventManager>
                     // are distinct. A numberOfKind larger than the list throws
                     // ArgumentOutOfRangeException.
                     int[] ArrAircraftIndexInGame = AircraftHandler.Instance.GetAircraftIndexThatUsingInGame();
-                    int lenghtAircraftInGame = ArrAircraftIndexInGame.Length;
                     List<int> listAircraftInGame = new List<int>(ArrAircraftIndexInGame);
                     listAircraftInGame.Shuffle();
-                    List<int> temListWingmanDrop = new List<int>();
                     for (int i = 0; i < reward.numberOfKind; i++)
                     {
-                        int wingmanIndex = listAircraftInGame[i];
-                        temListWingmanDrop.Add(wingmanIndex);
-                        ItemRewardData itemRewardData = new ItemRewardData(GameUnit.ModuleAircraft, reward.number, wingmanIndex);
+                        int aircraftIndex = listAircraftInGame[i];
+                        ItemRewardData itemRewardData = new ItemRewardData(GameUnit.ModuleAircraft, reward.number, aircraftIndex);
                         items.Add(itemRewardData);
                     }
                 }
                 else if (reward.kindOfReward == (int)GameUnit.ModuleWingman)
                 {
-                    List<int> temListWingmanDropInEvent = new List<int>();
                     int[] ArrWingmanIndexInGame = WingmanHandler.Instance.GetWingmanIndexThatUsingInGame();
-                    int lenghtWingmanInGame = ArrWingmanIndexInGame.Length;
                     List<int> listWingmanInGame = new List<int>(ArrWingmanIndexInGame);
                     listWingmanInGame.Shuffle();
                     for (int k = 0; k < reward.numberOfKind; k++)
                     {
                         int wingmanIndex = listWingmanInGame[k];
-                        temListWingmanDropInEvent.Add(wingmanIndex);
                         ItemRewardData itemRewardData = new ItemRewardData(GameUnit.ModuleWingman, reward.number, wingmanIndex);
                         items.Add(itemRewardData);
                     }
@@ -293,21 +287,18 @@ public class CombatEventManager : Singleton<CombatEventManager>
                 else if (reward.kindOfReward == (int)GameUnit.ModuleDevice)
                 {
                     int[] ArrDeviceIndexInGame = DeviceHandler.Instance.GetDeviceIndexThatUsingInGame();
-                    int lenghtDeviceInGame = ArrDeviceIndexInGame.Length;
-                    List<int> temListDeviceDrop = new List<int>();
                     List<int> listDeviceInGame = new List<int>(ArrDeviceIndexInGame);
                     listDeviceInGame.Shuffle();
                     for (int i = 0; i < reward.numberOfKind; i++)
                     {
                         int deviceIndex = listDeviceInGame[i];
-                        temListDeviceDrop.Add(deviceIndex);
                         ItemRewardData itemRewardData = new ItemRewardData(GameUnit.ModuleDevice, reward.number, deviceIndex);
                         items.Add(itemRewardData);
                     }
                 }
                 break;
             case "Chest":
-                ItemRewardData itemRewardDataChest = new ItemRewardData(GameUnit.Chest, reward.number, (int)reward.kindOfReward);
+                ItemRewardData itemRewardDataChest = new ItemRewardData(GameUnit.Chest, reward.number, reward.kindOfReward);
                 items.Add(itemRewardDataChest);
                 break;
             case "AircraftKind":
@@ -348,7 +339,7 @@ public class CombatEventManager : Singleton<CombatEventManager>
         // Only the listed items are paid here. Equipment cases were granted in the switch.
         for (int i = 0; i < items.Count; i++)
         {
-            RewardConverter.ClaimReward((GameUnit)items[i].kind, items[i].kindOfModule, items[i].amount, "complete_combat_event", "stage_normal");
+            RewardConverter.ClaimReward(items[i].kind, items[i].kindOfModule, items[i].amount, "complete_combat_event", "stage_normal");
         }
 
         // GetReward compares this pointer with a row id to choose between modules and the item
@@ -483,7 +474,7 @@ public class CombatEventManager : Singleton<CombatEventManager>
     public bool IsGetMaxBellPerDay()
     {
         // Daily cap of 750 campaign energy. Reaching exactly 750 counts as maxed.
-        return EventEnergyGotPerDay.numberOfEventEnergyGotCurrentDay >= 750;
+        return EventEnergyGotPerDay.numberOfEventEnergyGotCurrentDay >= GameDataInfo.MAX_BELL_CAN_GET_PER_DAY;
     }
 
     #endregion
