@@ -122,7 +122,7 @@ public class XmasEventManager : Singleton<XmasEventManager>
 
     public bool IsGetNewDatum()
     {
-        return (GetCurrentDatum() > GetRewardDatumPointClaimed()) ? true : false;
+        return GetCurrentDatum() > GetRewardDatumPointClaimed();
     }
 
     /// <summary>
@@ -280,8 +280,8 @@ public class XmasEventManager : Singleton<XmasEventManager>
                 break;
 
             case "Chest" :
-                ItemRewardData itemGettenData2 = new ItemRewardData(GameUnit.Chest, xmasReward.number, xmasReward.kindOfReward);
-                itemGotten.Add(itemGettenData2);
+                ItemRewardData chestData = new ItemRewardData(GameUnit.Chest, xmasReward.number, xmasReward.kindOfReward);
+                itemGotten.Add(chestData);
                 break;
 
 
@@ -392,7 +392,7 @@ public class XmasEventManager : Singleton<XmasEventManager>
     public bool IsGetMaxBellPerDay()
     {
         // The daily cap is 750 bells.
-        return (XmasBellInfo.numberOfBellGetPerday >= 750);
+        return (XmasBellInfo.numberOfBellGetPerday >= GameDataInfo.MAX_BELL_CAN_GET_PER_DAY);
     }
     public bool IsCloseOfferXmasEquipment()
     {
