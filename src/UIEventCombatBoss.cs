@@ -247,7 +247,7 @@ public class UIEventCombatBoss : Popup
                         iconModuleRWEpic.gameObject.SetActive(false);
 
                         txtNameRewardEpic.SetText(Singleton<DeviceHandler>.Instance.GetDeviceInfo((DeviceKind)dataRowReward.kindOfReward).name);
-                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconDeviceKinds[(int)dataRowReward.kindOfReward];
+                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconDeviceKinds[dataRowReward.kindOfReward];
                         iconRewardEpic.SetNativeSize();
                         iconRewardEpic.rectTransform.sizeDelta *= 3;
 
@@ -272,7 +272,7 @@ public class UIEventCombatBoss : Popup
                         // The localized suffix marks the reward as a module of that unit, not the
                         // unit itself.
                         txtNameRewardEpic.SetText(Singleton<DeviceHandler>.Instance.GetDeviceInfo((DeviceKind)dataRowReward.kindOfDeterminedModule).name + " - " + I2.Loc.LocalizationManager.GetTermTranslation("shop_module_device_title"));
-                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconDeviceKinds[(int)dataRowReward.kindOfDeterminedModule];
+                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconDeviceKinds[dataRowReward.kindOfDeterminedModule];
                         iconRewardEpic.SetNativeSize();
                         iconRewardEpic.rectTransform.sizeDelta *= 3;
 
@@ -295,7 +295,7 @@ public class UIEventCombatBoss : Popup
                         iconModuleRWEpic.gameObject.SetActive(false);
 
                         txtNameRewardEpic.SetText(Singleton<WingmanHandler>.Instance.GetWingmanInfo((WingmanKind)dataRowReward.kindOfReward).name);
-                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconWingManKinds[(int)dataRowReward.kindOfReward];
+                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconWingManKinds[dataRowReward.kindOfReward];
                         iconRewardEpic.SetNativeSize();
                         // Wingman icons are scaled by 2 here, not 3 as for the other kinds.
                         iconRewardEpic.rectTransform.sizeDelta *= 2;
@@ -316,7 +316,7 @@ public class UIEventCombatBoss : Popup
                         iconModuleRWEpic.gameObject.SetActive(true);
 
                         txtNameRewardEpic.SetText(Singleton<WingmanHandler>.Instance.GetWingmanInfo((WingmanKind)dataRowReward.kindOfDeterminedModule).name + " - " + I2.Loc.LocalizationManager.GetTermTranslation("shop_module_wingman_title"));
-                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconWingManKinds[(int)dataRowReward.kindOfDeterminedModule];
+                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconWingManKinds[dataRowReward.kindOfDeterminedModule];
                         iconRewardEpic.SetNativeSize();
                         iconRewardEpic.rectTransform.sizeDelta *= 2;
 
@@ -339,7 +339,7 @@ public class UIEventCombatBoss : Popup
                         iconModuleRWEpic.gameObject.SetActive(false);
 
                         txtNameRewardEpic.SetText(Singleton<AircraftHandler>.Instance.GetAircraftInfo((AircraftKind)dataRowReward.kindOfReward).name);
-                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconAircraftKinds[(int)dataRowReward.kindOfReward];
+                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconAircraftKinds[dataRowReward.kindOfReward];
                         iconRewardEpic.SetNativeSize();
                         iconRewardEpic.rectTransform.sizeDelta *= 3;
 
@@ -359,7 +359,7 @@ public class UIEventCombatBoss : Popup
                         iconModuleRWEpic.gameObject.SetActive(true);
 
                         txtNameRewardEpic.SetText(Singleton<AircraftHandler>.Instance.GetAircraftInfo((AircraftKind)dataRowReward.kindOfDeterminedModule).name + " - " + I2.Loc.LocalizationManager.GetTermTranslation("shop_module_aircraft_title"));
-                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconAircraftKinds[(int)dataRowReward.kindOfDeterminedModule];
+                        iconRewardEpic.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconAircraftKinds[dataRowReward.kindOfDeterminedModule];
                         iconRewardEpic.SetNativeSize();
                         iconRewardEpic.rectTransform.sizeDelta *= 3;
 
@@ -433,7 +433,7 @@ public class UIEventCombatBoss : Popup
 
         // The shown energy is read once per open and is not updated while the screen stays open.
         txtCurrentItem.SetText("{0}", Singleton<CombatEventManager>.Instance.NumberOfEventEnergy);
-        btnPlay.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(I2.Loc.ScriptLocalization.key_play + " " + 1000);
+        btnPlay.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(I2.Loc.ScriptLocalization.key_play + " " + CombatEventManager.number_of_event_energy_use_to_fight_boss);
 
         int indexCompartment = Singleton<CombatEventManager>.Instance.CombatEventBoss.currentCompartment;
 
@@ -608,9 +608,9 @@ public class UIEventCombatBoss : Popup
                 {
                     // The gems are charged and logged only when MinusGem succeeds. The scene then
                     // loads with no further energy check.
-                    if(Singleton<GameUnitWrapper>.Instance.MinusGem(150))
+                    if(Singleton<GameUnitWrapper>.Instance.MinusGem(CombatEventManager.number_of_gem_use_to_buy_energy))
                     {
-                        LogResourceManager.LogResource("sink", "play_combat_event", "play_combat", "gem", 150);
+                        LogResourceManager.LogResource("sink", "play_combat_event", "play_combat", "gem", CombatEventManager.number_of_gem_use_to_buy_energy);
                         Singleton<LoadingManager>.Instance.LoadingSceneWithAnimation("CombatBossEventA");
                     }
                     else
@@ -726,7 +726,6 @@ public class UIEventCombatBoss : Popup
     /// </summary>
     private void CheckReceivedReward()
     {
-        listIDReward = new List<int>();
         listIDReward = Singleton<CombatEventManager>.Instance.GetListRewardIDCanClaim();
 
         if (listIDReward.Count > 0)
@@ -853,7 +852,7 @@ public class UIEventCombatBoss : Popup
                         txtAmountRReward.SetText("{0}", reward.amount);
                         maxItemChestOpen = reward.amount;
 
-                        iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[(int)reward.kindOfModule];
+                        iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.sprIconContainer[reward.kindOfModule];
                         iconRReward.SetNativeSize();
                         iconRReward.rectTransform.sizeDelta *= 4;
 
@@ -871,7 +870,7 @@ public class UIEventCombatBoss : Popup
                         {
                             case (GameUnit.ModuleAircraft):
                                 {
-                                    iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconAircraftKinds[(int)reward.kindOfModule];
+                                    iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconAircraftKinds[reward.kindOfModule];
                                     iconRReward.SetNativeSize();
                                     iconRReward.rectTransform.sizeDelta *= 3;
 
@@ -882,7 +881,7 @@ public class UIEventCombatBoss : Popup
 
                             case (GameUnit.ModuleWingman):
                                 {
-                                    iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconWingManKinds[(int)reward.kindOfModule];
+                                    iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconWingManKinds[reward.kindOfModule];
                                     iconRReward.SetNativeSize();
                                     iconRReward.rectTransform.sizeDelta *= 3;
 
@@ -893,7 +892,7 @@ public class UIEventCombatBoss : Popup
 
                             case (GameUnit.ModuleDevice):
                                 {
-                                    iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconDeviceKinds[(int)reward.kindOfModule];
+                                    iconRReward.sprite = PersistentHumbleSingleton<ResourceChapter>.Instance.iconDeviceKinds[reward.kindOfModule];
                                     iconRReward.SetNativeSize();
                                     iconRReward.rectTransform.sizeDelta *= 3;
 
