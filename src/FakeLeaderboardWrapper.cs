@@ -12,17 +12,17 @@ public class FakeLeaderboardWrapper
         var item = new FakeUserLeaderboardInfo();
         // Random.Range with ints excludes the upper bound, so this picks 0 to Count-1 and passes
         // it to Get.
-        int inNumber = Random.Range(0, LeaderboardFakeUserDataSheet.GetDictionary().Count);
-        item.name = LeaderboardFakeUserDataSheet.Get(inNumber).name;
-        item.sex = LeaderboardFakeUserDataSheet.Get(inNumber).sex;
-        item.country = LeaderboardFakeUserDataSheet.Get(inNumber).country;
+        int fakeUserId = Random.Range(0, LeaderboardFakeUserDataSheet.GetDictionary().Count);
+        item.name = LeaderboardFakeUserDataSheet.Get(fakeUserId).name;
+        item.sex = LeaderboardFakeUserDataSheet.Get(fakeUserId).sex;
+        item.country = LeaderboardFakeUserDataSheet.Get(fakeUserId).country;
         item.avatarIndex = Random.Range(0, ResourceChapter.Instance.spriteAvatarPilots.Length);
         // The +1 makes rankPilotMax inclusive, because the int upper bound is exclusive; the
         // result is then capped at 11.
         int rank = Random.Range(LeaderboardFakeDataSheet.Get(type).rankPilotMin, LeaderboardFakeDataSheet.Get(type).rankPilotMax + 1);
-        if (rank > 11)
+        if (rank > GameDataInfo.MAX_FAKE_USER_RANK)
         {
-            rank = 11;
+            rank = GameDataInfo.MAX_FAKE_USER_RANK;
         }
         item.pilotRank = rank;
         // Rival scores start between 0 and 49.
@@ -52,7 +52,7 @@ public class FakeUserLeaderboardAndDate
         // This sorts by descending score. OrderBy is stable, so Reverse leaves tied scores in the
         // reverse of their previous order.
         listLeaderboard = listLeaderboard.OrderBy(x => x.score).Reverse().ToList();
-        int temp = -1;
+        int previousRank = -1;
 
         for (int i = 0; i < total; i++)
         {
@@ -63,7 +63,7 @@ public class FakeUserLeaderboardAndDate
                 listLeaderboard[i].leaderboardRank = UnityEngine.Random.Range(1, 21);
             }
             // This is the rank before this sort, kept so the movement can be measured.
-            temp = this.listLeaderboard[i].leaderboardRank;
+            previousRank = this.listLeaderboard[i].leaderboardRank;
             // Equal scores share the rank of the entry above. For example, scores 50, 40, 40, 30
             // get ranks 1, 2, 2, 4.
             if (i > 0 && listLeaderboard[i].score == listLeaderboard[i - 1].score)
@@ -75,13 +75,13 @@ public class FakeUserLeaderboardAndDate
                 listLeaderboard[i].leaderboardRank = i + 1;
             }
             // This is the distance moved. For example, going from rank 7 to rank 3 gives 4.
-            listLeaderboard[i].offset = Mathf.Abs(listLeaderboard[i].leaderboardRank - temp);
+            listLeaderboard[i].offset = Mathf.Abs(listLeaderboard[i].leaderboardRank - previousRank);
             // A bigger rank number is a lower place on the board.
-            if (temp < listLeaderboard[i].leaderboardRank)
+            if (previousRank < listLeaderboard[i].leaderboardRank)
             { //Go down leaderboard
                 lstRankState.Add(RankMovementState.Down);
             }
-            else if (temp > listLeaderboard[i].leaderboardRank)
+            else if (previousRank > listLeaderboard[i].leaderboardRank)
             {   //Go up leaderboard
                 lstRankState.Add(RankMovementState.Up);
             }
@@ -144,11 +144,11 @@ public class FakeUserLeaderboardInfo
         }
 
         //Fake aircraft
-        aircraftInSlots = new int[4];
+        aircraftInSlots = new int[GameDataInfo.NUMBER_OF_SLOT];
         int totalSlot = PilotRankSheet.Get(pilotRank).numberOfSlotCanUnlock;
         List<int> listAvoidFake = new List<int>();
         // There are always 4 slots. Slots at or beyond the unlockable count hold -1.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDataInfo.NUMBER_OF_SLOT; i++)
         {
             if (i < totalSlot)
             {
