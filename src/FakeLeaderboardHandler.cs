@@ -446,7 +446,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
                 break;
         }
         
-        int idHightest = 0;
+        int userRankId = 0;
         int countRank = LeaderboardFakeDataSheet.GetDictionary().Count;
         int numberPilotRank = MoreMountains.Tools.Singleton<UserInfoHandler>.Instance.UserInfo.pilotRank;
         // Picks the last sheet row whose pilot rank band holds the user's rank. With no match it
@@ -455,32 +455,32 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
         {
             if (LeaderboardFakeDataSheet.Get(i).rankPilotMin <= numberPilotRank && numberPilotRank <= LeaderboardFakeDataSheet.Get(i).rankPilotMax)
             {
-                idHightest = i;
+                userRankId = i;
             }
            
         }
         // Rivals above come from the next row up and rivals below from the next row down; at row 0
         // the lower group reuses row 0. Example: a match on row 2 draws from rows 3, 2 and 1.
-        int realRankId = idHightest == countRank - 1?idHightest:idHightest + 1;
-        int lowestRankId =idHightest == 0 ? idHightest: idHightest - 1;
+        int higherRankId = userRankId == countRank - 1?userRankId:userRankId + 1;
+        int lowerRankId =userRankId == 0 ? userRankId: userRankId - 1;
         
         for (int i = 0; i < number_higher_user; i++)
         {
-            FakeUserLeaderboardInfo info = FakeLeaderboardWrapper.GetFakeUserLeaderboard(realRankId);
+            FakeUserLeaderboardInfo info = FakeLeaderboardWrapper.GetFakeUserLeaderboard(higherRankId);
             info.typeCompare = FakeUserLeaderboardInfo.UserTypeCompareUser.Higher;
             newLeaderboard.listLeaderboard.Add(info);
         }
         
         for (int i = 0; i < number_equal_user; i++)
         {
-            FakeUserLeaderboardInfo info = FakeLeaderboardWrapper.GetFakeUserLeaderboard(idHightest);
+            FakeUserLeaderboardInfo info = FakeLeaderboardWrapper.GetFakeUserLeaderboard(userRankId);
             info.typeCompare = FakeUserLeaderboardInfo.UserTypeCompareUser.Equal;
             newLeaderboard.listLeaderboard.Add(info);
         }
         
         for (int i = 0; i < number_lower_user; i++)
         {
-            FakeUserLeaderboardInfo info = FakeLeaderboardWrapper.GetFakeUserLeaderboard(lowestRankId);
+            FakeUserLeaderboardInfo info = FakeLeaderboardWrapper.GetFakeUserLeaderboard(lowerRankId);
             info.typeCompare = FakeUserLeaderboardInfo.UserTypeCompareUser.Lower;
             newLeaderboard.listLeaderboard.Add(info);
         }
@@ -642,8 +642,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
     public DateTime GetEndDate()
     {
         
-        DateTime endDate =  DateTimeExtensions.StartOfWeek(DateTime1945.UTCNow, DayOfWeek.Monday).Date.AddDays(7);
-        return endDate;
+        return DateTimeExtensions.StartOfWeek(DateTime1945.UTCNow, DayOfWeek.Monday).Date.AddDays(7);
     }
 
     public bool IsFirsTimeOpenThisWeek()
@@ -694,32 +693,32 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
             // gold, silver and bronze in that order.
             LeaderboardMedal medal = (LeaderboardMedal)(reward[i].rank - 1);
             LeaderboardKind kind = LeaderboardKind.Bombarding;
-            int[] des = new int[3];
+            int[] medalsWon = new int[3];
             // The reward rank is 1 for gold, 2 for silver and 3 for bronze. It becomes a one-hot
             // array, so rank 2 gives {0,1,0} and adds exactly one silver. A rank outside 1 to 3
             // indexes past the three slots and throws.
-            des[reward[i].rank - 1] = 1;
+            medalsWon[reward[i].rank - 1] = 1;
             // For a type other than the three below, no medal count changes. The gem is still
             // paid, and the event still lists the reward under Bombarding.
             switch ((LeaderboardType)(reward[i].type))
             {
                 case LeaderboardType.Bombarding:
                     kind = LeaderboardKind.Bombarding;
-                    BombardingAchievement.numberOfGoldAchievement += des[0];
-                    BombardingAchievement.numberOfSilverAchievement += des[1];
-                    BombardingAchievement.numberOfBronzeAchievement += des[2];
+                    BombardingAchievement.numberOfGoldAchievement += medalsWon[0];
+                    BombardingAchievement.numberOfSilverAchievement += medalsWon[1];
+                    BombardingAchievement.numberOfBronzeAchievement += medalsWon[2];
                     break;
                 case LeaderboardType.Protect:
                     kind = LeaderboardKind.Protect;
-                    ProtectAchievement.numberOfGoldAchievement += des[0];
-                    ProtectAchievement.numberOfSilverAchievement += des[1];
-                    ProtectAchievement.numberOfBronzeAchievement += des[2];
+                    ProtectAchievement.numberOfGoldAchievement += medalsWon[0];
+                    ProtectAchievement.numberOfSilverAchievement += medalsWon[1];
+                    ProtectAchievement.numberOfBronzeAchievement += medalsWon[2];
                     break;
                 case LeaderboardType.Event:
                     kind = LeaderboardKind.Event;
-                    EventAchievement.numberOfGoldAchievement += des[0];
-                    EventAchievement.numberOfSilverAchievement += des[1];
-                    EventAchievement.numberOfBronzeAchievement += des[2];
+                    EventAchievement.numberOfGoldAchievement += medalsWon[0];
+                    EventAchievement.numberOfSilverAchievement += medalsWon[1];
+                    EventAchievement.numberOfBronzeAchievement += medalsWon[2];
                     break;
             }
 
@@ -928,7 +927,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
                 if (lastTimeLoadProtectTopLeague.Date != DateTime1945.Now.Date
                     || DateTime1945.Now.Subtract(lastTimeLoadProtectTopLeague) > TimeSpan.FromSeconds(time_min_to_load_league_again))
                 {
-                    new CSTopLeague(LeaderboardType.Protect).Send();;
+                    new CSTopLeague(LeaderboardType.Protect).Send();
                 }
                 else
                 {
@@ -942,7 +941,7 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
                 if (lastTimeLoadEventTopLeague.Date != DateTime1945.Now.Date
                     || DateTime1945.Now.Subtract(lastTimeLoadEventTopLeague) > TimeSpan.FromSeconds(time_min_to_load_league_again))
                 {
-                    new CSTopLeague(LeaderboardType.Event).Send();;
+                    new CSTopLeague(LeaderboardType.Event).Send();
                 }
                 else
                 {
@@ -1023,9 +1022,9 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
             {
                 convert.isUser = false;
             }
-            convert.aircraftInSlots = new int[4];
+            convert.aircraftInSlots = new int[GameDataInfo.NUMBER_OF_SLOT];
             // Each row must carry at least four slots, or this throws.
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < GameDataInfo.NUMBER_OF_SLOT; j++)
             {
                 convert.aircraftInSlots[j] = data[i].slots[j].aircraftHoldingByInt;
             }
@@ -1252,9 +1251,9 @@ public class FakeLeaderboardHandler : Singleton<FakeLeaderboardHandler>
             {
                 convert.isUser = false;
             }
-            convert.aircraftInSlots = new int[4];
+            convert.aircraftInSlots = new int[GameDataInfo.NUMBER_OF_SLOT];
             // Each row must carry at least four slots, or this throws.
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < GameDataInfo.NUMBER_OF_SLOT; j++)
             {
                 convert.aircraftInSlots[j] = data[i].slots[j].aircraftHoldingByInt;
             }
