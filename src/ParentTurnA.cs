@@ -65,17 +65,17 @@ public class ParentTurnA : TurnManager
         {
             get
             {
-                int num = 0;
-                foreach (var _parentTurnA in lstChildTurn)
+                int enemiesInPool = 0;
+                foreach (var _childTurn in lstChildTurn)
                 {
-                    foreach (var _enemy in _parentTurnA.EnemyList)
+                    foreach (var _enemy in _childTurn.EnemyList)
                     {
                         if (_enemy.State == EnemyState.Stop)
-                            num++;
+                            enemiesInPool++;
                     }
                 }
 
-                return num;
+                return enemiesInPool;
             }
         }
 
@@ -83,20 +83,20 @@ public class ParentTurnA : TurnManager
         {
             get
             {
-                int num = 0;
+                int enemiesStarted = 0;
 
-                foreach (var _parentTurnA in lstChildTurn)
+                foreach (var _childTurn in lstChildTurn)
                 {
-                    foreach (var _enemy in _parentTurnA.EnemyList)
+                    foreach (var _enemy in _childTurn.EnemyList)
                     {
                         if (_enemy.State == EnemyState.Started)
                         {
-                            num++;
+                            enemiesStarted++;
                         }
                     }
                 }
 
-                return num;
+                return enemiesStarted;
             }
         }
 
@@ -203,13 +203,13 @@ public class ParentTurnA : TurnManager
     {
         get
         {
-            int num = 0;
-            foreach (var listRound in listRound)
+            int enemiesStarted = 0;
+            foreach (var _listRound in listRound)
             {
-                num += listRound.TotalEnemyInStart;
+                enemiesStarted += _listRound.TotalEnemyInStart;
             }
 
-            return num;
+            return enemiesStarted;
         }
     }
     #endregion
@@ -230,9 +230,9 @@ public class ParentTurnA : TurnManager
         boneImagine = new GameObject().transform;
         boneImagine.name = nameRootImagine;
         boneImagine.SetParent(transform);
-        foreach (var listRound in listRound)
+        foreach (var _listRound in listRound)
         {
-            foreach (var childTurn in listRound.lstChildTurn)
+            foreach (var childTurn in _listRound.lstChildTurn)
             {
                 childTurn.rootParent = boneImagine;
                 childTurn.timeToBegin = timeToBegin;
