@@ -21,7 +21,7 @@ public class EnemyShape : TweenEnemy
     
     float ratioGem;
     float ratioGold;
-    float ratio;
+    float dropRoll;
     public Spine.Unity.SkeletonAnimation SpineAnimation;
     public UbhShotCtrl[] shotCtrl;
 
@@ -98,8 +98,8 @@ public class EnemyShape : TweenEnemy
                 {
                     // Ratio of HP left, e.g. 250 of 1000 gives 0.25. It is passed to
                     // EventCheckHPEnemy and used as the bar's x scale.
-                    var rtip = (float)CurrentHP / (float)startHP;
-                    EventCheckHPEnemy(rtip);
+                    var hpRatio = (float)CurrentHP / (float)startHP;
+                    EventCheckHPEnemy(hpRatio);
                     
                     if (ProgessHp != null)
                         ProgessHp.transform.localScale = new Vector3((float)CurrentHP / (float)startHP, ProgessHp.transform.localScale.y, ProgessHp.transform.localScale.z);
@@ -124,7 +124,7 @@ public class EnemyShape : TweenEnemy
         ratioGold = CombatEventBossInfoSheet.Get(IDEnemy).ratioDropGold * 100;
         // One roll from 1 to 99 serves both drops, so gold and gem succeed or fail together up to
         // their percentages. Start runs once per object, so a reused enemy keeps the same roll.
-        ratio = Random.Range(1, 100);
+        dropRoll = Random.Range(1, 100);
     }
 
     public override void Restart()
@@ -222,13 +222,13 @@ public class EnemyShape : TweenEnemy
     {
         if (gold != null)
         {
-            if (ratio <= ratioGold)
+            if (dropRoll <= ratioGold)
             {
                 // One pickup per 10 gold, e.g. 47 gives 4, and anything under 10 gives none.
-                int temp = numberGoldDrop / 10;
-                for (int i = 0; i < temp; i++)
+                int goldPickups = numberGoldDrop / 10;
+                for (int i = 0; i < goldPickups; i++)
                 {
-                    var m_instance = PoolManager.Pools["ItemPool"].Spawn(gold, transform.position, Quaternion.identity);
+                    PoolManager.Pools["ItemPool"].Spawn(gold, transform.position, Quaternion.identity);
                 }
             }
         }
@@ -238,12 +238,12 @@ public class EnemyShape : TweenEnemy
     {
         if (gem != null)
         {
-            if (ratio <= ratioGem)
+            if (dropRoll <= ratioGem)
             {
                 // One pickup per gem.
                 for (int i = 0; i < numberGemDrop; i++)
                 {
-                    var m_instance = PoolManager.Pools["ItemPool"].Spawn(gem, transform.position, Quaternion.identity);
+                    PoolManager.Pools["ItemPool"].Spawn(gem, transform.position, Quaternion.identity);
                 }
             }
         }
