@@ -145,40 +145,39 @@ public class EndBombarding : MonoBehaviour
 		// icon unchanged but still resize its icon.
 		for (var i = 0; i < rewardData.Count; i++)
 		{
-			var currentIndex = i;
-			var item = uiGruopSlotRewards[currentIndex];
+			var item = uiGruopSlotRewards[i];
 
-			switch (rewardData[currentIndex].kind)
+			switch (rewardData[i].kind)
 			{
 				case GameUnit.Money:
-					item.txtAmountItem.SetText("{0}", ((float)rewardData[currentIndex].amount));
-					item.txtProgess.SetText("{0}", valueIsReached[currentIndex]);
+					item.txtAmountItem.SetText("{0}", ((float)rewardData[i].amount));
+					item.txtProgess.SetText("{0}", valueIsReached[i]);
 					item.iconSlotItemObject.sprite = ResourceChapter.Instance.sprIconNewMoney;
 					break;
 				case GameUnit.Gem:
-					item.txtAmountItem.SetText("{0}", ((float)rewardData[currentIndex].amount));
-					item.txtProgess.SetText("{0}", valueIsReached[currentIndex]);
+					item.txtAmountItem.SetText("{0}", ((float)rewardData[i].amount));
+					item.txtProgess.SetText("{0}", valueIsReached[i]);
 					item.iconSlotItemObject.sprite = ResourceChapter.Instance.sprIconNewGem;
 					break;
 				case GameUnit.ModuleAircraft:
-					item.txtAmountItem.SetText("{0}", ((float)rewardData[currentIndex].amount));
-					item.txtProgess.SetText("{0}", valueIsReached[currentIndex]);
+					item.txtAmountItem.SetText("{0}", ((float)rewardData[i].amount));
+					item.txtProgess.SetText("{0}", valueIsReached[i]);
 					// Module icons are picked by kindOfModule within the matching icon array.
-					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconAircraftKinds[rewardData[currentIndex].kindOfModule];
+					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconAircraftKinds[rewardData[i].kindOfModule];
 					break;
 				case GameUnit.ModuleWingman:
-					item.txtAmountItem.SetText("{0}", ((float)rewardData[currentIndex].amount));
-					item.txtProgess.SetText("{0}", valueIsReached[currentIndex]);
-					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconWingManKinds[rewardData[currentIndex].kindOfModule];
+					item.txtAmountItem.SetText("{0}", ((float)rewardData[i].amount));
+					item.txtProgess.SetText("{0}", valueIsReached[i]);
+					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconWingManKinds[rewardData[i].kindOfModule];
 					break;
 				case GameUnit.ModuleDevice:
-					item.txtAmountItem.SetText("{0}", ((float)rewardData[currentIndex].amount));
-					item.txtProgess.SetText("{0}", valueIsReached[currentIndex]);
-					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconDeviceKinds[rewardData[currentIndex].kindOfModule];
+					item.txtAmountItem.SetText("{0}", ((float)rewardData[i].amount));
+					item.txtProgess.SetText("{0}", valueIsReached[i]);
+					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconDeviceKinds[rewardData[i].kindOfModule];
 					break;
 				case GameUnit.Boost:
-					item.txtAmountItem.SetText("{0}", ((float)rewardData[currentIndex].amount));
-					item.txtProgess.SetText("{0}", valueIsReached[currentIndex]);
+					item.txtAmountItem.SetText("{0}", ((float)rewardData[i].amount));
+					item.txtProgess.SetText("{0}", valueIsReached[i]);
 					item.iconSlotItemObject.sprite = ResourceChapter.Instance.iconBoostKinds[rewardData[i].kindOfModule];
 					break;
 				default:
