@@ -15,9 +15,9 @@ public class CloudManager : SkyGameKit.SgkSingleton<CloudManager>
     /// </summary>
     private void Start()
     {
-        foreach (var VARIABLE in cloudList)
+        foreach (var cloud in cloudList)
         {
-            VARIABLE.transform.position = new Vector3(VARIABLE.transform.position.x, VARIABLE.top, VARIABLE.transform.position.z);
+            cloud.transform.position = new Vector3(cloud.transform.position.x, cloud.top, cloud.transform.position.z);
         }
     }
 

@@ -71,16 +71,16 @@ public class DecorationManager : Singleton<DecorationManager>, ICanGetSpeed
         // destroyed.
         this.ObserveEveryValueChanged(x => speed).Subscribe(a =>
         {
-            float tempSpeed = a * -1.0f;
+            float layerSpeed = a * -1.0f;
             for (int i = 0; i < lenghtParallaxDynamic; i++)
             {
-                parallaxDynamics[i].parallaxRoot.Speed = tempSpeed;
-                parallaxDynamics[i].parallaxNext.Speed = tempSpeed;
+                parallaxDynamics[i].parallaxRoot.Speed = layerSpeed;
+                parallaxDynamics[i].parallaxNext.Speed = layerSpeed;
             }
 
             for (int i = 0; i < lenghtFreeParaIdle; i++)
             {
-                freeParallaxIdles[i].Speed = tempSpeed;
+                freeParallaxIdles[i].Speed = layerSpeed;
             }
 
         }).AddTo(this);
@@ -124,9 +124,9 @@ public class DecorationManager : Singleton<DecorationManager>, ICanGetSpeed
             // Bullets that follow the background move by the same downward step per frame as the
             // scenery.
             Vector3 speedMove = -Vector3.up * speed * deltatime;
-            foreach (var i in BulletBehavior.bulletFollowBG)
+            foreach (var bullet in BulletBehavior.bulletFollowBG)
             {
-                i.UpdateFollowBG(speedMove);
+                bullet.UpdateFollowBG(speedMove);
             }
         }        
     }
