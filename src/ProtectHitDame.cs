@@ -84,7 +84,7 @@ public class ProtectHitDame : MonoBehaviour
         if (SgkSingleton<LevelManager>.Instance.State == LevelState.Victory)
         {
             // The returned transform is kept as the destination for the delayed flight.
-            var temp = Fu.SpawnExplosion(airPort, new Vector2(0f, 12f), Quaternion.identity);
+            var destination = Fu.SpawnExplosion(airPort, new Vector2(0f, 12f), Quaternion.identity);
             move.isMove = false;
 
             // After 7 seconds, the RandomMove object shrinks to 0.65 scale over 1.5 seconds. Each
@@ -96,12 +96,11 @@ public class ProtectHitDame : MonoBehaviour
                 move.transform.DOScale(0.65f, 1.5f);
                 Observable.EveryUpdate()
                     .TakeWhile(x => {
-                        bool isTrue = true;
-                        return currentHp > 0 && gameObject.activeInHierarchy == isTrue;
+                        return currentHp > 0 && gameObject.activeInHierarchy;
                     })
                     .Subscribe(x =>
                     {
-                        move.transform.position = Vector3.MoveTowards(transform.position, temp.position, 0.07f);
+                        move.transform.position = Vector3.MoveTowards(transform.position, destination.position, 0.07f);
                     }).AddTo(this);
             });
 
