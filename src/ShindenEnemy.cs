@@ -56,18 +56,18 @@ public class ShindenEnemy : EnemyBehavior
     private void  StateHPEnemyShinden(long value)
     {
         // e.g. 600 of 1000 sends 0.6 to EventCheckHPEnemy and to the bar's x scale.
-        float remap = (float)CurrentHP / startHP;
-        EventCheckHPEnemy(remap);
-        barHP.localScale = new Vector3(remap, barHP.transform.localScale.y, barHP.transform.localScale.z);
+        float hpRatio = (float)CurrentHP / startHP;
+        EventCheckHPEnemy(hpRatio);
+        barHP.localScale = new Vector3(hpRatio, barHP.transform.localScale.y, barHP.transform.localScale.z);
     }
 
     /// <summary>
     /// Fires once: e.g. ratio 0.4 and startHP 1000 trigger at 400 HP. After that the threshold of
     /// -1 cannot be reached by a non-negative ratio.
     /// </summary>
-    private bool IsEscapeEnemy(long valueRatioEscape)
+    private bool IsEscapeEnemy(long hp)
     {
-        float currentRatio = (float)valueRatioEscape / startHP;
+        float currentRatio = (float)hp / startHP;
         if (currentRatio <= cacheRatioHPEscape)
         {
             cacheRatioHPEscape = -1;
