@@ -49,9 +49,9 @@ public class SnakeParent : MonoBehaviour
     {
         // List order matters: each segment moves after the one it follows has already moved this
         // frame.
-        foreach (var item in snakeBody)
+        foreach (var body in snakeBody)
         {
-            item.UpdateMoving();
+            body.UpdateMoving();
         }
     }
 }

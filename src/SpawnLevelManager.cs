@@ -15,10 +15,10 @@ public class SpawnLevelManager : MonoBehaviour
 			typeMode[i].SetActive(false);
 		}
 
-		int indx = (int)Singleton<CampainLevelManager>.Instance.CurrentDifficult;
+		int difficultyIndex = (int)Singleton<CampainLevelManager>.Instance.CurrentDifficult;
 
 		for (int i = 0; i < length; i++) {
-			if (i == indx) {
+			if (i == difficultyIndex) {
 				typeMode[i].SetActive(true);
 				break;
 			}

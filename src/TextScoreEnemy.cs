@@ -38,10 +38,10 @@ public class TextScoreEnemy : MonoBehaviour
         // Each character of the decimal text becomes a sprite index: 250 shows spriteDigits[2],
         // [5] and [0] on the first three renderers. The score may have no more digits than there
         // are renderers.
-        foreach (var j in score.ToString().Select(t => int.Parse(t.ToString())))
+        foreach (var digit in score.ToString().Select(t => int.Parse(t.ToString())))
         {
             renderDigits[index].gameObject.SetActive(true);
-            renderDigits[index].sprite = PersistentHumbleSingleton<TextScoreEnemyManager>.Instance.spriteDigits[j];
+            renderDigits[index].sprite = PersistentHumbleSingleton<TextScoreEnemyManager>.Instance.spriteDigits[digit];
             index++;
         }
 

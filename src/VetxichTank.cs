@@ -30,10 +30,10 @@ public class VetxichTank : MonoBehaviour
     IEnumerator FadeSprite(int index)
     {
         // loop alpha backwards from 1 down to 0.1
-        for (float i = 1; i >= 0.1f; i -= Time.deltaTime * speed)
+        for (float alpha = 1; alpha >= 0.1f; alpha -= Time.deltaTime * speed)
         {
-            // set color with i as alpha
-            sprites[index].color = new Color(1, 1, 1, i);
+            // set color with alpha
+            sprites[index].color = new Color(1, 1, 1, alpha);
             yield return null;
         }
     }

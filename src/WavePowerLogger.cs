@@ -104,9 +104,9 @@ public class WavePowerLogger : MonoBehaviour
         endWaveTime = Time.time;
         // Time.time is scaled time, so a changed timeScale changes the logged duration.
         float timeSpan = endWaveTime - startWaveTime;
-        string info2 = currentWaveName + "\r\t" + timeSpan;
-        Debug.Log("Wave Time: " + info2);
-        wavesTimeInfo += info2 + "\r\n";
+        string timeInfo = currentWaveName + "\r\t" + timeSpan;
+        Debug.Log("Wave Time: " + timeInfo);
+        wavesTimeInfo += timeInfo + "\r\n";
         PlayerPrefs.SetString(KEY_LOG_WAVE_TIME, wavesTimeInfo);
     }
 
