@@ -902,8 +902,8 @@ public class EnemyBehavior : BaseEnemy
                     Debug.Log("dmgInfo.ubhShotCtrl == null");
                     continue;
                 }
-                int lenght2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
-                for (int j = 0; j < lenght2; j++)
+                int shotCount = dmgInfo.ubhShotCtrl.m_shotList.Count;
+                for (int j = 0; j < shotCount; j++)
                 {
                     if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
                     {

@@ -144,8 +144,8 @@ public class EnemyShape : TweenEnemy
                     Debug.Log("dmgInfo.ubhShotCtrl == null");
                     continue;
                 }
-                var length2 = dmgInfo.ubhShotCtrl.m_shotList.Count;
-                for (int j = 0; j < length2; j++)
+                var shotCount = dmgInfo.ubhShotCtrl.m_shotList.Count;
+                for (int j = 0; j < shotCount; j++)
                 {
                     if (dmgInfo.ubhShotCtrl.m_shotList[j] == null)
                     {
