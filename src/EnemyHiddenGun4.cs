@@ -30,8 +30,8 @@ public class EnemyHiddenGun4 : EnemyEx
         // Burn is set.
         if (type.Equals(EnemyKilledBy.Player) && Burn != null)
         {
-            var newGo = PoolManager.Pools["ExplosionPool"].Spawn(Burn);
-            newGo.position = this.gameObject.transform.position;
+            var burnEffect = PoolManager.Pools["ExplosionPool"].Spawn(Burn);
+            burnEffect.position = this.gameObject.transform.position;
         }
     }
 }

@@ -24,9 +24,9 @@ public class EnemyMamaPlane : EnemyEx
         if(check == 0 && pointSpawnChild != null)
         {
             // The turn must be a SpawnByBoss, whose boss is set to pointSpawnChild.
-            TurnManager turns = FreeWave.GetTurn(name);
-            (turns as SpawnByBoss).boss = pointSpawnChild;
-            FreeWave.StartTurn(turns);
+            TurnManager turn = FreeWave.GetTurn(name);
+            (turn as SpawnByBoss).boss = pointSpawnChild;
+            FreeWave.StartTurn(turn);
 
             this.Delay(0.05f,() => 
             {

@@ -386,19 +386,19 @@ public class EnemyParent : EnemyBehavior
 	[EnemyAction]
 	public void LookAtToPlayer()
 	{
-		LockOnTarget t = GetComponent <LockOnTarget>();
-		if(t != null)
+		LockOnTarget lockOnTarget = GetComponent <LockOnTarget>();
+		if(lockOnTarget != null)
 		{
-			t.FindTarget();
+			lockOnTarget.FindTarget();
 		}
 	}
 	[EnemyAction]
 	public void LookAtToPlayerDirMinusY()
 	{		
-		LookAtAxisY t = GetComponent<LookAtAxisY>();
-		if (t != null)
+		LookAtAxisY lookAtAxisY = GetComponent<LookAtAxisY>();
+		if (lookAtAxisY != null)
 		{
-			t.FindTarget();
+			lookAtAxisY.FindTarget();
 		}
 	}
 
