@@ -23,7 +23,7 @@ public class DeadZone : MonoBehaviour
         return topleft.x <= x && x <= bottomright.x && topleft.y >= y && y >= bottomright.y;
     }
 
-    bool isContains2(Vector2 point) {
+    bool isInsideCollider(Vector2 point) {
         return mycollider.bounds.Contains(point);
     }
 
@@ -35,7 +35,7 @@ public class DeadZone : MonoBehaviour
     private void OnTriggerExit2D(Collider2D collision) {
         if (collision.tag == "Enemy") {
             enemyBehavior = collision.GetComponent<EnemyHitDame>().enemyBehavior;
-            if (!isContains2(collision.transform.position)) {
+            if (!isInsideCollider(collision.transform.position)) {
                 enemyBehavior.Die(EnemyKilledBy.DeadZone);
 
             }

@@ -49,9 +49,9 @@ public class SnakeBody : MonoBehaviour
         {
             // Keeps the segment localScale.y away from its target along the line between them:
             // target at (0,0), segment at (3,4) and a scale of 0.5 give (0.3,0.4).
-            var moving = (transform.position - m_targetTransform.transform.position).normalized;
-            moving = moving * transform.localScale.y;
-            transform.position = (moving) + m_targetTransform.transform.position;
+            var offset = (transform.position - m_targetTransform.transform.position).normalized;
+            offset = offset * transform.localScale.y;
+            transform.position = (offset) + m_targetTransform.transform.position;
 
             #region Rotation for body Snake.
 
